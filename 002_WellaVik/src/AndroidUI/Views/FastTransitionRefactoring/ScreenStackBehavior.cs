@@ -1,0 +1,8 @@
+namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring {
+    public enum ScreenStackBehavior
+    {
+        // default value
+        StayInStack,
+        DontStayInStack
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace WellaVik.Common.Logging
+{
+    public interface ILogger
+    {
+        /// <summary>
+        /// Everything but severity and message is optional; a null dtm leaves the timestamp to the
+        /// implementation.
+        /// </summary>
+        void Log (LogLevel severity, string message, DateTime? dtm=default(DateTime?),
+            Exception exception = null, string target = null, object arg = null, object result = null,
+            string tags = null, long? execTimeMs = default(long?), int? threadId = default(int?));
+    }
+}

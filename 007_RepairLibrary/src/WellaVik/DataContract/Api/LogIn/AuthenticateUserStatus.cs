@@ -1,0 +1,11 @@
+namespace WellaVik.DataContract.Api.LogIn
+{
+    /// <summary>
+    /// Result of a login attempt.
+    /// </summary>
+    public enum AuthenticateUserStatus
+    {
+        Success
+        ,InvalidCredentials
+    }
+}

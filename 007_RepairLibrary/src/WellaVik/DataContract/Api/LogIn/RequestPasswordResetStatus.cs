@@ -1,0 +1,11 @@
+namespace WellaVik.DataContract.Api.LogIn
+{
+    /// <summary>
+    /// Result of a password reset request.
+    /// </summary>
+    public enum RequestPasswordResetStatus
+    {
+        Success,
+        InvalidData
+    }
+}

@@ -1,0 +1,11 @@
+namespace WellaVik.DataContract.Other
+{
+    /// <summary>
+    /// Platform recorded with an exception report.
+    /// </summary>
+    public enum ExceptionPlatform
+    {
+        Android,
+        iOS
+    }
+}

@@ -1,0 +1,11 @@
+using WellaVik.WcfClient.Dto.HubMessages.Notifications;
+
+namespace WellaVik.Business.Inspections.QueryStack.HubClients.Sync;
+
+/// <summary>
+/// Receives real-time notification messages pushed through the hub.
+/// </summary>
+public interface INotificationsHubClient : IHubClient
+{
+    void HandleNotificationMessage(RealTimeNotificationPubnubMessage msg);
+}
