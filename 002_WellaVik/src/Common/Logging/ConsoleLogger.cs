@@ -50,6 +50,12 @@ namespace WellaVik.Common.Logging
             Console.WriteLine("[" + _Name + "] [Info]" + eventName, args);
         }
 
+        public void Log(LogLevel severity, string message, DateTime? dtm = null, Exception exception = null, string target = null,
+            object arg = null, object result = null, string tags = null, long? execTimeMs = null, int? threadId = null)
+        {
+            Console.WriteLine("[" + _Name + "] [" + severity + "]" + message + (exception != null ? " " + exception : string.Empty));
+        }
+
         public void Trace(string message, params object[] args)
         {
             Console.WriteLine("[" + _Name + "] [Trace]" + message, args);

@@ -34,10 +34,10 @@ namespace WellaVik.Business.Synchronization.CommandStack.Handlers.Push
         private async Task RemovePushKey()
         {
             // The error callback returns null, so a failed request is logged without throwing.
-            await _safeRunner.RunSafelly<object, MobileApiResponse>(x => _webService.DeactiveDevicePushKey(), null, null, LogLevel.Info, LogLevel.Error, LogTag.PUSH, onRequestError: OnRequestError);
+            await _safeRunner.RunSafelly<object, MobileApiResponse>(x => _webService.DeactiveDevicePushKey(), null, null, LogLevel.Info, LogLevel.Error, LogTag.PUSH, errorResultFunc: OnRequestError);
 
             // Local state is cleared even when the server call failed.
-            _logger.Log(LogLevel.Debug, "Push token removed", tag: LogTag.PUSH);
+            _logger.Log(LogLevel.Debug, "Push token removed", tags: LogTag.PUSH);
             // Clearing the stored key lets a later update send the same token again.
             AppStateLogic.Instance.PushNotificationsDeviceKey = string.Empty;
             // MinValue marks the key as never having been sent.

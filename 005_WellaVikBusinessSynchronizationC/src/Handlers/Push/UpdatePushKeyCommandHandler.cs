@@ -43,11 +43,11 @@ namespace WellaVik.Business.Synchronization.CommandStack.Handlers.Push
         private async Task SetPushToken(string token)
 		{
 			// A failure here is handled by the safe runner, and the token is stored anyway.
-			await _safeRunner.RunSafelly(x => _webService.SetDevicePushKey(token));
+			await _safeRunner.RunSafelly<object>(x => _webService.SetDevicePushKey(token), null);
 
 			AppStateLogic.Instance.PushNotificationsDeviceKey = token;
             // Uses the injected clock, so tests can fix the time recorded for the update.
-            AppStateLogic.Instance.PushUpdatedDate = _dateTimeProvider.UtcNow;
+            AppStateLogic.Instance.PushUpdatedDate = _dateTimeProvider.NowUtc;
             AppStateLogic.Save();
 		}
 	}

@@ -1,4 +1,5 @@
 using WellaVik.WcfClient.Dto.HubMessages.Sync;
+using WellaVik.Infrastructure.PubSub;
 
 namespace WellaVik.Business.Inspections.QueryStack.HubClients.Sync;
 

@@ -57,7 +57,7 @@ namespace WellaVik.Business.Inspections.QueryStack.HubClients.Sync
             this._safeRunner.RunSafelly(
                 TaskHelpers.WrapAsTaskFunc(HandleNotification),
                 msg,
-                logSourceMember: "HandleNotificationMessage");
+                target: "HandleNotificationMessage");
         }
 
         private void HandleNotification()

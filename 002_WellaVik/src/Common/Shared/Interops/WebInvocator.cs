@@ -319,7 +319,7 @@ namespace WellaVik.Common.Shared.Interops
         /// </summary>
         public virtual bool OnRequestException(Exception ex, string url, object request, string serializedRequest, string serializedResult, string localFilePath)
         {
-            _logger.Log(LogLevel.Warn, "Requrest failed url: " + url + " result: " + serializedResult, null, ex, null, null, null, null, null);
+            _logger.Log(LogLevel.Warning, "Requrest failed url: " + url + " result: " + serializedResult, null, ex, null, null, null, null, null);
 
             if (ex is WebException wex)
             {

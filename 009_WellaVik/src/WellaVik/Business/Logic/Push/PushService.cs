@@ -33,7 +33,7 @@ public class PushService : IPushService
         {
             // Reached only when the service is available and notifications are enabled.
             var pushKey = await _pushServiceInterop.GetPushKey();
-            _logger.Log(LogLevel.Information, "new key received");
+            _logger.Log(LogLevel.Info, "new key received");
             return pushKey;
         }
         // An empty string means no push key could be obtained.

@@ -1,0 +1,10 @@
+namespace WellaVik.Common.Logging
+{
+	/// <summary>
+	/// Values for the tags argument of ILogger.Log.
+	/// </summary>
+	public static class LogTag
+	{
+		public const string PUSH = "PUSH";
+	}
+}

@@ -1,0 +1,7 @@
+namespace WellaVik.Infrastructure.Messaging
+{
+	public interface IHandleMessage<T>
+	{
+		void Handle(T message);
+	}
+}
