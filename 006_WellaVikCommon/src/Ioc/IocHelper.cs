@@ -37,13 +37,17 @@ namespace WellaVik.Common.Ioc
 			Set(typeof(T), arg => instance);
 		}
 
+		/// <summary>
+		/// A concrete type under its own name, new on each Get unless singleton (view models, handlers).
+		/// </summary>
 		public static void RegisterType<T>(bool singleton = false) where T : class
 		{
 			Register(typeof(T), typeof(T), singleton);
 		}
 
 		/// <summary>
-		/// Null when the type is an unregistered interface or abstract class.
+		/// Null when the type is an unregistered interface or abstract class; an unregistered concrete
+		/// class is built anew.
 		/// </summary>
 		public static T Get<T>(object arg = null)
 		{
