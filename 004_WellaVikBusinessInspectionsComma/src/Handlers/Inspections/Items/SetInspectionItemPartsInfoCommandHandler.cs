@@ -1,7 +1,7 @@
 using WellaVik.Business.DataAccess.Entities.Inspection.Other;
 using WellaVik.Business.Inspections.CommandStack.Messages.Commands.Inspections.Items;
 using WellaVik.Business.Logic;
-using WellaVik.Common.Helpers.Contract;
+using static WellaVik.Common.Helpers.Contract;
 using WellaVik.Infrastructure.Messaging;
 using OrmTest;
 

@@ -5,7 +5,7 @@ using WellaVik.Business.Inspections.CommandStack.Model.ValueObjects;
 using WellaVik.Business.Inspections.QueryStack.Services.CustomerSearch;
 using WellaVik.Business.Inspections.QueryStack.Services.Inspections;
 using WellaVik.Common.Helpers;
-using WellaVik.Common.Helpers.Contract;
+using static WellaVik.Common.Helpers.Contract;
 using WellaVik.Common.Interfaces;
 using WellaVik.DataContract.Api.Mobile.New;
 using WellaVik.DataContract.Identity;
