@@ -1,5 +1,7 @@
 using WellaVik.Common.Helpers;
+using WellaVik.Common.Constants;
 using WellaVik.WcfClient.Common;
+using WellaVik.WcfClient.Dto.Estimates;
 using WellaVik.DataContract;
 using OrmTest;
 
@@ -48,13 +50,13 @@ namespace WellaVik.AndroidUI
         {
             get;
             set;
-        }
+        } = SettingsConstants.ServerUrl;
 
         public string NewApiUrl
         {
             get;
             set;
-        }
+        } = SettingsConstants.ServerUrl;
 
         public string ApiKey { get; set; }
 

@@ -27,6 +27,10 @@ namespace WellaVik.Common.Constants
         public const string ApiVersionStub = "1.0.0";
         public const double InspectionFormTemplatesLocalCacheHours = 4.0;
         public const int RefreshPushTokenAfterDays = 7;
+        /// <summary>
+        /// Address of the server (both APIs), the start value of IAppInfo.BaseApiUrl and NewApiUrl.
+        /// </summary>
+        public const string ServerUrl = "http://127.0.0.1:5080";
 
         #endregion
     }

@@ -1,3 +1,5 @@
+using WellaVik.WcfClient.Dto.Estimates;
+
 namespace WellaVik.WcfClient.Common
 {
     public interface IAppInfo
@@ -24,15 +26,5 @@ namespace WellaVik.WcfClient.Common
         string CurrentServerUserId { get; }
 
         MobileAppType MobileAppType { get; }
-    }
-
-    public enum MobileAppType
-    {
-        /// <summary>
-        /// Explicit numbers matter if the value is sent to the server; do not renumber.
-        /// </summary>
-        CmBasic = 0,
-        CmAdvanced = 1,
-        CmDigital = 2
     }
 }

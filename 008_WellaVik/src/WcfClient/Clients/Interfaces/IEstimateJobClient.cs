@@ -1,6 +1,7 @@
 #region
 
 using WellaVik.WcfClient.Dto.Estimates;
+using RepairLibrary.DataContract.API.Mobile.New;
 
 #endregion
 

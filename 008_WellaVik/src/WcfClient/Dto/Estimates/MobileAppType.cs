@@ -14,6 +14,8 @@ namespace WellaVik.WcfClient.Dto.Estimates
 
         CmAdvanced = 1,
 
-        CmDigital = 2
+        CmDigital = 2,
+
+        Android = 3
     }
 }

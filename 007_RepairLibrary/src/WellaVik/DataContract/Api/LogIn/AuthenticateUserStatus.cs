@@ -7,5 +7,7 @@ namespace WellaVik.DataContract.Api.LogIn
     {
         Success
         ,InvalidCredentials
+        ,Successful = Success
+        ,WrongCredentials = InvalidCredentials
     }
 }

@@ -6,6 +6,8 @@ namespace WellaVik.DataContract.Api.LogIn
     public enum RequestPasswordResetStatus
     {
         Success,
-        InvalidData
+        InvalidData,
+        EmailNotFound,
+        SentSuccessfully = Success
     }
 }

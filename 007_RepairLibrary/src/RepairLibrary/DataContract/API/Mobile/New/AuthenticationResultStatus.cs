@@ -9,6 +9,7 @@ namespace RepairLibrary.DataContract.API.Mobile.New
         Pending,
         Approved,
         Declined,
-        LoginRequired
+        LoginRequired,
+        Success = Approved
     }
 }

@@ -1,5 +1,6 @@
 using System.Runtime.Serialization;
 using WellaVik.WcfClient.Common;
+using WellaVik.WcfClient.Dto.Estimates;
 
 namespace RepairLibrary.DataContract.API.Mobile.New
 {

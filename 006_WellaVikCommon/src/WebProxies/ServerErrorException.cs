@@ -1,0 +1,10 @@
+namespace WellaVik.Common.WebProxies
+{
+    public class ServerErrorException : Exception
+    {
+        public ServerErrorException(string message)
+            : base(message)
+        {
+        }
+    }
+}

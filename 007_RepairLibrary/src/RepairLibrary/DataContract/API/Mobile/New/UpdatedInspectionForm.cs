@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace RepairLibrary.DataContract.API.Mobile.New
+{
+    [DataContract]
+    public class UpdatedInspectionForm
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace WellaVik.DataContract.WebApi.RealTimeNotifications.Enums
+{
+    public enum RealTimeNotificationType
+    {
+    }
+}

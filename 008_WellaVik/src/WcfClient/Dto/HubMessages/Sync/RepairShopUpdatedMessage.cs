@@ -1,0 +1,6 @@
+namespace WellaVik.WcfClient.Dto.HubMessages.Sync
+{
+    public class RepairShopUpdatedMessage
+    {
+    }
+}

@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace WellaVik.WcfClient.Dto.SharedInspections
+{
+    [DataContract]
+    public class InspectionDataInfo
+    {
+    }
+}
