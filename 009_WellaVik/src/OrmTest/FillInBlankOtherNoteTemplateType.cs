@@ -6,5 +6,6 @@ namespace OrmTest;
 public enum FillInBlankOtherNoteTemplateType {
 	Common,
 	Mileage,
-	Plates
+	Plates,
+	LicencePlate = Plates
 }

@@ -7,5 +7,9 @@ public enum InspectionItemPriority {
 	UrgentService,
 	NeedsServiceSoon,
 	CheckedAndOk,
-	NA
+	NA,
+	Red = UrgentService,
+	Yellow = NeedsServiceSoon,
+	Green = CheckedAndOk,
+	Other = NA
 }

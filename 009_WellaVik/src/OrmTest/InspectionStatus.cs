@@ -15,5 +15,9 @@ public enum InspectionStatus
 	InqueueResend,
 	InProgress,
 	InCloud,
-	Stopped
+	Stopped,
+	Pending,
+	InMemory,
+	Empty,
+	Occupied
 }

@@ -1,8 +1,11 @@
+using SQLite;
+
 namespace OrmTest;
 
 /// <summary>
 /// Type of type...
 /// </summary>
+[StoreAsText]
 public enum InspectionTypeKind
 {
 	/// <summary>

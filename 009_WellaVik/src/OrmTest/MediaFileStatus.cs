@@ -12,5 +12,9 @@ public enum MediaFileStatus
 	Uploaded,
 	UploadFailed,
 	UploadStopped,
-	Deleted
+	Deleted,
+	Downloaded,
+	Error,
+	ReadyForUpload,
+	ForcedUploadMarked
 }

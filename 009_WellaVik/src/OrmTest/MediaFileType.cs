@@ -6,5 +6,6 @@ namespace OrmTest;
 public enum MediaFileType {
 	Photo,
 	Video,
-	Audio
+	Audio,
+	Image = Photo
 }

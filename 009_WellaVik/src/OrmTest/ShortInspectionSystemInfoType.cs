@@ -11,4 +11,7 @@ public enum ShortInspectionSystemInfoType{
 	All,
 	AudioNotes,
 	AllAudioNotes,
+	NoIssuesSection,
+	Media,
+	VehicleMedia,
 }

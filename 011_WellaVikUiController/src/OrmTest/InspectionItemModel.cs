@@ -22,7 +22,7 @@ namespace OrmTest
             get
             {
                 // Only items still in the Inactive status may be deleted.
-                return DataContract.Status == InspectionSubnodeStatus.Inactive;
+                return DataContract.Status == InspectionItemStatus.Inactive;
             }
         }
 

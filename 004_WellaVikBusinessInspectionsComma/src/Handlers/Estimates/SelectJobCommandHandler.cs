@@ -34,9 +34,9 @@ namespace WellaVik.Business.Inspections.CommandStack.Handlers.Estimates
             var item = InspectionItemLogic.GetById(cmd.InspectionItemId);
             // Only a NotStarted item is moved forward; an item already further along keeps its
             // status, and the item is saved only when it changes.
-            if (item.Status == InspectionSubnodeStatus.NotStarted)
+            if (item.Status == InspectionItemStatus.NotStarted)
             {
-                item.Status = InspectionSubnodeStatus.InProgress;
+                item.Status = InspectionItemStatus.InProgress;
                 InspectionItemLogic.Save(item);
             }
         }
@@ -52,9 +52,9 @@ namespace WellaVik.Business.Inspections.CommandStack.Handlers.Estimates
             // returns before touching the item.
             InspectionItemJobLogic.Delete(recommendation);
             var item = InspectionItemLogic.GetById(cmd.InspectionItemId);
-            if (item.Status == InspectionSubnodeStatus.NotStarted)
+            if (item.Status == InspectionItemStatus.NotStarted)
             {
-                item.Status = InspectionSubnodeStatus.InProgress;
+                item.Status = InspectionItemStatus.InProgress;
                 InspectionItemLogic.Save(item);
             }
         }

@@ -30,9 +30,9 @@ namespace WellaVik.Business.Inspections.CommandStack.Handlers.Inspections.Items
 
                 // Only a Fail status moves to PartialyCompleted; any other status is left as it
                 // is.
-                if (item.Status == InspectionSubnodeStatus.Fail)
+                if (item.Status == InspectionItemStatus.Fail)
                 {
-                    item.Status = InspectionSubnodeStatus.PartialyCompleted;
+                    item.Status = InspectionItemStatus.PartialyCompleted;
                     InspectionItemLogic.Save(item);
                 }
             });

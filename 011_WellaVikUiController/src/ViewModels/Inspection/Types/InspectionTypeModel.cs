@@ -232,7 +232,7 @@ namespace WellaVik.UiController.ViewModels.Inspection.Types
         {
             get
             {
-                return this.InspectionItem != null && this.InspectionItem.Status == InspectionSubnodeStatus.Pending;
+                return this.InspectionItem != null && this.InspectionItem.Status == InspectionItemStatus.Pending;
             }
         }
 

@@ -17,5 +17,7 @@ namespace WellaVik.Business.DataAccess.Entities.Inspection
         public DateTime? EditStartedDtm { get; set; }
         public int? ServerToken { get; set; }
         public DateTime? AddFirstItemDateTime { get; set; }
+        public DateTime? RecordingStartDate { get; set; }
+        public DateTime? RecordingEndDate { get; set; }
     }
 }

@@ -1,0 +1,6 @@
+namespace OrmTest
+{
+	public class DeliverySignatureMediaFile : SignatureMediaFileBase
+	{
+	}
+}

@@ -1,0 +1,10 @@
+using SQLite;
+
+namespace OrmTest
+{
+	public class InspectionItemComment : CommentBase
+	{
+		[Indexed]
+		public int InspectionItemId { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace OrmTest
+{
+	public class ManufacturerApprovedTemplateNameDetails
+	{
+		public string Name { get; set; }
+		public string Description { get; set; }
+	}
+}

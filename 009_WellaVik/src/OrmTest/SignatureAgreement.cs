@@ -1,0 +1,7 @@
+namespace OrmTest
+{
+	public class SignatureAgreement : SqliteEntityBase
+	{
+		public string Text { get; set; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace OrmTest
+{
+	public class TeamMemberSignatureMediaFile : SignatureMediaFileBase
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace OrmTest
+{
+	public class VehicleMake : SqliteEntityBase
+	{
+		public string VehicleMakeName { get; set; }
+	}
+}

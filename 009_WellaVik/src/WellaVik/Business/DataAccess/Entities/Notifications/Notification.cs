@@ -1,0 +1,18 @@
+using System;
+
+namespace WellaVik.Business.DataAccess.Entities.Notifications
+{
+    public class Notification : OrmTest.SqliteEntityBase
+    {
+        public int ServerId { get; set; }
+        public string Title { get; set; }
+        public string Body { get; set; }
+        /// <summary>
+        /// JSON of the notification's arguments.
+        /// </summary>
+        public string Args { get; set; }
+        public bool IsRead { get; set; }
+        public bool WasSeen { get; set; }
+        public DateTime SentAt { get; set; }
+    }
+}
