@@ -43,7 +43,7 @@ namespace WellaVik.Business.Logic.Appointments
 
             foreach (var a in res.Appointments)
             {
-                a.Date = Common.Helpers.TimeZoneHelper.ConvertUtcToLocal(a.Date);
+                a.Date = WellaVik.Common.Helpers.TimeZoneHelper.ConvertUtcToLocal(a.Date);
             }
 
             // Sorts in place by local date, earliest first.
@@ -63,7 +63,7 @@ namespace WellaVik.Business.Logic.Appointments
             // Only a present promise date is converted; a null date stays null.
             if (res != null && res.Appointment?.PromiseDate != null)
             {
-                res.Appointment.PromiseDate = Common.Helpers.TimeZoneHelper.ConvertUtcToLocal(res.Appointment.PromiseDate.Value);  
+                res.Appointment.PromiseDate = WellaVik.Common.Helpers.TimeZoneHelper.ConvertUtcToLocal(res.Appointment.PromiseDate.Value);  
             }
             return res;
         }

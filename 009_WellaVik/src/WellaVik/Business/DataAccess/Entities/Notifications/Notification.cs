@@ -1,10 +1,12 @@
 using System;
+using WellaVik.DataContract.WebApi.RealTimeNotifications.Enums;
 
 namespace WellaVik.Business.DataAccess.Entities.Notifications
 {
     public class Notification : OrmTest.SqliteEntityBase
     {
         public int ServerId { get; set; }
+        public RealTimeNotificationType Type { get; set; }
         public string Title { get; set; }
         public string Body { get; set; }
         /// <summary>
