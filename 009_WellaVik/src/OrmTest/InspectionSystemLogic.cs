@@ -212,10 +212,8 @@ LIMIT 1
 				if (audioNotesSelectedItemsCount > 0)
 				{
 					// Index 1 puts Audio Notes after Recently Used when that is shown, and
-					// otherwise after the first system. This needs infos to have at least one
-					// entry; if the template has no systems and Recently Used is off, Insert(1) on
-					// an empty list throws.
-					infos.Insert(1, new ShortInspectionSystemInfo
+					// otherwise after the first system; with no entry at all it goes first.
+					infos.Insert(Math.Min(1, infos.Count), new ShortInspectionSystemInfo
 					{
 						Name = CmMessages.AudioNotes.AudioSystemName,
 						Type = ShortInspectionSystemInfoType.AudioNotes,
