@@ -1,4 +1,5 @@
 using System.Runtime.Serialization;
+using WellaVik.Business.Inspections.CommandStack.Model.ValueObjects;
 using WellaVik.Common.Helpers;
 using Xunit;
 
@@ -29,11 +30,11 @@ namespace WellaVik.Tests.Common
 		}
 
 		[Fact]
-		public void RequiresRejectsEmptyCollection()
+		public void CommentTemplateSetMustNotBeEmpty()
 		{
-			var ex = Assert.Throws<ArgumentException>(() => Contract.Requires.NotNullOrEmpty(new List<string>(), "templates"));
+			var ex = Assert.Throws<ArgumentException>(() => new CommentTemplateSet(new List<CommentTemplate>()));
 
-			Assert.Equal("templates", ex.ParamName);
+			Assert.Equal("commentTemplates", ex.ParamName);
 		}
 	}
 }
