@@ -126,7 +126,7 @@ namespace WellaVik.UiController
             _dialogInterop.ShowDialog(View,
                 CmMessages.RoNumberAndVin.DeliverySignature.ClearSignatureConfirmationHeader,
                 CmMessages.RoNumberAndVin.DeliverySignature.ClearSignatureConfirmationMessage,
-                x => { if (x.Result == DialogEventArgs.DialogResult.OK) onYesResult(); },
+                x => { if (x.Result == DialogResult.OK) onYesResult(); },
                 CmMessages.RoNumberAndVin.DeliverySignature.ClearSignatureConfirmationYesCaption,
                 null,
                 CmMessages.NewRepair.DeleteInspectionConfirmationCancelCaption

@@ -123,7 +123,7 @@ namespace WellaVik.UiController
             _dialogInterop.ShowDialog(View,
                 CmMessages.RoNumberAndVin.Signature.ClearSignatureConfirmationHeader,
                 CmMessages.RoNumberAndVin.Signature.ClearSignatureConfirmationMessage,
-                x => { if (x.Result == DialogEventArgs.DialogResult.OK) onYesResult(); },
+                x => { if (x.Result == DialogResult.OK) onYesResult(); },
                 CmMessages.RoNumberAndVin.Signature.ClearSignatureConfirmationYesCaption,
                 null,
                 CmMessages.NewRepair.DeleteInspectionConfirmationCancelCaption

@@ -8,7 +8,9 @@ public enum DialogResult
 {
     Yes,
     No,
-    Cancel
+    Cancel,
+    OK = Yes,
+    Positive = Yes
 }
 
 /// <summary>

@@ -275,7 +275,7 @@ namespace OrmTest
 							{
 								if (x.Result == DialogResult.Positive)
 								{
-									IocHelper.Get<IApp>().ShowView<ScheduleSelectionCriterionViewModel>(View);
+									IocHelper.Get<IApp>().ShowView<ScheduleSelectionCriterionViewModel>(View, null);
 								}
 							}, CmMessages.RoAndVin.PopUpMessageWhenMoreVehicleInformationNeeded.YesText, CmMessages.RoAndVin.PopUpMessageWhenMoreVehicleInformationNeeded.NoText);
 					}

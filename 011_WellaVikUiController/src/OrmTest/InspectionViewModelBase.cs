@@ -86,7 +86,7 @@ namespace OrmTest
             base.OnShow();
           
             // Loading runs through the database context rather than directly on this call.
-            this.DbContext.RunDbOperation(LoadDataImplement);
+            DbContext.RunDbOperation(LoadDataImplement);
         }
 
         #endregion

@@ -5,6 +5,7 @@ using WellaVik.Common.Logging;
 using WellaVik.Common.LookUps;
 using WellaVik.Common.Other;
 using WellaVik.UiController;
+using WellaVik.UiController.Base;
 using Xamarin.Essentials;
 using WellaVik.Common.Ioc;
 using Android.App;

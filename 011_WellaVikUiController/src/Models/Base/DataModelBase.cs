@@ -1,4 +1,5 @@
 using WellaVik.Common.Other;
+using WellaVik.UiController.Base;
 
 namespace WellaVik.UiController.Models.Base
 {

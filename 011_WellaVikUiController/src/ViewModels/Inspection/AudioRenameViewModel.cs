@@ -193,7 +193,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
               CmMessages.AudioNotes.DeleteAudioConfirmationMesaage,
               x =>
               {
-                  if (x.Result != WellaVik.Common.Helpers.DialogResult.Save)
+                  if (x.Result != DialogResult.Yes)
                       return;
                   InspectionItemLogic.Delete(_InspectionItem);
                   View.Close(_Arg.OpenedFromItemDetailsScreen);

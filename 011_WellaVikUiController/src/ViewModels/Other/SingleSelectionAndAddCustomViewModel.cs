@@ -1,5 +1,4 @@
 using WellaVik.UiController.Models.Base;
-using WellaVik.UiController.Models.Base.ViewModelWithArguments;
 using WellaVik.UiController.ViewModels.Base;
 
 namespace WellaVik.UiController.ViewModels.Other

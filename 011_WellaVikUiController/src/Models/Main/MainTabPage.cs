@@ -1,0 +1,11 @@
+namespace WellaVik.UiController.Models.Main
+{
+    /// <summary>
+    /// Tabs of the main screen.
+    /// </summary>
+    public enum MainTabPage
+    {
+        Home,
+        Jobs
+    }
+}
