@@ -1,10 +1,12 @@
+using WellaVik.UiController.Interfaces;
+
 namespace WellaVik.UiController.ViewModels.Base.New
 {
     /// <summary>
     /// Newer list screen base: loads data objects as a Task and turns each into an item view model.
     /// </summary>
     public abstract class ItemsViewModelBase<TItemViewModel, TDto> : NewViewModelBase
-        where TItemViewModel : Interfaces.IViewModel
+        where TItemViewModel : IViewModel
     {
         #region Fields
 
