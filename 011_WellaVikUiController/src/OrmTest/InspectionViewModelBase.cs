@@ -86,7 +86,7 @@ namespace OrmTest
             base.OnShow();
           
             // Loading runs through the database context rather than directly on this call.
-            DbContext.RunDbOperation(LoadDataImplement);
+            this.DbContext.RunDbOperation(LoadDataImplement);
         }
 
         #endregion

@@ -1,4 +1,5 @@
 using System;
+using OrmTest;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Interfaces;
@@ -12,6 +13,8 @@ namespace WellaVik.UiController.Models.Base
     public abstract class ViewModelBase : ModelBase, IViewModel
     {
         #region Fields
+
+        private static readonly DbContext _DbContext = new DbContext();
 
         private IBackgroundThreadRunner _BackgroundThreadRunner;
 
@@ -42,6 +45,11 @@ namespace WellaVik.UiController.Models.Base
         /// While true, OnPropertyChanged raises nothing.
         /// </summary>
         public bool SupressPropertyChangedNotifications { get; set; }
+
+        protected DbContext DbContext
+        {
+            get { return _DbContext; }
+        }
 
         private IBackgroundThreadRunner BackgroundThreadRunner
         {
