@@ -1,4 +1,5 @@
 using System.Runtime.CompilerServices;
+using WellaVik.Common.Helpers;
 using WellaVik.Common.Interfaces;
 using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.Models.Base;
@@ -15,6 +16,10 @@ namespace WellaVik.UiController.ViewModels.Base.New
         protected NewViewModelBase(bool logConstructor, IView view, IBackgroundThreadRunner backgroundThreadRunner)
             : base(view, backgroundThreadRunner)
         {
+            if (logConstructor)
+            {
+                LogHelper.Info("{0} created", GetType().Name);
+            }
         }
 
         #endregion
