@@ -9,7 +9,7 @@ using WellaVik.DataContract.WebApi.Warranties.Dto;
 
 namespace WellaVik.Stubs.Server;
 
-public class Seed
+public partial class Seed
 {
 	public string ApiVersion { get; set; }
 	public string Version { get; set; }

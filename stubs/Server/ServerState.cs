@@ -18,7 +18,7 @@ using WellaVik.WebApi.PublicInterfaces.Orders.Dto;
 
 namespace WellaVik.Stubs.Server;
 
-public class ServerState
+public partial class ServerState
 {
 	private readonly Seed _seed;
 	private readonly object _lock = new();

@@ -14,7 +14,7 @@ namespace OrmTest
     /// Client of the main mobile API: each operation posts its request to {IAppInfo.BaseApiUrl}/{operation name}
     /// through the registered IRequestHelper and returns the answer.
     /// </summary>
-    public class CM4LibraryMobileClient
+    public partial class CM4LibraryMobileClient
     {
         private readonly IRequestHelper _RequestHelper = IocHelper.Get<IRequestHelper>();
         private readonly ISerializer _Serializer = IocHelper.Get<ISerializer>();
