@@ -33,7 +33,7 @@ namespace OrmTest
 			typeof(FillInBlankOtherNoteTemplate), typeof(InspectionItemPartsInfo), typeof(InspectionItemJob),
 			typeof(JobsHierarchy), typeof(JobGroup), typeof(JobOperation), typeof(JobVariant), typeof(Job),
 			typeof(JobKeyword), typeof(Phase), typeof(PauseReason), typeof(Offer), typeof(JobTitle),
-			typeof(Notification),
+			typeof(Notification), typeof(ReceptionSettings),
 		};
 
 		public static readonly object Locker = new object();

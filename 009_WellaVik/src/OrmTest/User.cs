@@ -10,5 +10,7 @@ namespace OrmTest
 		public string SavedPassword { get; set; }
 		public string JobTitle { get; set; }
 		public AuthenticationResultStatus LastAuthStatus { get; set; }
+		public string InternalAuthKey { get; set; }
+		public bool IsLoggedIn { get; set; }
 	}
 }
