@@ -5,6 +5,7 @@
 using Newtonsoft.Json;
 using RepairLibrary.DataContract.API.Mobile.New;
 using WellaVik.Common.Helpers;
+using WellaVik.DataContract.Api.LogIn;
 using WellaVik.DataContract.Api.New;
 using WellaVik.DataContract.WebApi.OrderHistory.Dto;
 using WellaVik.DataContract.WebApi.Orders.Dto;
@@ -32,6 +33,7 @@ public static class ServerApp
 		var seedPath = builder.Configuration["seed"] ?? Path.Combine(AppContext.BaseDirectory, "seed.json");
 		var state = new ServerState(JsonConvert.DeserializeObject<Seed>(File.ReadAllText(seedPath)));
 		builder.Services.AddSingleton(state);
+		builder.Services.AddHttpContextAccessor();
 		var app = builder.Build();
 
 		// Main mobile API: the app's API version (header) must match, and an inactive shop answers nothing else.
@@ -59,6 +61,16 @@ public static class ServerApp
 		Cm<SetPhaseRequest>("SetOrderPhase", state.SetOrderPhase);
 		Cm<ContactUsInfo>("ContactUs", state.ContactUs);
 		Cm<DevicePushNotificationKeyInfo>("SetDevicePushNotificationKey", state.SetDevicePushNotificationKey);
+
+		// Account operations also know the calling device and user (headers DeviceId and UserId).
+		var http = app.Services.GetRequiredService<IHttpContextAccessor>();
+		ServerState.Caller Caller() => new(http.HttpContext.Request.Headers["DeviceId"], http.HttpContext.Request.Headers["UserId"]);
+		Cm<AuthenticationInfo>("Authenticate", r => state.Authenticate(r, Caller()));
+		Cm<AuthenticateUserInfo>("AuthenticateUser", r => state.AuthenticateUser(r, Caller()));
+		Cm<UserDataInfo>("GetUserData", state.GetUserData);
+		Cm<RequestPasswordResetInfo>("RequestPasswordReset", state.RequestPasswordReset);
+		Cm<Empty>("GetRepairShopInfo", _ => state.GetRepairShopInfo(Caller()));
+		Cm<Empty>("GetTeamMemberList", _ => state.GetTeamMemberList());
 
 		// Web API.
 		Map<Empty>(app, "vehicle-reception/order-type-list", (_, _) => state.GetOrderTypes());

@@ -31,6 +31,10 @@ namespace WellaVik.Common.Constants
         /// Address of the server (both APIs), the start value of IAppInfo.BaseApiUrl and NewApiUrl.
         /// </summary>
         public const string ServerUrl = "http://127.0.0.1:5080";
+        /// <summary>
+        /// Where mail to support goes (inactive shop, database snapshots).
+        /// </summary>
+        public const string SupportEmail = "support@drasaren.example";
 
         #endregion
     }

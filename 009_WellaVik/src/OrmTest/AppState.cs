@@ -29,5 +29,9 @@ namespace OrmTest
 		public bool UseKbaField { get; set; }
 		public bool UseManufacturerApprovedTemplateFeature { get; set; }
 		public bool VehicleReceptionIntegrationEnabled { get; set; }
+		/// <summary>
+		/// Set while the app runs, cleared when it closes properly: still set at start means the last run crashed.
+		/// </summary>
+		public bool IsSessionRunning { get; set; }
 	}
 }

@@ -44,6 +44,8 @@ namespace WellaVik.WcfClient.Common
             var isPost = forcePost || writePostContent != null || postContent != null;
             using var request = new HttpRequestMessage(isPost ? HttpMethod.Post : HttpMethod.Get, baseUrl.TrimEnd('/') + "/" + url);
             request.Headers.Add("ApiVersion", _AppInfo.ApiVersion);
+            request.Headers.TryAddWithoutValidation("DeviceId", _AppInfo.DeviceId);
+            request.Headers.TryAddWithoutValidation("UserId", _AppInfo.CurrentServerUserId);
             if (isPost)
             {
                 var body = new MemoryStream();
