@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using WellaVik.Common.Helpers;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
@@ -22,6 +23,8 @@ namespace WellaVik.Tests.Server
 
 		public WebInvocator Invocator { get; } = new WebInvocator(new JsonSerializerImplementation());
 
+		public ServerState State => _App.Services.GetRequiredService<ServerState>();
+
 		public async Task InitializeAsync()
 		{
 			_App = ServerApp.Build(new[] { "--urls", "http://127.0.0.1:0", "--Logging:LogLevel:Default=Warning" });
@@ -42,7 +45,7 @@ namespace WellaVik.Tests.Server
 	public class TestAppInfo : IAppInfo
 	{
 		public string ApplicationName => "WellaVik tests";
-		public string DeviceId => "test-device";
+		public string DeviceId { get; set; } = "test-device";
 		public string ApplicationNameEncoded => ApplicationName;
 		public string ApplicationVersion => "2.0.01";
 		public string ApiVersion { get; set; } = "1.1.3";
@@ -51,7 +54,7 @@ namespace WellaVik.Tests.Server
 		public string NewApiUrl { get; set; }
 		public string ApiKey => null;
 		public MobileDeviceType DeviceType => default;
-		public string CurrentServerUserId => null;
+		public string CurrentServerUserId => OrmTest.UserLogic.CurrentUser?.ServerUserId.ToString();
 		public MobileAppType MobileAppType => MobileAppType.Android;
 	}
 }
