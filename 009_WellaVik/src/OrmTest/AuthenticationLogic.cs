@@ -35,8 +35,8 @@ namespace OrmTest
 
 		/// <summary>
 		/// Asks the server how it sees this device and the signed-in user, and takes over the shop's
-		/// settings. A session the server no longer knows (LoginRequired) or a declined device signs
-		/// the user out. Offline, everything stays as it was.
+		/// settings. A session it confirms anew starts; a session it no longer knows (LoginRequired)
+		/// or a declined device signs the user out. Offline, everything stays as it was.
 		/// </summary>
 		public static AuthenticationResult Check()
 		{
@@ -49,7 +49,10 @@ namespace OrmTest
 				if (result != null && result.ErrorCode == MobileApiErrorCode.Success)
 				{
 					AppStateLogic.ApplyRepairShopInfo(result.RepairShopInfo, result.UserPermissions);
+					var wasApproved = AuthenticationResult == AuthenticationResultStatus.Approved;
 					SetResult(result.Status);
+					if (!wasApproved && result.Status == AuthenticationResultStatus.Approved)
+						UserLogic.OnSessionStarted();
 					if ((result.Status == AuthenticationResultStatus.LoginRequired || result.Status == AuthenticationResultStatus.Declined)
 						&& UserLogic.CurrentUser != null)
 						UserLogic.LogOut();

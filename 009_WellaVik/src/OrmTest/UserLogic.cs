@@ -141,19 +141,26 @@ namespace OrmTest
 				PushNotificationsLogic.SetDevicePushNotificationKeyIfNeeded();
 
 				var bus = IocHelper.Get<IMessageBus>();
-				if (bus != null)
-				{
-					bus.Publish(new LoggedInEvent());
-					bus.Publish(new SessionStartedEvent());
-					bus.Run(isFirstLogin ? (CommandBase)new OnFirstLoginDataRefreshCommand() : new OnLoginDataRefreshCommand());
-					bus.Run(new RefreshPushKeyCommand());
-				}
+				bus?.Publish(new LoggedInEvent());
+				bus?.Run(isFirstLogin ? (CommandBase)new OnFirstLoginDataRefreshCommand() : new OnLoginDataRefreshCommand());
+				OnSessionStarted();
 				return result;
 			}
 			finally
 			{
 				AuthenticationLogic.SetState(AuthenticationLogic.AuthenticationState.Completed);
 			}
+		}
+
+		/// <summary>
+		/// A signed-in user's session begins (sign-in, or the server confirming the session at start):
+		/// the device's push key is refreshed.
+		/// </summary>
+		internal static void OnSessionStarted()
+		{
+			var bus = IocHelper.Get<IMessageBus>();
+			bus?.Publish(new SessionStartedEvent());
+			bus?.Run(new RefreshPushKeyCommand());
 		}
 
 		/// <summary>
