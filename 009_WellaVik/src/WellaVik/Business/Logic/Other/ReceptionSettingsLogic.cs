@@ -28,6 +28,18 @@ namespace WellaVik.Business.Logic.Other
 			settings.IsLastNameRequired = shop.IsLastNameRequired;
 			settings.IsEmailRequired = shop.IsEmailRequired;
 			settings.IsMobileRequired = shop.IsMobileRequired;
+			settings.IsRoNumberInputAllowed = shop.IsRoNumberInputAllowed;
+			settings.IsReceptonSignatureRequired = shop.IsReceptonSignatureRequired;
+			settings.IsDeliverySignatureRequired = shop.IsDeliverySignatureRequired;
+			settings.IsDeliveryDayRequired = shop.IsDeliveryDayRequired;
+			settings.IsDeliveryHourRequired = shop.IsDeliveryHourRequired;
+			settings.IsBrandRequired = shop.IsBrandRequired;
+			settings.IsModelRequired = shop.IsModelRequired;
+			settings.IsYearRequired = shop.IsYearRequired;
+			settings.IsOrderTypeRequired = shop.IsOrderTypeRequired;
+			settings.IsTeamMemberSignatureEnabled = shop.IsTeamMemberSignatureEnabled;
+			settings.IsWarrantyHistoryEnabled = shop.IsWarrantyHistoryEnabled;
+			settings.IsOrderHistoryEnabled = shop.IsOrderHistoryEnabled;
 			new SqliteRepository<ReceptionSettings>().Save(settings);
 		}
 	}
