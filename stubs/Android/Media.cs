@@ -1,0 +1,178 @@
+// Stand-in for Android.Media, Android.Hardware, Android.Provider, Android.Database, Android.Net and
+// Android.Icu.Text of Mono.Android: no sound or camera device exists, playback finishes at once.
+using System;
+using Android.OS;
+
+namespace Android.Media
+{
+	public enum Stream
+	{
+		VoiceCall = 0,
+		System = 1,
+		Ring = 2,
+		Music = 3,
+		Alarm = 4,
+		Notification = 5
+	}
+
+	public enum SoundEffect
+	{
+		Standard = 5,
+		KeyClick = 0
+	}
+
+	public class AudioManager : Java.Lang.Object
+	{
+		public void PlaySoundEffect(SoundEffect effectType) { }
+	}
+
+	public class MediaPlayer : Java.Lang.Object
+	{
+		string _DataSource;
+		bool _Prepared;
+
+		public event EventHandler Completion;
+
+		public bool IsPlaying { get; private set; }
+		public Stream AudioStreamType { get; private set; } = Stream.Music;
+
+		public void SetAudioStreamType(Stream streamtype) => AudioStreamType = streamtype;
+
+		public void SetDataSource(string path) => _DataSource = path;
+
+		public void Prepare()
+		{
+			if (_DataSource == null || !System.IO.File.Exists(_DataSource))
+			{
+				throw new Java.IO.IOException("Prepare failed: " + _DataSource);
+			}
+			_Prepared = true;
+		}
+
+		/// <summary>No sound device: playback ends at once (Completion is posted to the main looper).</summary>
+		public void Start()
+		{
+			if (!_Prepared)
+			{
+				throw new Java.Lang.Exception("start called in state not prepared");
+			}
+			IsPlaying = true;
+			new Handler(Looper.MainLooper).Post(() =>
+			{
+				if (IsPlaying)
+				{
+					IsPlaying = false;
+					Completion?.Invoke(this, EventArgs.Empty);
+				}
+			});
+		}
+
+		public void Stop() => IsPlaying = false;
+		public void Pause() => IsPlaying = false;
+		public void Release() { IsPlaying = false; _Prepared = false; }
+		public void Reset() { Release(); _DataSource = null; }
+	}
+}
+
+namespace Android.Hardware
+{
+	public class Camera : Java.Lang.Object
+	{
+		public interface IAutoFocusCallback
+		{
+			void OnAutoFocus(bool success, Camera camera);
+		}
+
+		public interface IShutterCallback
+		{
+			void OnShutter();
+		}
+	}
+}
+
+namespace Android.Net
+{
+	public class Uri : Java.Lang.Object
+	{
+		readonly string _Value;
+
+		protected Uri(string value) { _Value = value; }
+
+		public static Uri Parse(string uriString) => new Uri(uriString);
+		public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
+
+		public string Scheme => _Value.Contains(":") ? _Value.Substring(0, _Value.IndexOf(':')) : null;
+		public string Path => System.Uri.TryCreate(_Value, UriKind.Absolute, out var u) ? u.AbsolutePath : _Value;
+		public override string ToString() => _Value;
+		public override bool Equals(object obj) => obj is Uri other && other._Value == _Value;
+		public override int GetHashCode() => _Value.GetHashCode();
+	}
+}
+
+namespace Android.Database
+{
+	public interface ICursor : IDisposable
+	{
+		int Count { get; }
+		int GetColumnIndexOrThrow(string columnName);
+		bool MoveToFirst();
+		bool MoveToNext();
+		string GetString(int columnIndex);
+		void Close();
+	}
+}
+
+namespace Android.Content
+{
+	public partial class ContentResolver
+	{
+		/// <summary>No content provider holds media on the stand-in: the query finds nothing.</summary>
+		public Android.Database.ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder) => null;
+	}
+}
+
+namespace Android.Provider
+{
+	public static class MediaStore
+	{
+		public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
+		public const string ActionVideoCapture = "android.media.action.VIDEO_CAPTURE";
+		public const string ExtraOutput = "output";
+		public const string ExtraDurationLimit = "android.intent.extra.durationLimit";
+
+		public static class Images
+		{
+			public static class Media
+			{
+				public static Android.Net.Uri ExternalContentUri { get; } = Android.Net.Uri.Parse("content://media/external/images/media");
+			}
+
+			public static class ImageColumns
+			{
+				public const string Data = "_data";
+				public const string Id = "_id";
+			}
+		}
+
+		public static class Video
+		{
+			public static class Media
+			{
+				public static Android.Net.Uri ExternalContentUri { get; } = Android.Net.Uri.Parse("content://media/external/video/media");
+			}
+
+			public static class VideoColumns
+			{
+				public const string Data = "_data";
+				public const string Id = "_id";
+			}
+		}
+	}
+}
+
+namespace Android.Icu.Text
+{
+	public class Transliterator : Java.Lang.Object
+	{
+	}
+}
