@@ -16,7 +16,7 @@ namespace WellaVik.AndroidUI.B4H
 	/// </summary>
 	public class B4HScanner
 	{
-		static NLog.Core.Logger _Logger = NLog.Core.LogManager.GetLogger(nameof(B4HScanner));
+		static ILogger _Logger = LogManager.GetLogger(nameof(B4HScanner));
 
 		/// <summary>
 		/// Фиксированная величина, которая отсекает ложные срабатывания

@@ -8,7 +8,6 @@ using Org.Json;
 using WellaVik.Common.Ioc;
 using WellaVik.Common.Logging;
 using WellaVik.Business.Logic;
-using NLog;
 using OrmTest;
 
 namespace WellaVik.AndroidUI.Interop
@@ -21,7 +20,7 @@ namespace WellaVik.AndroidUI.Interop
 	{
 		MixpanelAPI _MixpanelApi;
 		JSONObject _MixpanelProperties;
-		global::NLog.Core.Logger _Logger;
+		ILogger _Logger;
 
 
 		public void Init()
@@ -41,7 +40,7 @@ namespace WellaVik.AndroidUI.Interop
 			// init Mixpanel API
 			var app = (AppImplementation)IocHelper.Get<IApp>();
 			_MixpanelApi = MixpanelAPI.GetInstance(app.Context, WellaVik.Common.Constants.MixpanelApiKeys.Key);
-			_Logger = global::NLog.Core.LogManager.GetLogger("Mixpanel");
+			_Logger = LogManager.GetLogger("Mixpanel");
 		}
 
 		public void UpdateSuperProperties()

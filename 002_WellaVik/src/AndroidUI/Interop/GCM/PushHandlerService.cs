@@ -11,7 +11,6 @@ using WellaVik.Common.Ioc;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Logging;
 using Java.IO;
-using NLog;
 using PushSharp.Client;
 
 namespace WellaVik.AndroidUI.Interop.GCM
@@ -68,14 +67,14 @@ namespace WellaVik.AndroidUI.Interop.GCM
 		static object _Locker = new object();
 		public static string[] SENDER_IDS = new string[] { "YOUR_GCM_SENDER_ID" }; // See https://developers.google.com/mobile/add
 		public const string TAG = "PushSharp-GCM";
-		static global::NLog.Core.Logger _Logger;
+		static ILogger _Logger;
 
 		public PushHandlerBroadcastReceiver() : base()
 		{
 		}
 
 		// Lazily creates the logger under a lock so concurrent callers share one instance.
-		static global::NLog.Core.Logger CurrentLogger
+		static ILogger CurrentLogger
 		{
 			get
 			{
@@ -83,7 +82,7 @@ namespace WellaVik.AndroidUI.Interop.GCM
 				{
 					if (_Logger == null)
 					{
-						_Logger = global::NLog.Core.LogManager.GetLogger(nameof(PushHandlerService));
+						_Logger = LogManager.GetLogger(nameof(PushHandlerService));
 					}
 					return _Logger;
 				}
@@ -102,9 +101,9 @@ namespace WellaVik.AndroidUI.Interop.GCM
 	public static class PushHandlerInitializer
 	{
 		static object _Locker = new object();
-		static global::NLog.Core.Logger _Logger;
+		static ILogger _Logger;
 
-		static global::NLog.Core.Logger CurrentLogger
+		static ILogger CurrentLogger
 		{
 			get
 			{
@@ -112,7 +111,7 @@ namespace WellaVik.AndroidUI.Interop.GCM
 				{
 					if (_Logger == null)
 					{
-						_Logger = global::NLog.Core.LogManager.GetLogger(nameof(PushHandlerService));
+						_Logger = LogManager.GetLogger(nameof(PushHandlerService));
 					}
 					return _Logger;
 				}
@@ -153,9 +152,9 @@ namespace WellaVik.AndroidUI.Interop.GCM
 	public class PushHandlerService : PushHandlerServiceBase
 	{
 		static object _Locker = new object();
-		static global::NLog.Core.Logger _Logger;
+		static ILogger _Logger;
 
-		static global::NLog.Core.Logger CurrentLogger
+		static ILogger CurrentLogger
 		{
 			get
 			{
@@ -163,7 +162,7 @@ namespace WellaVik.AndroidUI.Interop.GCM
 				{
 					if (_Logger == null)
 					{
-						_Logger = global::NLog.Core.LogManager.GetLogger(nameof(PushHandlerService));
+						_Logger = LogManager.GetLogger(nameof(PushHandlerService));
 					}
 					return _Logger;
 				}

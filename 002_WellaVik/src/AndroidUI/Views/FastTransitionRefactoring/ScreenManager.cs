@@ -1,12 +1,12 @@
 using System;
 using Android.OS;
 using Android.Views;
-using Android.Views.Animations;
+using global::Android.Views.Animations;
 using Android.Widget;
 using WellaVik.Business.States;
 using WellaVik.Common.Ioc;
 using WellaVik.Business.Service;
-using View = Android.Views.View;
+using View = global::Android.Views.View;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Interfaces;
 
@@ -14,9 +14,9 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
 {
     public class ScreenManager
     {
-        public Android.App.Activity ParentActivity { get; private set; }
+        public global::Android.App.Activity ParentActivity { get; private set; }
 
-        public ScreenManager(Android.App.Activity activity)
+        public ScreenManager(global::Android.App.Activity activity)
         {
             this.ParentActivity = activity;
             _ScreenFactory = IocHelper.Get<ScreenFactory>();
@@ -385,7 +385,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         #endregion
 
         #region Animations
-        private void ShowAnimation_AnimationEnd(object sender, Android.Views.Animations.Animation.AnimationEndEventArgs e)
+        private void ShowAnimation_AnimationEnd(object sender, global::Android.Views.Animations.Animation.AnimationEndEventArgs e)
         {
             // AnimationEnd can fire while the view hierarchy is still mid-draw, so completion is
             // posted to the UI thread rather than run inline; show completes before hide so the
@@ -404,7 +404,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             s.AnimationEnd -= ShowAnimation_AnimationEnd;
         }
 
-        private void HideAnimation_AnimationEnd(object sender, Android.Views.Animations.Animation.AnimationEndEventArgs e)
+        private void HideAnimation_AnimationEnd(object sender, global::Android.Views.Animations.Animation.AnimationEndEventArgs e)
         {
             var s = (Animation)sender;
             s.AnimationEnd -= HideAnimation_AnimationEnd;

@@ -14,8 +14,8 @@ namespace WellaVik.AndroidUI.Views.History
 	{
 		private EventHandler _OnClickAction;
 
-		Android.Widget.LinearLayout rlContainer;
-		public Android.Views.View rlRoot;
+		global::Android.Widget.LinearLayout rlContainer;
+		public global::Android.Views.View rlRoot;
 		ImageView imgAdd;
 		TextView lblCaption;
 		TextView lblHint;

@@ -18,8 +18,8 @@ namespace WellaVik.AndroidUI.Views.ToolsAndSetings.Settings.GoPro
     public class GoProCamItemView : ItemTemplateBase<GoProCamItemModel>
     {
         private TextView lblCaption;
-        private Android.Views.View vwConnected;
-        private Android.Views.View vwAutoconnect;
+        private global::Android.Views.View vwConnected;
+        private global::Android.Views.View vwAutoconnect;
 
         public GoProCamItemView(Context context) : base(context, Resource.Layout.go_pro_cam_item)
         {
@@ -47,8 +47,8 @@ namespace WellaVik.AndroidUI.Views.ToolsAndSetings.Settings.GoPro
             base.SetupDataModel(model);
             lblCaption.Text = model.Name;
             // Gone rather than Invisible, so a missing marker takes no space in the row.
-            vwConnected.Visibility = model.Connected ? Android.Views.ViewStates.Visible : Android.Views.ViewStates.Gone;
-            vwAutoconnect.Visibility = model.Autoconnect ? Android.Views.ViewStates.Visible : Android.Views.ViewStates.Gone;
+            vwConnected.Visibility = model.Connected ? global::Android.Views.ViewStates.Visible : global::Android.Views.ViewStates.Gone;
+            vwAutoconnect.Visibility = model.Autoconnect ? global::Android.Views.ViewStates.Visible : global::Android.Views.ViewStates.Gone;
         }
 
         private void View_Click(object sender, EventArgs e)
