@@ -9,7 +9,7 @@ namespace WellaVik.AndroidUI.Controls
 {
     public static class UIViewHepers
     {
-        public static void SetFrame(View view, RectangleF frame)
+        public static void SetFrame(this View view, RectangleF frame)
         {
             // A view with no parameters gets wrap-content RelativeLayout parameters so the margin
             // cast below has something to work on.
@@ -192,7 +192,7 @@ namespace WellaVik.AndroidUI.Controls
         }
     }
 
-    public abstract class CmViewWrapper : UIViewBase
+    public abstract class CmViewWrapper : UIView
     {
         protected abstract global::Android.Views.View CreateInnerView();
 

@@ -61,7 +61,7 @@ namespace WellaVik.AndroidUI.Interop
             intent.PutExtra(objectKey, argXml);
         }
 
-        public static void SetModelCreationArgToIntent(Intent intent, object args)
+        public static void SetModelCreationArgToIntent(this Intent intent, object args)
         {
             SetObjectToIntent(intent, args, ArgTypeNameKey, SerializedArgKey);
         }

@@ -7,6 +7,7 @@ namespace App3.Controls.ContentControls
 	{
 		InConstructor,
 		OnLayout,
-		Custom
+		Custom,
+		All
 	}
 }

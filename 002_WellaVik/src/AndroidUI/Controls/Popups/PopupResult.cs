@@ -6,6 +6,7 @@ namespace WellaVik.AndroidUI.Controls.Popups {
         No,
         Cancel,
         Success,
-        Error
+        Error,
+        Negative
     }
 }

@@ -8,6 +8,7 @@ namespace WellaVik.DataContract.Other
         NotPromptedYet,
         Rated,
         DontAskAgain,
-        RemindLater
+        RemindLater,
+        NotNow
     }
 }

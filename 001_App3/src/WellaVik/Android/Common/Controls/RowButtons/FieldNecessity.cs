@@ -5,6 +5,6 @@ namespace WellaVik.Android.Common.Controls.RowButtons
 	/// </summary>
 	public enum FieldNecessity
 	{
-		Required, Optional
+		Required, Optional, None
 	}
 }

@@ -25,7 +25,7 @@ using PointF = WellaVik.Common.Drawings.PointF;
 
 namespace WellaVik.AndroidUI.Views.Inspection.ItemDetails.Media.Overlays
 {
-  public class ImageOverlayCanvas:UIViewBase
+  public class ImageOverlayCanvas:UIView
   {
     private PhotoOverlayCanvasViewModel _ViewModel;
 

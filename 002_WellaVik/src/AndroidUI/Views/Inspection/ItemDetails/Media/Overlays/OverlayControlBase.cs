@@ -12,7 +12,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.ItemDetails.Media.Overlays
     /// <summary>
     /// Base class for Resizable, Moveable image overlays (rectangle, circle, etc...)
     /// </summary>
-    public abstract class OverlayControlBase : Controls.UIViewBase
+    public abstract class OverlayControlBase : Controls.UIView
     {
         public PhotoOverlayModelBase OverlayModel { get; private set; }
         public ImageOverlayCanvas OverlayCanvas { get; private set; }
