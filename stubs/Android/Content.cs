@@ -53,6 +53,7 @@ namespace Android.Content
 						AudioService => new Android.Media.AudioManager(),
 						PowerService => new Android.OS.PowerManager(),
 						WindowService => new WindowManagerImpl(),
+						InputMethodService => new Android.Views.InputMethods.InputMethodManager(),
 						_ => null
 					};
 					_Services[name] = service;

@@ -156,6 +156,7 @@ namespace Android.Views
 		public int ScrollX { get; set; }
 		public int ScrollY { get; set; }
 		public Android.Graphics.Drawables.Drawable Background { get; set; }
+		public IBinder WindowToken => null;
 
 		public virtual bool Pressed
 		{

@@ -61,6 +61,7 @@ namespace Android.Widget
 		public TextPaint Paint { get; } = new TextPaint();
 		public InputTypes InputType { get; set; } = InputTypes.ClassText;
 		public ImeAction ImeOptions { get; set; }
+		public bool ShowSoftInputOnFocus { get; set; } = true;
 		public GravityFlags Gravity { get; set; }
 		public int SelectionStart { get; private set; }
 		public int SelectionEnd { get; private set; }
@@ -142,7 +143,6 @@ namespace Android.Widget
 		public EditText(Context context) : base(context) { }
 		public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
-		public bool ShowSoftInputOnFocus { get; set; } = true;
 		public void SelectAll() => SetSelection(0, Length());
 	}
 

@@ -7,7 +7,7 @@ using Android.Views;
 
 using App3.Interfaces;
 
-using WellaVik.Android.Common.Controls.Base;
+using App3.Controls.ContentControls;
 
 using System;
 
