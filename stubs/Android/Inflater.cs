@@ -398,6 +398,10 @@ namespace Android.Views
 			{
 				lock (_TypesLock)
 				{
+					if (refresh)
+					{
+						LoadReferencedAssemblies();
+					}
 					var count = AppDomain.CurrentDomain.GetAssemblies().Length;
 					if (_ViewTypes == null || (refresh && count != _AssemblyCount))
 					{
@@ -412,6 +416,39 @@ namespace Android.Views
 						}
 					}
 					return _ViewTypes;
+				}
+			}
+		}
+
+		/// <summary>Loads the assemblies beside the app and those the loaded ones reference, so views of a not yet used assembly are found.</summary>
+		static void LoadReferencedAssemblies()
+		{
+			var seen = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+			foreach (var file in System.IO.Directory.GetFiles(AppContext.BaseDirectory, "*.dll").Where(f => !seen.Contains(Path.GetFileNameWithoutExtension(f))))
+			{
+				try
+				{
+					Assembly.LoadFrom(file);
+				}
+				catch (Exception)
+				{
+				}
+			}
+			var pending = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic));
+			while (pending.Count > 0)
+			{
+				foreach (var name in pending.Dequeue().GetReferencedAssemblies())
+				{
+					if (seen.Add(name.Name))
+					{
+						try
+						{
+							pending.Enqueue(Assembly.Load(name));
+						}
+						catch (Exception)
+						{
+						}
+					}
 				}
 			}
 		}
