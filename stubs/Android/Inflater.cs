@@ -201,7 +201,13 @@ namespace Android.Content.Res
 				text = text.Substring(colon + 1);
 			}
 			var slash = text.IndexOf('/');
-			return slash < 0 ? -1 : GetId(text.Substring(0, slash).ToLowerInvariant(), text.Substring(slash + 1));
+			if (slash < 0)
+			{
+				return -1;
+			}
+			var kind = text.Substring(0, slash).ToLowerInvariant();
+			kind = kind == "dimen" ? "dimension" : kind == "attr" ? "attribute" : kind;
+			return GetId(kind, text.Substring(slash + 1).Replace('.', '_'));
 		}
 
 		public static string GetLayoutFile(int id) => GetFile("layout", id);
