@@ -186,6 +186,14 @@ namespace Android.Widget
 		public ImageButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
 	}
 
+	public class ProgressBar : View
+	{
+		public ProgressBar(Context context) : base(context) { }
+		public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		public bool Indeterminate { get; set; } = true;
+		public int Progress { get; set; }
+	}
+
 	public class FrameLayout : ViewGroup
 	{
 		public FrameLayout(Context context) : base(context) { }

@@ -6,5 +6,13 @@ namespace WellaVik.AndroidUI
 {
 	public partial class Resource
 	{
+		public partial class Id
+		{
+			public const int pbLoading = 0x7f010000;
+		}
+		public partial class Layout
+		{
+			public const int cm_loading_panel = 0x7f020000;
+		}
 	}
 }
