@@ -23,7 +23,7 @@ using WellaVik.AndroidUI.Views.Inspection.Signature;
 using WellaVik.AndroidUI.Views.Inspection.ItemDetails.Media;
 using WellaVik.Android.Common.Controls;
 using WellaVik.Android.Common.Controls.RowButtons;
-using WellaVik.Android.Common.Helpers.CustomControlHelper;
+using static WellaVik.Android.Common.Helpers.CustomControlHelper;
 using WellaVik.Business.ApplicationState.QueryStack.Services;
 using WellaVik.Business.Core.Enums;
 using WellaVik.Business.Inspections.QueryStack.Services.VehicleInfo.Enums;
