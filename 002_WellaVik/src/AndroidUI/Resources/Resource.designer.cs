@@ -6,13 +6,25 @@ namespace WellaVik.AndroidUI
 {
 	public partial class Resource
 	{
+		public partial class Attribute
+		{
+			public const int leftButtonText = 0x7f010000;
+			public const int rightButtonText = 0x7f010001;
+			public const int titleText = 0x7f010002;
+		}
 		public partial class Id
 		{
-			public const int pbLoading = 0x7f010000;
+			public const int btnLeftButton = 0x7f020000;
+			public const int btnRightButton = 0x7f020001;
+			public const int lblHeaderText = 0x7f020002;
+			public const int lblTitle = 0x7f020003;
+			public const int pbLoading = 0x7f020004;
 		}
 		public partial class Layout
 		{
-			public const int cm_loading_panel = 0x7f020000;
+			public const int cm_header_section_collapced = 0x7f030000;
+			public const int cm_loading_panel = 0x7f030001;
+			public const int cm_nav_bar_text_title_text = 0x7f030002;
 		}
 	}
 }
