@@ -38,5 +38,10 @@ namespace OrmTest
 			Vin = vin;
 			VinSetDtm = now;
 		}
+
+		/// <summary>
+		/// Server id of the original of a shared inspection; null for one begun on this device.
+		/// </summary>
+		public int? OriginalInspectionId { get; set; }
 	}
 }
