@@ -8,5 +8,10 @@ namespace OrmTest
 		public int InspectionSystemId { get; set; }
 		[Indexed]
 		public int InspectionTypeId { get; set; }
+		public int OrderIndex { get; set; }
+		/// <summary>
+		/// The template's details text for the type in this system.
+		/// </summary>
+		public string Details { get; set; }
 	}
 }

@@ -60,15 +60,13 @@ public static class ManufacturerApprovedTemplateLogic
 
     static void ApplyManufacturerApprovedTemplate(ManufacturerApprovedTemplateDetails manufacturerApprovedTemplateDetails, ManufacturerApprovedTemplate serverManufacturerApprovedTemplate)
     {
-        InspectionFormTemplateLogic.GetByServerId(serverManufacturerApprovedTemplate.InspectionFormTemplateId);
-        var newInspectionFormTemplate = new InspectionFormTemplate
-        {
-            InspectionFormTemplateName = CmMessages.ManufacturerApprovedTemplate.DefaultText,
-            IsManufacturerApprovedTemplate = true,
-            ServerTemplateId = serverManufacturerApprovedTemplate.InspectionFormTemplateId
-        };
-        // The new template is never saved here, so the Id copied is the one it holds at
-        // construction.
+        // The template is the stored one of that server id, else it is stored with the systems
+        // the server sent, so the details link a saved template.
+        var newInspectionFormTemplate = InspectionFormTemplateLogic.GetByServerId(serverManufacturerApprovedTemplate.InspectionFormTemplateId)
+            ?? InspectionFormTemplateLogic.CreateOrChange(serverManufacturerApprovedTemplate.InspectionFormTemplateId,
+                CmMessages.ManufacturerApprovedTemplate.DefaultText, null, true,
+                (serverManufacturerApprovedTemplate.InspectionFormSystemList ?? new List<InspectionFormSystem>()).Select(x => (x.InspectionFormSystemName,
+                    (x.RepairTypeList ?? new List<RepairType>()).Select(t => (t.RepairId, t.RepairName, t.Details)))));
         manufacturerApprovedTemplateDetails.InspectionFormTemplateId = newInspectionFormTemplate.Id;
         Save(manufacturerApprovedTemplateDetails);
     }

@@ -1,9 +1,12 @@
 using System.Runtime.Serialization;
+using RepairLibrary.DataContract.API.Mobile.New;
 
 namespace WellaVik.WcfClient.Dto.SharedInspections
 {
     [DataContract]
-    public class InspectionDataInfo
+    public class InspectionDataInfo : MobileApiRequest
     {
+        [DataMember]
+        public int InspectionId { get; set; }
     }
 }

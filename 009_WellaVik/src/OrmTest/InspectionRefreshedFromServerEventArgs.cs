@@ -1,0 +1,12 @@
+namespace OrmTest
+{
+	public class InspectionRefreshedFromServerEventArgs : EventArgs
+	{
+		public InspectionRefreshedFromServerEventArgs(string roNumber)
+		{
+			RoNumber = roNumber;
+		}
+
+		public string RoNumber { get; }
+	}
+}
