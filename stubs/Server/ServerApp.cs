@@ -12,6 +12,8 @@ using WellaVik.DataContract.WebApi.RealTimeNotifications.Requests;
 using WellaVik.DataContract.WebApi.TowerStatus.Dto;
 using WellaVik.DataContract.WebApi.VehicleInfo.Dto;
 using WellaVik.DataContract.WebApi.Warranties.Dto;
+using WellaVik.WcfClient.Dto.Estimates;
+using WellaVik.WcfClient.Dto.SharedInspections;
 
 namespace WellaVik.Stubs.Server;
 
@@ -59,6 +61,14 @@ public static class ServerApp
 		Cm<SetPhaseRequest>("SetOrderPhase", state.SetOrderPhase);
 		Cm<ContactUsInfo>("ContactUs", state.ContactUs);
 		Cm<DevicePushNotificationKeyInfo>("SetDevicePushNotificationKey", state.SetDevicePushNotificationKey);
+		Cm<Empty>("GetTypesAndTemplates", _ => state.GetTypesAndTemplates());
+		Cm<Empty>("GetItemJobKeywords", _ => state.GetItemJobKeywords());
+		Cm<GetItemJobHierarchyInfo>("GetItemJobHierarchy", state.GetItemJobHierarchy);
+		Cm<SearchInspectionInfo>("SearchInspection", state.SearchInspection);
+		Cm<InspectionDataInfo>("GetInspectionData", state.GetInspectionData);
+		Cm<GetRepairOrderByVinInfo>("GetRepairOrderByVin", state.GetRepairOrderByVin);
+		Cm<Empty>("GetPauseReasonList", _ => state.GetPauseReasonList());
+		Cm<Empty>("GetPhaseList", _ => state.GetPhaseList());
 
 		// Web API.
 		Map<Empty>(app, "vehicle-reception/order-type-list", (_, _) => state.GetOrderTypes());
