@@ -59,6 +59,8 @@ public static class ServerApp
 		Cm<SetPhaseRequest>("SetOrderPhase", state.SetOrderPhase);
 		Cm<ContactUsInfo>("ContactUs", state.ContactUs);
 		Cm<DevicePushNotificationKeyInfo>("SetDevicePushNotificationKey", state.SetDevicePushNotificationKey);
+		Cm<Empty>("GetVehicleMakeList", _ => state.GetVehicleMakeList());
+		Map<CmApiVechicleInfoRequest>(app, "VinQuery", (r, _) => state.DecodeVin(r.Vin));
 
 		// Web API.
 		Map<Empty>(app, "vehicle-reception/order-type-list", (_, _) => state.GetOrderTypes());

@@ -37,21 +37,21 @@ namespace WellaVik.Business.Inspections.QueryStack.Services.CustomerSearch
         {
             // Empty strings, not nulls, go to the web service for the two fields not searched on;
             // an unmatched search property sends all three empty.
-            string customerMobilePhone = "", customerLastName = "", customerId = "";
+            string vin = "", plates = "", mobile = "";
             switch (searchProperty)
             {
-                case VehicleInfoSearchProperty.PhoneNumber:
-                    customerMobilePhone = query;
+                case VehicleInfoSearchProperty.Vin:
+                    vin = query;
                     break;
-                case VehicleInfoSearchProperty.LastName:
-                    customerLastName = query;
+                case VehicleInfoSearchProperty.Plates:
+                    plates = query;
                     break;
-                case VehicleInfoSearchProperty.CustomerId:
-                    customerId = query;
+                case VehicleInfoSearchProperty.Mobile:
+                    mobile = query;
                     break;
             }
 
-            var result = await _webService.Search(customerMobilePhone, customerLastName, customerId);
+            var result = await _webService.Search(vin, plates, mobile);
 
             // A null response yields null, the same as a failure.
             return result?.Customers;
