@@ -60,6 +60,7 @@ public static class ServerApp
 		Cm<ContactUsInfo>("ContactUs", state.ContactUs);
 		Cm<DevicePushNotificationKeyInfo>("SetDevicePushNotificationKey", state.SetDevicePushNotificationKey);
 		Cm<Empty>("GetVehicleMakeList", _ => state.GetVehicleMakeList());
+		Cm<GetRepairOrderByVinInfo>("GetRepairOrderByVin", state.GetRepairOrderByVin);
 		Map<CmApiVechicleInfoRequest>(app, "VinQuery", (r, _) => state.DecodeVin(r.Vin));
 
 		// Web API.

@@ -43,5 +43,13 @@ namespace OrmTest
 		/// Server id of the original of a shared inspection; null for one begun on this device.
 		/// </summary>
 		public int? OriginalInspectionId { get; set; }
+
+		/// <summary>
+		/// Reception data sent when the order is created: the tower (cone) number, the order type and
+		/// the promised delivery.
+		/// </summary>
+		public string Tower { get; set; }
+		public string OrderTypeKey { get; set; }
+		public DateTime? DeliveryDate { get; set; }
 	}
 }
