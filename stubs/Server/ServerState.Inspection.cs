@@ -1,6 +1,5 @@
 // Stand-in for the app's back-ends: answers of the inspection operations, computed from the seed.
 using RepairLibrary.DataContract.API.Mobile.New;
-using WellaVik.DataContract.Api.Mobile.New;
 using WellaVik.DataContract.Api.New;
 using WellaVik.WcfClient.Dto.Estimates;
 using WellaVik.WcfClient.Dto.SharedInspections;
@@ -57,27 +56,6 @@ public partial class ServerState
 	{
 		return _seed.SharedInspections.FirstOrDefault(i => i.InspectionId == info?.InspectionId)
 			?? Fail<InspectionDataResult>(MobileApiErrorCode.NotFound, "No inspection " + info?.InspectionId);
-	}
-
-	/// <summary>
-	/// The customer and vehicle of the latest order of the VIN.
-	/// </summary>
-	public GetRepairOrderByVinResult GetRepairOrderByVin(GetRepairOrderByVinInfo info)
-	{
-		lock (_lock)
-		{
-			var order = _seed.Orders.Where(o => Same(o.Vin, info?.Vin)).OrderBy(o => o.OrderDate).LastOrDefault();
-			return order == null
-				? Fail<GetRepairOrderByVinResult>(MobileApiErrorCode.NotFound, "No order for " + info?.Vin)
-				: new GetRepairOrderByVinResult
-				{
-					RepairOrder = new RepairOrderByVin
-					{
-						ConsumerFirstName = order.FirstName, ConsumerLastName = order.LastName, MobileNumber = order.MobilePhone, Email = order.Email,
-						Make = order.Brand, Model = order.Model, Year = order.Year, Plates = order.Plates
-					}
-				};
-		}
 	}
 
 	public GetPauseReasonListResult GetPauseReasonList()
