@@ -66,5 +66,22 @@ ORDER BY
 				return DbContext.DB.Query<ShortInspectionItemInfo>(query, (int)MediaFileType.Audio, (int)MediaFileType.Audio, inspectionId);
 			}
 		}
+
+		/// <summary>
+		/// A new item of the type, Pending until it is sent, created by the signed-in user.
+		/// </summary>
+		public static InspectionItem Create(int inspectionId, int inspectionTypeId, InspectionItemPriority priority)
+		{
+			var item = new InspectionItem
+			{
+				InspectionId = inspectionId,
+				InspectionTypeId = inspectionTypeId,
+				Priority = priority,
+				Status = InspectionItemStatus.Pending,
+				CreatedServerUserId = UserLogic.CurrentUser?.ServerUserId ?? 0
+			};
+			Save(item);
+			return item;
+		}
 	}
 }

@@ -1,5 +1,4 @@
 using WellaVik.Business;
-using WellaVik.Common.Errors;
 using WellaVik.DataContract;
 using WellaVik.WcfClient;
 

@@ -4,20 +4,13 @@ using WellaVik.Business.Synchronization.CommandStack;
 using WellaVik.Common.Constants;
 using WellaVik.Common.Ioc;
 using WellaVik.Common.Helpers;
-using WellaVik.UiController.Blocking;
 using WellaVik.UiController.Models.Base;
  using WellaVik.Business;
  using WellaVik.Business.ApplicationState;
- using WellaVik.Business.ApplicationState.QueryStack;
  using WellaVik.Business.Inspections.CommandStack;
  using WellaVik.Business.Inspections.QueryStack;
  using WellaVik.Common;
- using WellaVik.Common.InterfaceMockups;
  using WellaVik.DataContract;
- using WellaVik.UiController.Blocking.Queue;
- using WellaVik.UiController.UiHandlers;
- using WellaVik.UiController.View;
- using WellaVik.UiController.View.MenuSystem;
 
 namespace OrmTest;
 

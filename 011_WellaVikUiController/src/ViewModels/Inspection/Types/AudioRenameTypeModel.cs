@@ -1,15 +1,12 @@
 namespace WellaVik.UiController.ViewModels.Inspection.Types
 {
     using global::WellaVik.Common.Interfaces;
+    using global::OrmTest;
 
     using WellaVik.Business;
     using WellaVik.Business.Logic;
     using WellaVik.Common.Drawings;
-    using WellaVik.Common.Extensions;
     using WellaVik.Common.Helpers;
-    using WellaVik.Common.Resources;
-    using WellaVik.Common.Services;
-    using WellaVik.UiController.DrawingItems.Images;
     using WellaVik.UiController.Helpers;
     using WellaVik.UiController.Interfaces;
     using WellaVik.UiController.Models.Base;

@@ -3,18 +3,14 @@ namespace WellaVik.UiController.ViewModels.Inspection.Types
     using System;
 
     using global::WellaVik.Common.Interfaces;
+    using global::OrmTest;
 
     using WellaVik.Business;
     using WellaVik.Business.Inspections.QueryStack.Estimates.Dto;
-    using WellaVik.Business.Inspections.QueryStack.Jobs;
     using WellaVik.Business.Logic;
     using WellaVik.Business.Logic.Inspections.Estimates;
     using WellaVik.Common.Drawings;
-    using WellaVik.Common.Extensions;
     using WellaVik.Common.Helpers;
-    using WellaVik.Common.Resources;
-    using WellaVik.Common.Services;
-    using WellaVik.UiController.DrawingItems.Images;
     using WellaVik.UiController.Helpers;
     using WellaVik.UiController.Models.Base;
 

@@ -2,6 +2,7 @@ namespace WellaVik.UiController.ViewModels.Inspection.UploadNotifications.DataMo
 {
     using global::WellaVik.Business;
     using global::WellaVik.Business.Logic;
+    using global::OrmTest;
 
     /// <summary>
     /// Team member row for picking who receives upload notifications; read-only fields pass

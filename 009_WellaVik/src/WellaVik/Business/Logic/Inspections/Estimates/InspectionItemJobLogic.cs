@@ -37,5 +37,13 @@ namespace WellaVik.Business.Logic.Inspections.Estimates
                 DbContext.DB.Execute("DELETE FROM InspectionItemJob WHERE InspectionItemId IN (SELECT Id FROM InspectionItem WHERE InspectionId = ?)", inspectionId);
             }
         }
+
+        public static void DeleteJobsByInspectionItemId(int inspectionItemId)
+        {
+            lock (DbContext.Locker)
+            {
+                DbContext.DB.Execute("DELETE FROM InspectionItemJob WHERE InspectionItemId = ?", inspectionItemId);
+            }
+        }
     }
 }
