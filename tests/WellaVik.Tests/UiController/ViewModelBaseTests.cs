@@ -10,7 +10,7 @@ namespace WellaVik.Tests.UiController
 {
 	public class ViewModelBaseTests
 	{
-		private class InlineRunner : IBackgroundThreadRunner
+		internal class InlineRunner : IBackgroundThreadRunner
 		{
 			public List<string> Calls { get; } = new List<string>();
 
