@@ -93,9 +93,9 @@ namespace OrmTest
 		}
 
 		/// <summary>
-		/// The shop's templates for the edited inspection, and its manufacturer-approved one: the
-		/// stored template once the server gave one, else an unsaved (fake) entry holding the
-		/// details of the search so far.
+		/// The shop's templates for the edited inspection, and (where the shop uses them) its
+		/// manufacturer-approved one: the stored template once the server gave one, else an unsaved
+		/// (fake) entry holding the details of the search so far.
 		/// </summary>
 		public static IList<InspectionFormTemplate> GetForCurrentlyEditedInspection(out InspectionFormTemplate selected)
 		{
@@ -116,7 +116,8 @@ namespace OrmTest
 				};
 			}
 			manufacturerTemplate.ManufacturerApprovedTemplateDetails = details;
-			templates.Insert(0, manufacturerTemplate);
+			if (AppStateLogic.Instance.UseManufacturerApprovedTemplateFeature || inspection.IsManufacturerApprovedTemplateSelected)
+				templates.Insert(0, manufacturerTemplate);
 
 			selected = inspection.IsManufacturerApprovedTemplateSelected
 				? manufacturerTemplate
