@@ -38,5 +38,18 @@ namespace OrmTest
 			Vin = vin;
 			VinSetDtm = now;
 		}
+
+		/// <summary>
+		/// Server id of the original of a shared inspection; null for one begun on this device.
+		/// </summary>
+		public int? OriginalInspectionId { get; set; }
+
+		/// <summary>
+		/// Reception data sent when the order is created: the tower (cone) number, the order type and
+		/// the promised delivery.
+		/// </summary>
+		public string Tower { get; set; }
+		public string OrderTypeKey { get; set; }
+		public DateTime? DeliveryDate { get; set; }
 	}
 }
