@@ -12,10 +12,5 @@ namespace OrmTest
         {
             return Call<VehicleMakeListResult>(nameof(GetVehicleMakeList), null);
         }
-
-        public GetRepairOrderByVinResult GetRepairOrderByVin(GetRepairOrderByVinInfo vinInfo)
-        {
-            return Call<GetRepairOrderByVinResult>(nameof(GetRepairOrderByVin), vinInfo);
-        }
     }
 }
