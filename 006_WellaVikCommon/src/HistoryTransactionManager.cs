@@ -41,5 +41,20 @@ namespace WellaVik.Common
 			else
 				_Steps.Push(new List<IRevertableCommand> { command });
 		}
+
+		/// <summary>
+		/// Reverts the last step, its commands in reverse order; a started transaction is committed
+		/// first, so an undo during a gesture reverts the gesture so far. False when nothing is left.
+		/// </summary>
+		public bool Undo()
+		{
+			CommitTransaction();
+			if (_Steps.Count == 0)
+				return false;
+			List<IRevertableCommand> step = _Steps.Pop();
+			for (int i = step.Count - 1; i >= 0; i--)
+				step[i].Undo();
+			return true;
+		}
 	}
 }

@@ -23,6 +23,8 @@ namespace WellaVik.Common.Constants
 			public const string InitializingCaption = "Initializing...";
 			public const string PleaseWaitCaption = "Please wait...";
 			public const string RecordingCaption = "Recording...";
+			/// <summary>{0} number of the note in its inspection.</summary>
+			public const string DefaultNameFormat = "Audio note {0}";
 		}
 
 		public static class Camera

@@ -10,15 +10,11 @@ using System;
 using System.Linq.Expressions;
 using System;
 using WellaVik.Common;
-using WellaVik.Common.MessageDialog;
-using WellaVik.UiController.Commands;
 using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.ViewModels.Inspection.ItemDetails.Media;
 using WellaVik.UiController.Models.Base;
 using OrmTest;
-using WellaVik.Common.Services;
 using WellaVik.Common.Constants;
-using WellaVik.Business.Inspections.Logics;
 
 #endregion
 
