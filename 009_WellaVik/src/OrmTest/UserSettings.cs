@@ -13,6 +13,7 @@ namespace OrmTest
 		public int SelectedInspectionFormTemplateId { get; set; }
 		public int SelectedHistoryUserId { get; set; }
 		public int PhotoPreviewHeight { get; set; }
+		public int PhotoPreviewWidth { get; set; }
 		public string DefaultMake { get; set; }
 		public string SavedGoProCamNamesCsv { get; set; }
 		public InspectionItemPriority DefaultPriorityForFullInspection { get; set; }

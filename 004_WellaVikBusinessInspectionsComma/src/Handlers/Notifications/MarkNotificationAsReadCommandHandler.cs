@@ -9,7 +9,6 @@ namespace WellaVik.Business.Inspections.CommandStack.Handlers.Notifications
     using WellaVik.Common.Logging;
     using WellaVik.DataContract.WebApi.RealTimeNotifications;
     using WellaVik.Infrastructure.Messaging;
-    using WellaVik.Shared;
 
     using OrmTest;
 

@@ -3,7 +3,6 @@ using WellaVik.Business.Inspections.CommandStack.Messages.Events.Offers;
 using WellaVik.Business.Inspections.QueryStack.Services.Offers;
 using WellaVik.DataContract.WebApi.Offers.Dto;
 using WellaVik.Infrastructure.Messaging;
-using WellaVik.UiController.Models.Appointments.CreateUpdatePanel;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.ViewModels.Base;
 

@@ -51,20 +51,14 @@ namespace WellaVik.UiController.ViewModels.Main.Settings
                 OnPropertyChanged(nameof(UseAutoFocusAssist));
             }
         }
-        /// <summary>
-        /// This property reads and writes Settings.PhotoPreviewHeight, so it always mirrors
-        /// PhotoPreviewHeight.
-        /// </summary>
         public int PhotoPreviewWidth
         {
-            get { return Settings.PhotoPreviewHeight; }
+            get { return Settings.PhotoPreviewWidth; }
             set
             {
-                if (Settings.PhotoPreviewHeight == value) return;
+                if (Settings.PhotoPreviewWidth == value) return;
 
-                Settings.PhotoPreviewHeight = value;
-                // Only this property's name is raised, so a binding on PhotoPreviewHeight is not
-                // told that the shared value changed.
+                Settings.PhotoPreviewWidth = value;
                 OnPropertyChanged(nameof(PhotoPreviewWidth));
             }
         }

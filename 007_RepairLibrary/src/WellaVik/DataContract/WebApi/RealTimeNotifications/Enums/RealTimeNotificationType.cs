@@ -2,5 +2,7 @@ namespace WellaVik.DataContract.WebApi.RealTimeNotifications.Enums
 {
     public enum RealTimeNotificationType
     {
+        Appointment,
+        Order
     }
 }
