@@ -179,6 +179,23 @@ namespace WellaVik.Common.Constants
 			/// <summary>{0} order number.</summary>
 			public const string TowerInUsePopupMessage = "This tower is already used by order {0}.";
 			public const string TowerInUsePopupTitle = "Tower in use";
+
+			/// <summary>Names of the reception fields in the validation message.</summary>
+			public static class Fields
+			{
+				public const string DeliveryDate = "Delivery date";
+				public const string DeliverySignature = "Delivery signature";
+				public const string DeliveryTime = "Delivery time";
+				public const string Make = "Make";
+				public const string Mileage = "Mileage";
+				public const string Model = "Model";
+				public const string Plates = "Plates";
+				public const string RoNumber = "RO number";
+				public const string Signature = "Customer signature";
+				public const string Tower = "Tower";
+				public const string Vin = "VIN";
+				public const string Year = "Year";
+			}
 		}
 
 		public static class RepairTypeCategory

@@ -12,5 +12,10 @@ namespace OrmTest
         {
             return Call<VehicleMakeListResult>(nameof(GetVehicleMakeList), null);
         }
+
+        public GetRepairOrderByVinResult GetRepairOrderByVin(GetRepairOrderByVinInfo vinInfo)
+        {
+            return Call<GetRepairOrderByVinResult>(nameof(GetRepairOrderByVin), vinInfo);
+        }
     }
 }

@@ -1,14 +1,9 @@
 using System;
 using System.Threading.Tasks;
-using WellaVik.Business.Inspections.CommandStack.Messages.Commands.Collections;
 using WellaVik.Business.Inspections.CommandStack.Messages.Commands.Inspections;
-using WellaVik.Business.Inspections.CommandStack.Messages.Requests.Audio;
 using WellaVik.Business.Inspections.CommandStack.Messages.Events.Appointments;
-using WellaVik.Business.Inspections.CommandStack.Messages.ServiceRequest.Collection;
-using WellaVik.Business.Inspections.QueryStack.Messages.Requests.ManufacturerTemplates;
 using WellaVik.Business.Inspections.QueryStack.Services;
 using WellaVik.Business.Inspections.QueryStack.Services.Appointments;
-using WellaVik.Business.Inspections.QueryStack.Services.Collections;
 using WellaVik.Business.Inspections.QueryStack.Services.OrderTypes;
 using WellaVik.Common;
 using WellaVik.Common.Constants;
@@ -16,12 +11,7 @@ using WellaVik.Common.Helpers;
 using WellaVik.Common.Ioc;
 using WellaVik.Infrastructure.Messaging;
 using WellaVik.UiController.Helpers;
-using WellaVik.UiController.Models.Home.HomeControls;
 using RepairLibrary.DataContract.API.Mobile.New;
-using RepairLibrary.DataContract.CMOS;
-using RepairLibrary.DataContract.CMOS.AppointmentScheduling;
-using WellaVik.UiController.Models.Appointments;
-using WellaVik.UiController.Models.Settings;
 using WellaVik.UiController.Models.Inspection;
 
 namespace OrmTest

@@ -215,7 +215,7 @@ namespace WellaVik.UiController.Models.Inspection
 			if (IsDirty)
 				return;
 
-			if (e.PropertyName == nameof(InspectionItemCommentModel.IsSelected) || e.PropertyName == nameof(InspectionItemCommentModel.Parameter))
+			if (e.PropertyName == nameof(InspectionItemCommentModel.IsSelected) || e.PropertyName == nameof(InspectionItemBlankableCommentModel.Parameter))
 				IsDirty = true;
 		}
 	}

@@ -11,7 +11,6 @@ using WellaVik.UiController.Models.Inspection;
 using RepairLibrary.DataContract.API.Mobile.New;
 using System.Runtime.Serialization;
 using WellaVik.UiController.ViewModels.Base;
-using RepairLibrary.DataContract.Mobile.New;
 using System.Threading.Tasks;
 using System.Linq;
 using OrmTest;

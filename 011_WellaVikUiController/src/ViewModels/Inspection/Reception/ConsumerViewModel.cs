@@ -8,15 +8,8 @@ using WellaVik.Common.Helpers;
 using static WellaVik.Common.Helpers.Contract;
 using WellaVik.Common.Interfaces;
 using WellaVik.DataContract.Api.Mobile.New;
-using WellaVik.DataContract.Identity;
 using WellaVik.Infrastructure.Messaging;
-using WellaVik.UiController.Enums;
-using WellaVik.UiController.Factories.Interfaces;
-using WellaVik.UiController.Helpers.Model;
 using WellaVik.UiController.Interfaces;
-using WellaVik.UiController.Interfaces.Controllers;
-using WellaVik.UiController.Interfaces.Navigation;
-using WellaVik.UiController.Interfaces.Services;
 
 namespace WellaVik.UiController.ViewModels.Inspection.Reception
 {

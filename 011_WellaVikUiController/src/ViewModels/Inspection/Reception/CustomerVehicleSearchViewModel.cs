@@ -10,10 +10,8 @@ using WellaVik.DataContract.Api.Mobile.New;
 using WellaVik.DataContract.WebApi.CustomerSearch.Dto;
 using WellaVik.Infrastructure.Messaging;
 using WellaVik.UI.UiController.Helpers;
-using WellaVik.UiController.Enums;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.ViewModels.Inspection.Reception.Search;
-using WellaVik.UiController.ViewModels.Navigation;
 
 namespace WellaVik.UiController.ViewModels.Inspection.Reception;
 
