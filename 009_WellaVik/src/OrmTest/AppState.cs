@@ -29,6 +29,7 @@ namespace OrmTest
 		public bool UseKbaField { get; set; }
 		public bool UseManufacturerApprovedTemplateFeature { get; set; }
 		public bool VehicleReceptionIntegrationEnabled { get; set; }
+		public int DeliverySignatureAgreementId { get; set; }
 		/// <summary>
 		/// Set while the app runs, cleared when it closes properly: still set at start means the last run crashed.
 		/// </summary>

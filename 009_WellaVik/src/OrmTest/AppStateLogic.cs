@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using RepairLibrary.DataContract.API.Mobile.New;
 using SQLite;
+using WellaVik.Business.Logic;
+using WellaVik.Business.Logic.Inspections.Media;
 using WellaVik.Business.Logic.Other;
 
 namespace OrmTest
@@ -75,6 +77,8 @@ namespace OrmTest
 				state.UseManufacturerApprovedTemplateFeature = shop.UseManufacturerApprovedTemplateFeature;
 				state.VehicleReceptionIntegrationEnabled = shop.VehicleReceptionIntegrationEnabled;
 				ReceptionSettingsLogic.Apply(shop);
+				SignatureAgreementLogic.SetCurrent(shop.ElectronicSignatureText);
+				DeliverySignatureAgreementLogic.SetCurrent(shop.ElectronicDeliverySignatureText);
 			}
 			if (permissions != null)
 				state.AllowEditEstimates = permissions.AllowEditEstimates;

@@ -1,6 +1,5 @@
 using System.Linq;
 using WellaVik.Business.Inspections.QueryStack.Dto.Inspections.Media;
-using WellaVik.Business.Inspections.QueryStack.Media;
 using WellaVik.Common.Drawings;
 using OrmTest;
 

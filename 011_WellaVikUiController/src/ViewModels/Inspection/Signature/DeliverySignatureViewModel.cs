@@ -9,7 +9,8 @@ namespace WellaVik.UiController.ViewModels.Inspection.Signature
     using WellaVik.Business;
     using WellaVik.Business.Logic;
     using WellaVik.Business.Logic.Inspections.Media;
-    using WellaVik.Common.Services;
+    using OrmTest;
+    using WellaVik.Common.Constants;
 
     /// <summary>
     /// Delivery signature screen; same flow as the customer signature but stored through the
@@ -57,15 +58,21 @@ namespace WellaVik.UiController.ViewModels.Inspection.Signature
             };
         }
 
+        public override void ShowClearSignatureConfirmationPopup(System.Action onYesResult)
+        {
+            ShowClearSignatureConfirmationPopup(onYesResult, CmMessages.RoNumberAndVin.DeliverySignature.ClearSignatureConfirmationHeader,
+                CmMessages.RoNumberAndVin.DeliverySignature.ClearSignatureConfirmationMessage, CmMessages.RoNumberAndVin.DeliverySignature.ClearSignatureConfirmationYesCaption);
+        }
+
         public override void SetImage(string filePath, Rectangle area)
         {
-            // An empty path deletes the stored signature; the Dto still references the deleted
-            // file afterwards.
+            // An empty path deletes the stored signature.
             if (string.IsNullOrEmpty(filePath))
             {
                 if (this.SignatureMediaFile != null)
                 {
                     DeliverySignatureMediaFileLogic.Delete(this.SignatureMediaFile);
+                    this.Dto.SignatureMediaFile = null;
                 }
             }
             else

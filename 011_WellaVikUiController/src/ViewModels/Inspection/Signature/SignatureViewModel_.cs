@@ -9,7 +9,7 @@ namespace WellaVik.UiController.ViewModels.Inspection.Signature
 
     using WellaVik.Business;
     using WellaVik.Business.Logic;
-    using WellaVik.Common.Services;
+    using OrmTest;
 
     /// <summary>
     /// Customer signature screen for an inspection; loads the inspection, its signature file and
@@ -62,6 +62,7 @@ namespace WellaVik.UiController.ViewModels.Inspection.Signature
                 if (this.SignatureMediaFile != null)
                 {
                     SignatureMediaFileLogic.Delete(this.SignatureMediaFile);
+                    this.Dto.SignatureMediaFile = null;
                 }
             }
             else
