@@ -82,6 +82,7 @@ public class CriterionSeed : NamedSeed
 public class AppointmentSeed
 {
 	public string Id { get; set; }
+	public string Number { get; set; }
 	public int DayOffset { get; set; }
 	public string Time { get; set; }
 	public string PromiseTime { get; set; }

@@ -54,6 +54,8 @@ public partial class ServerState
 	{
 		return new AppointmentDetailed
 		{
+			Id = a.Id,
+			Number = a.Number,
 			Date = At(a.DayOffset, a.Time),
 			PromiseDate = a.PromiseTime == null ? null : At(a.DayOffset, a.PromiseTime),
 			VIN = a.Vin,

@@ -60,6 +60,7 @@ namespace WellaVik.UiController.Models.Inspection
 		private IList<SelectableItemModel> _DeliveryTimeList = new List<SelectableItemModel>();
 		private IList<SelectableItemModel> _ReasonsList = new List<SelectableItemModel>();
 		private IList<SelectableItemModel> _OrderTypeList = new List<SelectableItemModel>();
+		private int _FilledFromAppointmentId;
 
 		#endregion
 
@@ -624,6 +625,32 @@ namespace WellaVik.UiController.Models.Inspection
 				_SelectedDeliveryTime.IsSelected = true;
 			SelectOrderType();
 			RefreshAll();
+
+			if (!isReload && AppointmentDetails != null && _FilledFromAppointmentId != inspection.Id)
+			{
+				_FilledFromAppointmentId = inspection.Id;
+				FillFromAppointment();
+			}
+		}
+
+		/// <summary>
+		/// The appointment's contact goes to a reception without a customer, and its vehicle is looked
+		/// up by VIN when not known yet.
+		/// </summary>
+		private void FillFromAppointment()
+		{
+			var details = AppointmentDetails;
+			if (IsConsumerInfoEmpty && (!string.IsNullOrEmpty(details.ClientMobile) || !string.IsNullOrEmpty(details.ClientEmail)))
+			{
+				_bus.Run(new ChangeInspectionCustomerCommand(_Inspection.Id, Customer.CreateOrGetNull(null, null, details.ClientEmail, details.ClientMobile, null)));
+				OnPropertyChanged(nameof(IsConsumerInfoEmpty));
+			}
+
+			var vin = _Inspection.Vin;
+			if (!string.IsNullOrEmpty(vin) && !IsVehicleInfoSet)
+			{
+				RunOnBackgroundThread(async () => await CustomerVehicleSearchViewModel.SearchByVin(vin), nameof(FillFromAppointment));
+			}
 		}
 
 		/// <summary>

@@ -11,5 +11,14 @@ namespace RepairLibrary.DataContract.API.Mobile.New
         /// </summary>
         [DataMember]
         public DateTime Date { get; set; }
+
+        [DataMember]
+        public string Id { get; set; }
+
+        /// <summary>
+        /// The number the shop knows the appointment by; the order created from it carries it.
+        /// </summary>
+        [DataMember]
+        public string Number { get; set; }
     }
 }
