@@ -9,6 +9,7 @@ using WellaVik.Business.DataAccess.Entities.Inspection.Other;
 using WellaVik.Business.DataAccess.Repositories;
 using WellaVik.Business.Inspections.CommandStack.Messages.Commands.Templates;
 using WellaVik.Business.Inspections.CommandStack.Messages.Commands.Types;
+using WellaVik.Business.Inspections.CommandStack.Messages.OrderTypes;
 using WellaVik.Business.Inspections.CommandStack.Model.Templates;
 using WellaVik.Business.Inspections.CommandStack.Model.ValueObjects;
 using WellaVik.Business.Logic;
@@ -70,6 +71,8 @@ namespace WellaVik.Business.Synchronization.CommandStack.Handlers
                 Run(() => JobKeywordLogic.Replace(_EstimateJobClient.GetItemJobKeywords(new MobileApiRequest())?.Keywords ?? throw new InvalidOperationException("No job keywords")));
                 Run(RefreshPauseReasonsAndPhases);
                 Run(() => _Bus.Run(new RefreshSharedInspectionsCommand()));
+                Run(VehicleMakeLogic.RefreshFromServer);
+                Run(() => _Bus.Run(new RefreshOrderTypesCommand()));
             }
             finally
             {
