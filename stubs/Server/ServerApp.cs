@@ -68,9 +68,11 @@ public static class ServerApp
 		Cm<GetItemJobHierarchyInfo>("GetItemJobHierarchy", state.GetItemJobHierarchy);
 		Cm<SearchInspectionInfo>("SearchInspection", state.SearchInspection);
 		Cm<InspectionDataInfo>("GetInspectionData", state.GetInspectionData);
-		Cm<GetRepairOrderByVinInfo>("GetRepairOrderByVin", state.GetRepairOrderByVin);
 		Cm<Empty>("GetPauseReasonList", _ => state.GetPauseReasonList());
 		Cm<Empty>("GetPhaseList", _ => state.GetPhaseList());
+		Cm<Empty>("GetVehicleMakeList", _ => state.GetVehicleMakeList());
+		Cm<GetRepairOrderByVinInfo>("GetRepairOrderByVin", state.GetRepairOrderByVin);
+		Map<CmApiVechicleInfoRequest>(app, "VinQuery", (r, _) => state.DecodeVin(r.Vin));
 
 		// Account operations also know the calling device and user (headers DeviceId and UserId).
 		var http = app.Services.GetRequiredService<IHttpContextAccessor>();

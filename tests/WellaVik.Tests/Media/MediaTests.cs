@@ -142,8 +142,14 @@ namespace WellaVik.Tests.Media
 			Assert.True(File.Exists(Business.MediaFileHelpers.GetFullFilePath(audio)));
 			Assert.Equal("Audio note 1", InspectionTypeLogic.GetById(note.InspectionTypeId).Name);
 
-			Business.Logic.AudioNotesLogic.Rename(note, null, "Brake noise");
-			Assert.Equal("Brake noise", InspectionTypeLogic.GetById(note.InspectionTypeId).Name);
+			DbContext.Insert(new InspectionType { Name = "Brake pads" });
+			var rename = new AudioRenameViewModel(null, new AudioRenameViewModel.ConstructorArg { AudioMediaFileId = audio.Id, InspectionItemId = note.Id }) { View = view };
+			rename.OnShow();
+			Assert.Equal("Audio note 1", rename.Filter);
+			Assert.Contains(rename.Types, x => x.Caption == "Brake pads");
+			rename.Filter = "Brake noise";
+			rename.Apply();
+			Assert.Equal("Brake noise", InspectionTypeLogic.GetById(InspectionItemLogic.GetById(note.Id).InspectionTypeId).Name);
 		}
 
 		[Fact]
