@@ -28,7 +28,7 @@ namespace OrmTest
 			typeof(InspectionConsumerInfo), typeof(ConsumerContact), typeof(InspectionServerNotification),
 			typeof(VehicleInfo), typeof(VehicleMake), typeof(VehicleModel),
 			typeof(MediaFile), typeof(PhotoOverlay), typeof(SignatureMediaFile), typeof(DeliverySignatureMediaFile),
-			typeof(TechnicianSignatureMediaFile), typeof(TeamMemberSignatureMediaFile), typeof(SignatureAgreement),
+			typeof(TechnicianSignatureMediaFile), typeof(SignatureAgreement),
 			typeof(InspectionItemComment), typeof(AdditionalNote), typeof(FillInBlankCommentTemplate),
 			typeof(FillInBlankOtherNoteTemplate), typeof(InspectionItemPartsInfo), typeof(InspectionItemJob),
 			typeof(JobsHierarchy), typeof(JobGroup), typeof(JobOperation), typeof(JobVariant), typeof(Job),

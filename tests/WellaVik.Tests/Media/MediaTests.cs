@@ -177,6 +177,7 @@ namespace WellaVik.Tests.Media
 			Assert.Single(DbContext.DB.Table<SignatureMediaFile>().Where(x => x.InspectionId == id));
 			Assert.Single(DbContext.DB.Table<DeliverySignatureMediaFile>().Where(x => x.InspectionId == id));
 			Assert.Single(DbContext.DB.Table<TechnicianSignatureMediaFile>().Where(x => x.InspectionId == id));
+			Assert.Single(DbContext.DB.Table<TeamMemberSignatureMediaFile>().Where(x => x.InspectionId == id));
 			Assert.Equal(new Rectangle(1, 2, 30, 40), teamMember.ImageRectangle);
 
 			customer.ShowClearSignatureConfirmationPopup(() => customer.SetImage("", Rectangle.Empty));

@@ -15,7 +15,6 @@ namespace WellaVik.Business.Logic
             DeleteLocalCopies<SignatureMediaFile>();
             DeleteLocalCopies<DeliverySignatureMediaFile>();
             DeleteLocalCopies<TechnicianSignatureMediaFile>();
-            DeleteLocalCopies<TeamMemberSignatureMediaFile>();
         }
 
         private static void DeleteLocalCopies<T>() where T : MediaFileBase, new()
