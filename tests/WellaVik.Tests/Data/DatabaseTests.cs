@@ -8,7 +8,7 @@ namespace WellaVik.Tests.Data
 	[Collection("Database")]
 	public class DatabaseTests
 	{
-		class TempDirectoryProvider : IDirectoryProvider
+		internal class TempDirectoryProvider : IDirectoryProvider
 		{
 			readonly string _Root = Path.Combine(Path.GetTempPath(), "wellavik-" + Guid.NewGuid().ToString("N"));
 
