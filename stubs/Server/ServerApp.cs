@@ -61,6 +61,9 @@ public static class ServerApp
 		Cm<SetPhaseRequest>("SetOrderPhase", state.SetOrderPhase);
 		Cm<ContactUsInfo>("ContactUs", state.ContactUs);
 		Cm<DevicePushNotificationKeyInfo>("SetDevicePushNotificationKey", state.SetDevicePushNotificationKey);
+		Cm<Empty>("GetVehicleMakeList", _ => state.GetVehicleMakeList());
+		Cm<GetRepairOrderByVinInfo>("GetRepairOrderByVin", state.GetRepairOrderByVin);
+		Map<CmApiVechicleInfoRequest>(app, "VinQuery", (r, _) => state.DecodeVin(r.Vin));
 
 		// Account operations also know the calling device and user (headers DeviceId and UserId).
 		var http = app.Services.GetRequiredService<IHttpContextAccessor>();
