@@ -42,11 +42,6 @@ namespace OrmTest
             return Call<InspectionDataResult>(nameof(GetInspectionData), inspectionDataInfo);
         }
 
-        public GetRepairOrderByVinResult GetRepairOrderByVin(GetRepairOrderByVinInfo vinInfo)
-        {
-            return Call<GetRepairOrderByVinResult>(nameof(GetRepairOrderByVin), vinInfo);
-        }
-
         public GetPauseReasonListResult GetPauseReasonList()
         {
             return Call<GetPauseReasonListResult>(nameof(GetPauseReasonList), null);
