@@ -1,6 +1,8 @@
+using WellaVik.Common.Interfaces;
+
 namespace OrmTest
 {
-	public class TeamMember : SqliteEntityBase, WellaVik.Common.Interfaces.ISelectable
+	public class TeamMember : SqliteEntityBase, ISelectable
 	{
 		public int ServerId { get; set; }
 		public string FullName { get; set; }
@@ -8,7 +10,7 @@ namespace OrmTest
 		public string JobTitle { get; set; }
 		public bool CanReceiveUploadNotifications { get; set; }
 		/// <summary>
-		/// Receives the upload report of the inspection being sent.
+		/// Chosen to receive the upload notifications (the recipients list stores its choice here).
 		/// </summary>
 		public bool IsSelected { get; set; }
 	}

@@ -9,6 +9,6 @@ namespace WellaVik.DataContract.Other
         Rated,
         DontAskAgain,
         RemindLater,
-        NotNow = DontAskAgain
+        NotNow
     }
 }
