@@ -270,6 +270,7 @@ namespace WellaVik.Common.Constants
 
 		public static class SelectCustomerPopup
 		{
+			public const string Title = "Select customer";
 			public const string MobileFormat = "Mobile: {0}";
 			public const string PlatesFormat = "Plates: {0}";
 		}
@@ -281,6 +282,7 @@ namespace WellaVik.Common.Constants
 
 		public static class SelectVehiclePopup
 		{
+			public const string Title = "Select vehicle";
 			public const string PlatesFormat = "Plates: {0}";
 			public const string VinFormat = "VIN: {0}";
 		}

@@ -8,27 +8,170 @@ namespace WellaVik.AndroidUI
 	{
 		public partial class Attribute
 		{
+			public const int customInputType = 0x7f010003;
 			public const int leftButtonText = 0x7f010001;
 			public const int rightButtonText = 0x7f010002;
 			public const int titleText = 0x7f010000;
 		}
+		public partial class Color
+		{
+			public const int cmDarkBlue = 0x7f040000;
+			public const int reallyDarkGray = 0x7f040001;
+		}
+		public partial class Drawable
+		{
+			public const int cm_dismiss = 0x7f020000;
+			public const int cm_icon = 0x7f020001;
+			public const int cm_icon_white = 0x7f020002;
+			public const int cm_take_action = 0x7f020003;
+			public const int consumer_info_blue = 0x7f020004;
+			public const int consumer_info_gray = 0x7f020005;
+			public const int emptyplates = 0x7f020006;
+			public const int green_check_small = 0x7f020007;
+			public const int ic_camera_finish_white_18dp = 0x7f020008;
+			public const int ic_camera_white_18dp = 0x7f020009;
+			public const int ic_client_signature_16dp = 0x7f02000a;
+			public const int ic_client_signature_checked_16dp = 0x7f02000b;
+			public const int ic_consumer_16dp = 0x7f02000c;
+			public const int ic_consumer_checked_16dp = 0x7f02000d;
+			public const int ic_editbox_has_no_text = 0x7f02000e;
+			public const int ic_editbox_has_no_text_error = 0x7f02000f;
+			public const int ic_make_16dp = 0x7f020010;
+			public const int ic_make_checked_16dp = 0x7f020011;
+			public const int icon_add = 0x7f020012;
+			public const int platesnumber = 0x7f020013;
+			public const int red_asterisk_small = 0x7f020014;
+			public const int signature_srting_blue = 0x7f020015;
+			public const int signature_srting_gray = 0x7f020016;
+			public const int vin_blue = 0x7f020017;
+			public const int vin_gray = 0x7f020018;
+		}
 		public partial class Id
 		{
-			public const int btnLeftButton = 0x7f040002;
-			public const int btnRightButton = 0x7f040004;
-			public const int lblHeaderText = 0x7f040000;
-			public const int lblTitle = 0x7f040003;
-			public const int pbLoading = 0x7f040001;
+			public const int AppointmentsDayView_cpnlBody = 0x7f070006;
+			public const int AppointmentsDayView_hsDate = 0x7f070005;
+			public const int AppointmentsDayView_lvItems = 0x7f070007;
+			public const int btnAdd = 0x7f070036;
+			public const int btnAudio = 0x7f07002b;
+			public const int btnConsumer = 0x7f07002d;
+			public const int btnDeliverySignature = 0x7f070030;
+			public const int btnLeftButton = 0x7f070010;
+			public const int btnManufacturer = 0x7f070026;
+			public const int btnModel = 0x7f070028;
+			public const int btnNegative = 0x7f07000f;
+			public const int btnNeutral = 0x7f07000e;
+			public const int btnNotes = 0x7f07002c;
+			public const int btnOrderHistory = 0x7f07005f;
+			public const int btnOrderType = 0x7f070045;
+			public const int btnReasons = 0x7f070047;
+			public const int btnRightButton = 0x7f070012;
+			public const int btnScanPlates = 0x7f070051;
+			public const int btnScanVin = 0x7f070022;
+			public const int btnSignature = 0x7f07002f;
+			public const int btnSuccess = 0x7f07000d;
+			public const int btnTeamMemberSignature = 0x7f070058;
+			public const int btnTime = 0x7f07004b;
+			public const int btnWarranty = 0x7f07005d;
+			public const int btnYear = 0x7f070027;
+			public const int cllKeyboardListener = 0x7f070037;
+			public const int cpnlCustomer = 0x7f070054;
+			public const int cpnlDigitalSignatures = 0x7f070056;
+			public const int cpnlHistory = 0x7f07005b;
+			public const int cpnlOrder = 0x7f070042;
+			public const int cpnlVehicle = 0x7f070050;
+			public const int dpDate = 0x7f070049;
+			public const int etFilter = 0x7f070035;
+			public const int etInput = 0x7f07001b;
+			public const int etKba = 0x7f07002a;
+			public const int etPlates = 0x7f070024;
+			public const int etRoNumber = 0x7f070021;
+			public const int etTower = 0x7f070043;
+			public const int etTypedVin = 0x7f070023;
+			public const int hsCustomer = 0x7f070053;
+			public const int hsDigitalSignatures = 0x7f070055;
+			public const int hsHistory = 0x7f07005a;
+			public const int hsOrder = 0x7f070041;
+			public const int hsVehicle = 0x7f07004f;
+			public const int imgAdd = 0x7f070002;
+			public const int imgCheckmark = 0x7f07001e;
+			public const int imgCounter = 0x7f070016;
+			public const int imgIcon = 0x7f07001a;
+			public const int imgNecessity = 0x7f070019;
+			public const int imgNoText = 0x7f07001c;
+			public const int imgSelected = 0x7f070015;
+			public const int inputEmail = 0x7f07003b;
+			public const int inputFirstName = 0x7f070039;
+			public const int inputLandline = 0x7f07003d;
+			public const int inputLastName = 0x7f07003a;
+			public const int inputPhone = 0x7f07003c;
+			public const int lblCaption = 0x7f070003;
+			public const int lblCounter = 0x7f070017;
+			public const int lblDetails = 0x7f070013;
+			public const int lblHeaderText = 0x7f070008;
+			public const int lblHint = 0x7f070004;
+			public const int lblMessage = 0x7f07000c;
+			public const int lblMoreDetails = 0x7f070014;
+			public const int lblPopupTitle = 0x7f07000b;
+			public const int lblSelectedCaption = 0x7f070018;
+			public const int lblTitle = 0x7f070011;
+			public const int llHistory = 0x7f07005c;
+			public const int llPopup = 0x7f07000a;
+			public const int llVehicleDetails = 0x7f070025;
+			public const int lvItems = 0x7f070040;
+			public const int navBar = 0x7f07001f;
+			public const int no_items_info_container = 0x7f070033;
+			public const int no_items_info_tv = 0x7f070034;
+			public const int pbLoading = 0x7f070009;
+			public const int rlContainer = 0x7f070001;
+			public const int rlRoot = 0x7f070000;
+			public const int scrollViewContainer = 0x7f070038;
+			public const int select_item_popup_scroll_view = 0x7f070031;
+			public const int svContainer = 0x7f070020;
+			public const int txtMileage = 0x7f070052;
+			public const int txtTextInput = 0x7f07001d;
+			public const int vr_items = 0x7f070032;
+			public const int vwAudioSeparator = 0x7f07004d;
+			public const int vwAutoconnect = 0x7f07003f;
+			public const int vwConnected = 0x7f07003e;
+			public const int vwConsumerSeparator = 0x7f07002e;
+			public const int vwDateSeparator = 0x7f07004a;
+			public const int vwHistorySeparator = 0x7f07005e;
+			public const int vwKbaSeparator = 0x7f070029;
+			public const int vwNotesSeparator = 0x7f07004e;
+			public const int vwOrderTypeSeparator = 0x7f070046;
+			public const int vwReasonsSeparator = 0x7f070048;
+			public const int vwSignatureSeparator = 0x7f070057;
+			public const int vwTeamMemberSignatureSeparator = 0x7f070059;
+			public const int vwTimeSeparator = 0x7f07004c;
+			public const int vwTowerSeparator = 0x7f070044;
 		}
 		public partial class Layout
 		{
-			public const int cm_header_section_collapced = 0x7f020000;
-			public const int cm_loading_panel = 0x7f020001;
-			public const int cm_nav_bar_text_title_text = 0x7f020002;
+			public const int AddCommentButtonTemplate = 0x7f030000;
+			public const int AppointmentsDayView = 0x7f030001;
+			public const int cm_header_section_collapced = 0x7f030002;
+			public const int cm_loading_panel = 0x7f030003;
+			public const int cm_message_popup = 0x7f030004;
+			public const int cm_nav_bar_text_title_text = 0x7f030005;
+			public const int cm_popup_item = 0x7f030006;
+			public const int cm_row_button_counter_title_necessity_arrow = 0x7f030007;
+			public const int cm_row_editable_vehicle_reception_input = 0x7f030008;
+			public const int cm_row_text_input_text_checkmark = 0x7f030009;
+			public const int cm_screen_selectRoNumberAndVin = 0x7f03000a;
+			public const int cm_select_item_popup = 0x7f03000b;
+			public const int cm_single_selection_and_add_custom_popup = 0x7f03000c;
+			public const int ConsumerView = 0x7f03000d;
+			public const int go_pro_cam_item = 0x7f03000e;
+			public const int GoProCamSettingsView = 0x7f03000f;
+			public const int Reception = 0x7f030010;
 		}
 		public partial class String
 		{
-			public const int app_name = 0x7f030000;
+			public const int app_name = 0x7f050000;
+		}
+		public partial class Style
+		{
+			public const int AppForm = 0x7f060000;
 		}
 	}
 }

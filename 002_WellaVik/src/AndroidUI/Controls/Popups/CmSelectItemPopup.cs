@@ -14,7 +14,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
-using WellaVik.AndroidUI.Util;
 using static Android.Views.ViewGroup;
 using WellaVik.Common.Interfaces;
 using Debug = System.Diagnostics.Debug;

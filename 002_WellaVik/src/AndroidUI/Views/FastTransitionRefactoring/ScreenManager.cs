@@ -133,7 +133,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             Type viewModelType,
             object arg,
             View trackedButton,
-            ShowScreenFlags showScreenFlags,
+            ShowScreenFlags showScreenFlags = ShowScreenFlags.OpenNew,
             IModelStateInterop viewModelRestorationObject = null)
         {
             ScreenBase screen = null;

@@ -30,7 +30,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
     /// </summary>
     public class ConsumerView : ScreenBase<ConsumerViewModelBase>
     {
-        public ConsumerView(Context context) : base(context, Resource.Style.AppForm) { }
+        public ConsumerView(Context context) : base(context, Resource.Layout.ConsumerView) { }
         private RelativeLayout rlRoot;
         private CustomLinearLayout cllKeyboardListener;
         private CmNavBarTextTitleText navBar;

@@ -943,7 +943,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             CmSelectItemPopup.Show(this.rlRoot, ref this._SelectReasonsPopup, CmMessages.Reception.AppointmentReasonPopupTitle, this.ViewModel.ReasonsList, null, (s, b) =>
             {
                 this.ViewModel.RefreshReasonsCaption();
-            }, multichoice: true, showNoItemsInfo: true);
+            }, isMultiselect: true);
         }
 
         /// <summary>

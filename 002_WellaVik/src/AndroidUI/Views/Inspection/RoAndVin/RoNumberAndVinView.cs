@@ -449,8 +449,8 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                     // preload previous screen
                     ((HostActivity)Context).ScreenStack.PreloadPreviousScreen(
                         this, (Button)sender,
-                        initData: null,
-                        flags: ShowScreenFlags.GoBack);
+                        targetViewModel: null,
+                        showScreenFlags: ShowScreenFlags.GoBack);
                     break;
 
                 case MotionEventActions.Up:
@@ -718,7 +718,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         ViewModel.SetManufacturerManually(e1.SelectedItem);
                     }
                 }
-                , type: global::Android.Text.InputTypes.ClassText);
+                , inputType: global::Android.Text.InputTypes.ClassText);
         }
 
         // year
@@ -756,7 +756,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         ViewModel.SelectedModel = e1.SelectedItem;
                     }
                 }
-                , type: global::Android.Text.InputTypes.ClassText);
+                , inputType: global::Android.Text.InputTypes.ClassText);
         }
 
         private void btnAudio_Touch(object sender, View.TouchEventArgs e)
@@ -1195,7 +1195,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                                 // differs from make and model, where a cancel keeps the old value.
                                 ViewModel.ResetYear();
                             }
-                        }, type: InputTypes.ClassNumber);
+                        }, inputType: InputTypes.ClassNumber);
         }
 
         private void SetupRoAndVinAndPlates()

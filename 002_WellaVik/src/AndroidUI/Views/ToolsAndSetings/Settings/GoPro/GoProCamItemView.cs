@@ -6,7 +6,6 @@ using Android.Widget;
 
 using App3.Controls.ContentControls;
 
-using WellaVik.AndroidUI.Binding;
 using WellaVik.UiController.ViewModels.Main.Settings.GoPro;
 
 namespace WellaVik.AndroidUI.Views.ToolsAndSetings.Settings.GoPro
