@@ -64,6 +64,8 @@ namespace Android.App
 		/// <summary>Stand-in: the package name and version the manifest would give.</summary>
 		public static string PackageNameValue { get; set; } = "com.wellavik.android";
 		public static string VersionName { get; set; } = "1.0";
+		/// <summary>Stand-in: the folder that Context.FilesDir gives (the app's private files).</summary>
+		public static string FilesDirectory { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "files");
 
 		public static Context Context { get; private set; }
 

@@ -38,6 +38,7 @@ namespace Android.Content
 		public virtual Resources Resources => _Resources ??= new Resources();
 		public virtual PackageManager PackageManager => PackageManager.Instance;
 		public virtual ContentResolver ContentResolver => ContentResolver.Instance;
+		public virtual Java.IO.File FilesDir => new Java.IO.File(System.IO.Directory.CreateDirectory(Application.FilesDirectory).FullName);
 
 		public virtual Java.Lang.Object GetSystemService(string name)
 		{

@@ -28,6 +28,8 @@ namespace Android.OS
 			}
 		}
 
+		public void PutStringArrayList(string key, IList<string> value) => _Values[key] = new List<string>(value);
+		public IList<string> GetStringArrayList(string key) => _Values.TryGetValue(key, out var v) && v is List<string> l ? new List<string>(l) : null;
 		public string GetString(string key) => _Values.TryGetValue(key, out var v) ? v as string : null;
 		public int GetInt(string key, int defaultValue = 0) => _Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
 		public bool GetBoolean(string key, bool defaultValue = false) => _Values.TryGetValue(key, out var v) && v is bool b ? b : defaultValue;

@@ -1,8 +1,6 @@
 using System;
 using Android.Media;
-using WellaVik.Common.Enums;
 using WellaVik.Common.Logging;
-using WellaVik.Common.LookUps;
 using WellaVik.Common.Other;
 using WellaVik.UiController;
 using WellaVik.UiController.Base;

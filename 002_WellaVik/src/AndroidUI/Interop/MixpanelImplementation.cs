@@ -32,7 +32,7 @@ namespace WellaVik.AndroidUI.Interop
 			_MixpanelProperties.Put("$os", "Android");
 			_MixpanelProperties.Put("$os_version", Build.VERSION.Release);
 			_MixpanelProperties.Put("$app_version", helper.GetProductVersion());
-			_MixpanelProperties.Put("$build_configuration", WellaVik.AndroidUI.Helpers.ConfigHelper.GetConfigName());
+			_MixpanelProperties.Put("$build_configuration", WellaVik.AndroidUI.ConfigHelper.GetConfigName());
 			_MixpanelProperties.Put("$sqlite_version", UserFeedbackLogic.GetSqLiteVersion());
 			_MixpanelProperties.Put("$brand", helper.Brand);
 			_MixpanelProperties.Put("$model", helper.DeviceModel);

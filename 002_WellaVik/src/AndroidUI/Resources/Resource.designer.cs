@@ -14,21 +14,47 @@ namespace WellaVik.AndroidUI
 		}
 		public partial class Id
 		{
+			public const int btnHomeTab = 0x7f040016;
+			public const int btnJobsTab = 0x7f040017;
+			public const int btnKey0 = 0x7f040011;
+			public const int btnKey1 = 0x7f040007;
+			public const int btnKey2 = 0x7f040008;
+			public const int btnKey3 = 0x7f040009;
+			public const int btnKey4 = 0x7f04000a;
+			public const int btnKey5 = 0x7f04000b;
+			public const int btnKey6 = 0x7f04000c;
+			public const int btnKey7 = 0x7f04000d;
+			public const int btnKey8 = 0x7f04000e;
+			public const int btnKey9 = 0x7f04000f;
+			public const int btnKeyDelete = 0x7f040010;
+			public const int btnKeyDone = 0x7f040012;
 			public const int btnLeftButton = 0x7f040002;
 			public const int btnRightButton = 0x7f040004;
+			public const int cccScreens = 0x7f040005;
+			public const int flTabContent = 0x7f040018;
 			public const int lblHeaderText = 0x7f040000;
 			public const int lblTitle = 0x7f040003;
+			public const int llBigNumericKeyboard = 0x7f040006;
 			public const int pbLoading = 0x7f040001;
+			public const int rlFlyoutMenuContainer = 0x7f040013;
+			public const int rlRoot = 0x7f040014;
+			public const int tpTabs = 0x7f040015;
 		}
 		public partial class Layout
 		{
 			public const int cm_header_section_collapced = 0x7f020000;
 			public const int cm_loading_panel = 0x7f020001;
 			public const int cm_nav_bar_text_title_text = 0x7f020002;
+			public const int host_activity = 0x7f020003;
+			public const int main_view_new = 0x7f020004;
 		}
 		public partial class String
 		{
 			public const int app_name = 0x7f030000;
+			public const int key_delete = 0x7f030003;
+			public const int key_done = 0x7f030004;
+			public const int tab_home = 0x7f030001;
+			public const int tab_jobs = 0x7f030002;
 		}
 	}
 }

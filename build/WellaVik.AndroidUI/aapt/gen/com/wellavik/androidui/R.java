@@ -35,18 +35,44 @@ containing a value of this type.
         public static final int titleText=0x7f010000;
     }
     public static final class id {
+        public static final int btnHomeTab=0x7f040016;
+        public static final int btnJobsTab=0x7f040017;
+        public static final int btnKey0=0x7f040011;
+        public static final int btnKey1=0x7f040007;
+        public static final int btnKey2=0x7f040008;
+        public static final int btnKey3=0x7f040009;
+        public static final int btnKey4=0x7f04000a;
+        public static final int btnKey5=0x7f04000b;
+        public static final int btnKey6=0x7f04000c;
+        public static final int btnKey7=0x7f04000d;
+        public static final int btnKey8=0x7f04000e;
+        public static final int btnKey9=0x7f04000f;
+        public static final int btnKeyDelete=0x7f040010;
+        public static final int btnKeyDone=0x7f040012;
         public static final int btnLeftButton=0x7f040002;
         public static final int btnRightButton=0x7f040004;
+        public static final int cccScreens=0x7f040005;
+        public static final int flTabContent=0x7f040018;
         public static final int lblHeaderText=0x7f040000;
         public static final int lblTitle=0x7f040003;
+        public static final int llBigNumericKeyboard=0x7f040006;
         public static final int pbLoading=0x7f040001;
+        public static final int rlFlyoutMenuContainer=0x7f040013;
+        public static final int rlRoot=0x7f040014;
+        public static final int tpTabs=0x7f040015;
     }
     public static final class layout {
         public static final int cm_header_section_collapced=0x7f020000;
         public static final int cm_loading_panel=0x7f020001;
         public static final int cm_nav_bar_text_title_text=0x7f020002;
+        public static final int host_activity=0x7f020003;
+        public static final int main_view_new=0x7f020004;
     }
     public static final class string {
         public static final int app_name=0x7f030000;
+        public static final int key_delete=0x7f030003;
+        public static final int key_done=0x7f030004;
+        public static final int tab_home=0x7f030001;
+        public static final int tab_jobs=0x7f030002;
     }
 }
