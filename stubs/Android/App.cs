@@ -54,6 +54,7 @@ namespace Android.App
 	[AttributeUsage(AttributeTargets.Class)]
 	public sealed class ApplicationAttribute : Attribute
 	{
+		public string Name { get; set; }
 		public string Label { get; set; }
 		public string Icon { get; set; }
 		public string Theme { get; set; }
@@ -62,7 +63,7 @@ namespace Android.App
 	public class Application : ContextWrapper
 	{
 		/// <summary>Stand-in: the package name and version the manifest would give.</summary>
-		public static string PackageNameValue { get; set; } = "com.wellavik.android";
+		public static string PackageNameValue { get; set; } = "com.wellavik.androidui";
 		public static string VersionName { get; set; } = "1.0";
 		/// <summary>Stand-in: the folder that Context.FilesDir gives (the app's private files).</summary>
 		public static string FilesDirectory { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "files");

@@ -7,7 +7,7 @@ namespace WellaVik.AndroidUI
     /// <summary>
     /// The app's process: sets the app up before any activity or service runs.
     /// </summary>
-    [Application(Label = "@string/app_name")]
+    [Application(Name = "com.wellavik.androidui.MainApplication", Label = "@string/app_name")]
     public class MainApplication : Application
     {
         public MainApplication(IntPtr javaReference, JniHandleOwnership transfer)

@@ -14,31 +14,31 @@ namespace WellaVik.AndroidUI
 		}
 		public partial class Id
 		{
-			public const int btnHomeTab = 0x7f040016;
-			public const int btnJobsTab = 0x7f040017;
-			public const int btnKey0 = 0x7f040011;
-			public const int btnKey1 = 0x7f040007;
-			public const int btnKey2 = 0x7f040008;
-			public const int btnKey3 = 0x7f040009;
-			public const int btnKey4 = 0x7f04000a;
-			public const int btnKey5 = 0x7f04000b;
-			public const int btnKey6 = 0x7f04000c;
-			public const int btnKey7 = 0x7f04000d;
-			public const int btnKey8 = 0x7f04000e;
-			public const int btnKey9 = 0x7f04000f;
-			public const int btnKeyDelete = 0x7f040010;
-			public const int btnKeyDone = 0x7f040012;
-			public const int btnLeftButton = 0x7f040002;
-			public const int btnRightButton = 0x7f040004;
-			public const int cccScreens = 0x7f040005;
-			public const int flTabContent = 0x7f040018;
-			public const int lblHeaderText = 0x7f040000;
-			public const int lblTitle = 0x7f040003;
-			public const int llBigNumericKeyboard = 0x7f040006;
-			public const int pbLoading = 0x7f040001;
-			public const int rlFlyoutMenuContainer = 0x7f040013;
-			public const int rlRoot = 0x7f040014;
-			public const int tpTabs = 0x7f040015;
+			public const int btnHomeTab = 0x7f050016;
+			public const int btnJobsTab = 0x7f050017;
+			public const int btnKey0 = 0x7f050011;
+			public const int btnKey1 = 0x7f050007;
+			public const int btnKey2 = 0x7f050008;
+			public const int btnKey3 = 0x7f050009;
+			public const int btnKey4 = 0x7f05000a;
+			public const int btnKey5 = 0x7f05000b;
+			public const int btnKey6 = 0x7f05000c;
+			public const int btnKey7 = 0x7f05000d;
+			public const int btnKey8 = 0x7f05000e;
+			public const int btnKey9 = 0x7f05000f;
+			public const int btnKeyDelete = 0x7f050010;
+			public const int btnKeyDone = 0x7f050012;
+			public const int btnLeftButton = 0x7f050002;
+			public const int btnRightButton = 0x7f050004;
+			public const int cccScreens = 0x7f050005;
+			public const int flTabContent = 0x7f050018;
+			public const int lblHeaderText = 0x7f050000;
+			public const int lblTitle = 0x7f050003;
+			public const int llBigNumericKeyboard = 0x7f050006;
+			public const int pbLoading = 0x7f050001;
+			public const int rlFlyoutMenuContainer = 0x7f050013;
+			public const int rlRoot = 0x7f050014;
+			public const int tpTabs = 0x7f050015;
 		}
 		public partial class Layout
 		{
@@ -50,11 +50,15 @@ namespace WellaVik.AndroidUI
 		}
 		public partial class String
 		{
-			public const int app_name = 0x7f030000;
-			public const int key_delete = 0x7f030003;
-			public const int key_done = 0x7f030004;
-			public const int tab_home = 0x7f030001;
-			public const int tab_jobs = 0x7f030002;
+			public const int app_name = 0x7f040000;
+			public const int key_delete = 0x7f040003;
+			public const int key_done = 0x7f040004;
+			public const int tab_home = 0x7f040001;
+			public const int tab_jobs = 0x7f040002;
+		}
+		public partial class Xml
+		{
+			public const int file_paths = 0x7f030000;
 		}
 	}
 }

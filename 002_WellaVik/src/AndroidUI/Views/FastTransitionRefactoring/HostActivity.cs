@@ -19,7 +19,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
     /// the stack saved before, and opens the screen a push notification names in its TargetScreen
     /// extra.
     /// </summary>
-    [Activity(Label = "@string/app_name", MainLauncher = true, LaunchMode = LaunchMode.SingleTop, ScreenOrientation = ScreenOrientation.Portrait)]
+    [Activity(Name = "com.wellavik.androidui.HostActivity", Label = "@string/app_name", MainLauncher = true, LaunchMode = LaunchMode.SingleTop, ScreenOrientation = ScreenOrientation.Portrait)]
     public class HostActivity : Activity
     {
         private const string ScreenStackStateKey = "ScreenStack";

@@ -131,7 +131,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             Type viewModelType,
             object arg,
             View trackedButton,
-            ShowScreenFlags showScreenFlags,
+            ShowScreenFlags showScreenFlags = ShowScreenFlags.OpenNew,
             IModelStateInterop viewModelRestorationObject = null)
         {
             ScreenBase screen = null;

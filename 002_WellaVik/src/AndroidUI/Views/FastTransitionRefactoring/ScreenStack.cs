@@ -434,7 +434,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         /// <param name="newViewModelArg"></param>
         /// <param name="showAnimation"></param>
         /// <param name="hideAnimation"></param>
-        public void CloseCurrentScreen(ScreenBase screenToClose, bool animate, Type targetViewModel = null, object newViewModelArg = null, Animation showAnimation = null, Animation hideAnimation = null)
+        public void CloseCurrentScreen(ScreenBase screenToClose, bool animate = true, Type targetViewModel = null, object newViewModelArg = null, Animation showAnimation = null, Animation hideAnimation = null)
         {
             // With a null screenToClose there is no check that the stack holds two frames, so an
             // empty stack makes Peek throw.

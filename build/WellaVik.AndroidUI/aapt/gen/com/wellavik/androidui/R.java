@@ -35,31 +35,31 @@ containing a value of this type.
         public static final int titleText=0x7f010000;
     }
     public static final class id {
-        public static final int btnHomeTab=0x7f040016;
-        public static final int btnJobsTab=0x7f040017;
-        public static final int btnKey0=0x7f040011;
-        public static final int btnKey1=0x7f040007;
-        public static final int btnKey2=0x7f040008;
-        public static final int btnKey3=0x7f040009;
-        public static final int btnKey4=0x7f04000a;
-        public static final int btnKey5=0x7f04000b;
-        public static final int btnKey6=0x7f04000c;
-        public static final int btnKey7=0x7f04000d;
-        public static final int btnKey8=0x7f04000e;
-        public static final int btnKey9=0x7f04000f;
-        public static final int btnKeyDelete=0x7f040010;
-        public static final int btnKeyDone=0x7f040012;
-        public static final int btnLeftButton=0x7f040002;
-        public static final int btnRightButton=0x7f040004;
-        public static final int cccScreens=0x7f040005;
-        public static final int flTabContent=0x7f040018;
-        public static final int lblHeaderText=0x7f040000;
-        public static final int lblTitle=0x7f040003;
-        public static final int llBigNumericKeyboard=0x7f040006;
-        public static final int pbLoading=0x7f040001;
-        public static final int rlFlyoutMenuContainer=0x7f040013;
-        public static final int rlRoot=0x7f040014;
-        public static final int tpTabs=0x7f040015;
+        public static final int btnHomeTab=0x7f050016;
+        public static final int btnJobsTab=0x7f050017;
+        public static final int btnKey0=0x7f050011;
+        public static final int btnKey1=0x7f050007;
+        public static final int btnKey2=0x7f050008;
+        public static final int btnKey3=0x7f050009;
+        public static final int btnKey4=0x7f05000a;
+        public static final int btnKey5=0x7f05000b;
+        public static final int btnKey6=0x7f05000c;
+        public static final int btnKey7=0x7f05000d;
+        public static final int btnKey8=0x7f05000e;
+        public static final int btnKey9=0x7f05000f;
+        public static final int btnKeyDelete=0x7f050010;
+        public static final int btnKeyDone=0x7f050012;
+        public static final int btnLeftButton=0x7f050002;
+        public static final int btnRightButton=0x7f050004;
+        public static final int cccScreens=0x7f050005;
+        public static final int flTabContent=0x7f050018;
+        public static final int lblHeaderText=0x7f050000;
+        public static final int lblTitle=0x7f050003;
+        public static final int llBigNumericKeyboard=0x7f050006;
+        public static final int pbLoading=0x7f050001;
+        public static final int rlFlyoutMenuContainer=0x7f050013;
+        public static final int rlRoot=0x7f050014;
+        public static final int tpTabs=0x7f050015;
     }
     public static final class layout {
         public static final int cm_header_section_collapced=0x7f020000;
@@ -69,10 +69,13 @@ containing a value of this type.
         public static final int main_view_new=0x7f020004;
     }
     public static final class string {
-        public static final int app_name=0x7f030000;
-        public static final int key_delete=0x7f030003;
-        public static final int key_done=0x7f030004;
-        public static final int tab_home=0x7f030001;
-        public static final int tab_jobs=0x7f030002;
+        public static final int app_name=0x7f040000;
+        public static final int key_delete=0x7f040003;
+        public static final int key_done=0x7f040004;
+        public static final int tab_home=0x7f040001;
+        public static final int tab_jobs=0x7f040002;
+    }
+    public static final class xml {
+        public static final int file_paths=0x7f030000;
     }
 }
