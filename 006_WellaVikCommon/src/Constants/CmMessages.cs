@@ -289,6 +289,7 @@ namespace WellaVik.Common.Constants
 
 		public static class SelectCustomerPopup
 		{
+			public const string Title = "Select customer";
 			public const string MobileFormat = "Mobile: {0}";
 			public const string PlatesFormat = "Plates: {0}";
 		}
@@ -300,6 +301,7 @@ namespace WellaVik.Common.Constants
 
 		public static class SelectVehiclePopup
 		{
+			public const string Title = "Select vehicle";
 			public const string PlatesFormat = "Plates: {0}";
 			public const string VinFormat = "VIN: {0}";
 		}

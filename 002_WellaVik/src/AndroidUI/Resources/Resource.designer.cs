@@ -8,27 +8,199 @@ namespace WellaVik.AndroidUI
 	{
 		public partial class Attribute
 		{
+			public const int customInputType = 0x7f010003;
 			public const int leftButtonText = 0x7f010001;
 			public const int rightButtonText = 0x7f010002;
 			public const int titleText = 0x7f010000;
 		}
+		public partial class Color
+		{
+			public const int cmDarkBlue = 0x7f050000;
+			public const int reallyDarkGray = 0x7f050001;
+		}
+		public partial class Drawable
+		{
+			public const int cm_dismiss = 0x7f020000;
+			public const int cm_icon = 0x7f020001;
+			public const int cm_icon_white = 0x7f020002;
+			public const int cm_take_action = 0x7f020003;
+			public const int consumer_info_blue = 0x7f020004;
+			public const int consumer_info_gray = 0x7f020005;
+			public const int emptyplates = 0x7f020006;
+			public const int green_check_small = 0x7f020007;
+			public const int ic_camera_finish_white_18dp = 0x7f020008;
+			public const int ic_camera_white_18dp = 0x7f020009;
+			public const int ic_client_signature_16dp = 0x7f02000a;
+			public const int ic_client_signature_checked_16dp = 0x7f02000b;
+			public const int ic_consumer_16dp = 0x7f02000c;
+			public const int ic_consumer_checked_16dp = 0x7f02000d;
+			public const int ic_editbox_has_no_text = 0x7f02000e;
+			public const int ic_editbox_has_no_text_error = 0x7f02000f;
+			public const int ic_make_16dp = 0x7f020010;
+			public const int ic_make_checked_16dp = 0x7f020011;
+			public const int icon_add = 0x7f020012;
+			public const int platesnumber = 0x7f020013;
+			public const int red_asterisk_small = 0x7f020014;
+			public const int signature_srting_blue = 0x7f020015;
+			public const int signature_srting_gray = 0x7f020016;
+			public const int vin_blue = 0x7f020017;
+			public const int vin_gray = 0x7f020018;
+		}
 		public partial class Id
 		{
-			public const int btnLeftButton = 0x7f040002;
-			public const int btnRightButton = 0x7f040004;
-			public const int lblHeaderText = 0x7f040000;
-			public const int lblTitle = 0x7f040003;
-			public const int pbLoading = 0x7f040001;
+			public const int AppointmentsDayView_cpnlBody = 0x7f080006;
+			public const int AppointmentsDayView_hsDate = 0x7f080005;
+			public const int AppointmentsDayView_lvItems = 0x7f080007;
+			public const int btnAdd = 0x7f080036;
+			public const int btnAudio = 0x7f08002b;
+			public const int btnConsumer = 0x7f08002d;
+			public const int btnDeliverySignature = 0x7f080030;
+			public const int btnHomeTab = 0x7f080051;
+			public const int btnJobsTab = 0x7f080052;
+			public const int btnKey0 = 0x7f08004d;
+			public const int btnKey1 = 0x7f080043;
+			public const int btnKey2 = 0x7f080044;
+			public const int btnKey3 = 0x7f080045;
+			public const int btnKey4 = 0x7f080046;
+			public const int btnKey5 = 0x7f080047;
+			public const int btnKey6 = 0x7f080048;
+			public const int btnKey7 = 0x7f080049;
+			public const int btnKey8 = 0x7f08004a;
+			public const int btnKey9 = 0x7f08004b;
+			public const int btnKeyDelete = 0x7f08004c;
+			public const int btnKeyDone = 0x7f08004e;
+			public const int btnLeftButton = 0x7f080010;
+			public const int btnManufacturer = 0x7f080026;
+			public const int btnModel = 0x7f080028;
+			public const int btnNegative = 0x7f08000f;
+			public const int btnNeutral = 0x7f08000e;
+			public const int btnNotes = 0x7f08002c;
+			public const int btnOrderHistory = 0x7f080072;
+			public const int btnOrderType = 0x7f080058;
+			public const int btnReasons = 0x7f08005a;
+			public const int btnRightButton = 0x7f080012;
+			public const int btnScanPlates = 0x7f080064;
+			public const int btnScanVin = 0x7f080022;
+			public const int btnSignature = 0x7f08002f;
+			public const int btnSuccess = 0x7f08000d;
+			public const int btnTeamMemberSignature = 0x7f08006b;
+			public const int btnTime = 0x7f08005e;
+			public const int btnWarranty = 0x7f080070;
+			public const int btnYear = 0x7f080027;
+			public const int cccScreens = 0x7f080041;
+			public const int cllKeyboardListener = 0x7f080037;
+			public const int cpnlCustomer = 0x7f080067;
+			public const int cpnlDigitalSignatures = 0x7f080069;
+			public const int cpnlHistory = 0x7f08006e;
+			public const int cpnlOrder = 0x7f080055;
+			public const int cpnlVehicle = 0x7f080063;
+			public const int dpDate = 0x7f08005c;
+			public const int etFilter = 0x7f080035;
+			public const int etInput = 0x7f08001b;
+			public const int etKba = 0x7f08002a;
+			public const int etPlates = 0x7f080024;
+			public const int etRoNumber = 0x7f080021;
+			public const int etTower = 0x7f080056;
+			public const int etTypedVin = 0x7f080023;
+			public const int flTabContent = 0x7f080053;
+			public const int hsCustomer = 0x7f080066;
+			public const int hsDigitalSignatures = 0x7f080068;
+			public const int hsHistory = 0x7f08006d;
+			public const int hsOrder = 0x7f080054;
+			public const int hsVehicle = 0x7f080062;
+			public const int imgAdd = 0x7f080002;
+			public const int imgCheckmark = 0x7f08001e;
+			public const int imgCounter = 0x7f080016;
+			public const int imgIcon = 0x7f08001a;
+			public const int imgNecessity = 0x7f080019;
+			public const int imgNoText = 0x7f08001c;
+			public const int imgSelected = 0x7f080015;
+			public const int inputEmail = 0x7f08003b;
+			public const int inputFirstName = 0x7f080039;
+			public const int inputLandline = 0x7f08003d;
+			public const int inputLastName = 0x7f08003a;
+			public const int inputPhone = 0x7f08003c;
+			public const int lblCaption = 0x7f080003;
+			public const int lblCounter = 0x7f080017;
+			public const int lblDetails = 0x7f080013;
+			public const int lblHeaderText = 0x7f080008;
+			public const int lblHint = 0x7f080004;
+			public const int lblMessage = 0x7f08000c;
+			public const int lblMoreDetails = 0x7f080014;
+			public const int lblPopupTitle = 0x7f08000b;
+			public const int lblSelectedCaption = 0x7f080018;
+			public const int lblTitle = 0x7f080011;
+			public const int llBigNumericKeyboard = 0x7f080042;
+			public const int llHistory = 0x7f08006f;
+			public const int llPopup = 0x7f08000a;
+			public const int llVehicleDetails = 0x7f080025;
+			public const int lvItems = 0x7f080040;
+			public const int navBar = 0x7f08001f;
+			public const int no_items_info_container = 0x7f080033;
+			public const int no_items_info_tv = 0x7f080034;
+			public const int pbLoading = 0x7f080009;
+			public const int rlContainer = 0x7f080001;
+			public const int rlFlyoutMenuContainer = 0x7f08004f;
+			public const int rlRoot = 0x7f080000;
+			public const int scrollViewContainer = 0x7f080038;
+			public const int select_item_popup_scroll_view = 0x7f080031;
+			public const int svContainer = 0x7f080020;
+			public const int tpTabs = 0x7f080050;
+			public const int txtMileage = 0x7f080065;
+			public const int txtTextInput = 0x7f08001d;
+			public const int vr_items = 0x7f080032;
+			public const int vwAudioSeparator = 0x7f080060;
+			public const int vwAutoconnect = 0x7f08003f;
+			public const int vwConnected = 0x7f08003e;
+			public const int vwConsumerSeparator = 0x7f08002e;
+			public const int vwDateSeparator = 0x7f08005d;
+			public const int vwHistorySeparator = 0x7f080071;
+			public const int vwKbaSeparator = 0x7f080029;
+			public const int vwNotesSeparator = 0x7f080061;
+			public const int vwOrderTypeSeparator = 0x7f080059;
+			public const int vwReasonsSeparator = 0x7f08005b;
+			public const int vwSignatureSeparator = 0x7f08006a;
+			public const int vwTeamMemberSignatureSeparator = 0x7f08006c;
+			public const int vwTimeSeparator = 0x7f08005f;
+			public const int vwTowerSeparator = 0x7f080057;
 		}
 		public partial class Layout
 		{
-			public const int cm_header_section_collapced = 0x7f020000;
-			public const int cm_loading_panel = 0x7f020001;
-			public const int cm_nav_bar_text_title_text = 0x7f020002;
+			public const int AddCommentButtonTemplate = 0x7f030000;
+			public const int AppointmentsDayView = 0x7f030001;
+			public const int cm_header_section_collapced = 0x7f030002;
+			public const int cm_loading_panel = 0x7f030003;
+			public const int cm_message_popup = 0x7f030004;
+			public const int cm_nav_bar_text_title_text = 0x7f030005;
+			public const int cm_popup_item = 0x7f030006;
+			public const int cm_row_button_counter_title_necessity_arrow = 0x7f030007;
+			public const int cm_row_editable_vehicle_reception_input = 0x7f030008;
+			public const int cm_row_text_input_text_checkmark = 0x7f030009;
+			public const int cm_screen_selectRoNumberAndVin = 0x7f03000a;
+			public const int cm_select_item_popup = 0x7f03000b;
+			public const int cm_single_selection_and_add_custom_popup = 0x7f03000c;
+			public const int ConsumerView = 0x7f03000d;
+			public const int go_pro_cam_item = 0x7f03000e;
+			public const int GoProCamSettingsView = 0x7f03000f;
+			public const int host_activity = 0x7f030010;
+			public const int main_view_new = 0x7f030011;
+			public const int Reception = 0x7f030012;
 		}
 		public partial class String
 		{
-			public const int app_name = 0x7f030000;
+			public const int app_name = 0x7f060000;
+			public const int key_delete = 0x7f060003;
+			public const int key_done = 0x7f060004;
+			public const int tab_home = 0x7f060001;
+			public const int tab_jobs = 0x7f060002;
+		}
+		public partial class Style
+		{
+			public const int AppForm = 0x7f070000;
+		}
+		public partial class Xml
+		{
+			public const int file_paths = 0x7f040000;
 		}
 	}
 }

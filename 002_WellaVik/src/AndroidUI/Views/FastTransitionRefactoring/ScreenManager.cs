@@ -3,9 +3,7 @@ using Android.OS;
 using Android.Views;
 using global::Android.Views.Animations;
 using Android.Widget;
-using WellaVik.Business.States;
 using WellaVik.Common.Ioc;
-using WellaVik.Business.Service;
 using View = global::Android.Views.View;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Interfaces;
@@ -133,7 +131,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             Type viewModelType,
             object arg,
             View trackedButton,
-            ShowScreenFlags showScreenFlags,
+            ShowScreenFlags showScreenFlags = ShowScreenFlags.OpenNew,
             IModelStateInterop viewModelRestorationObject = null)
         {
             ScreenBase screen = null;

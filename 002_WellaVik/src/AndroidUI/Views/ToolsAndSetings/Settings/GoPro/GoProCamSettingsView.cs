@@ -6,10 +6,8 @@ using WellaVik.Android.Common;
 using WellaVik.AndroidUI.Controls;
 using WellaVik.AndroidUI.Controls.Virtualized;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
-using WellaVik.Business.File;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.ViewModels.Main;
-using WellaVik.UiController.ViewModels.Main.File;
 using WellaVik.UiController.ViewModels.Main.Settings.GoPro;
 using System;
 using System.Collections;
@@ -48,7 +46,7 @@ namespace WellaVik.AndroidUI.Views.ToolsAndSetings.Settings.GoPro
                 if (value)
                     LoadingPanel.Show(this, ref vwLoadingPanel);
                 else
-                    vwLoadingPanel.Hide(false);
+                    LoadingPanel.Hide(vwLoadingPanel, false);
             }
         }
 
