@@ -311,6 +311,15 @@ namespace WellaVik.Common.Constants
 				public const string PhotoTitle = "Photo flash";
 				public const string VideoTitle = "Video light";
 			}
+
+			public const string Camera = "Camera";
+			public const string DefaultMake = "Default make";
+			public const string Keyboards = "Keyboards";
+			public const string Priority = "Default priorities";
+			public const string Vehicle = "Vehicle information";
+			public const string Storage = "Storage";
+			public const string GoPro = "GoPro cameras";
+			public const string Other = "Other";
 		}
 
 		public static class UploadNotifications
