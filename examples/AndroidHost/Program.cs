@@ -1,0 +1,137 @@
+// The host's part of running the app: starts the application and the launcher activity on the
+// Android stand-in, prints the screen shown, then takes the user's input from standard input:
+//   tap <id>          touch (down, up) the shown view with that id, or press a dialog's button by its text
+//   type <id> <text>  put the text into the shown view with that id
+//   back              the device's back button
+//   quit
+// The app's log goes to standard error. The server address is the app's setting
+// (SettingsConstants.ServerUrl); "--server URL" sets it for this run.
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using WellaVik.AndroidUI;
+using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
+using WellaVik.Common.Ioc;
+using WellaVik.WcfClient.Common;
+
+var output = Console.Out;
+Console.SetOut(Console.Error);
+
+var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+Instrumentation.Instance.CallApplicationOnCreate(application);
+var server = Array.IndexOf(args, "--server");
+if (server >= 0 && server + 1 < args.Length)
+{
+	var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
+	appInfo.BaseApiUrl = appInfo.NewApiUrl = args[server + 1];
+}
+
+Instrumentation.Instance.StartActivitySync(new Intent(application, typeof(HostActivity)));
+Run(() => { });
+
+string line;
+while ((line = Console.In.ReadLine()) != null)
+{
+	var parts = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+	var activity = Instrumentation.Instance.CurrentActivity;
+	if (activity == null)
+		return;
+	switch (parts.FirstOrDefault())
+	{
+		case null:
+			continue;
+		case "quit":
+			return;
+		case "back":
+			Run(() => activity.OnBackPressed());
+			break;
+		case "tap" when parts.Length > 1:
+			Run(() => Tap(activity, line.Trim().Substring(4).Trim()));
+			break;
+		case "type" when parts.Length > 1:
+			Run(() => FindShown(activity, parts[1]).Text = parts.Length > 2 ? parts[2] : "");
+			break;
+		default:
+			output.WriteLine("? tap <id> | type <id> <text> | back | quit");
+			break;
+	}
+}
+
+void Run(Action action)
+{
+	try
+	{
+		action();
+		Looper.MainLooper.RunPendingMessages();
+	}
+	catch (Exception ex)
+	{
+		output.WriteLine("! " + ex.Message);
+	}
+	var activity = Instrumentation.Instance.CurrentActivity;
+	if (activity == null)
+		output.WriteLine("== the app has closed");
+	else
+		Print(activity);
+}
+
+void Tap(Activity activity, string target)
+{
+	var dialogButton = Dialog.ShownDialogs.OfType<AlertDialog>().SelectMany(d => new[] { -1, -2, -3 }.Select(d.GetButton)).FirstOrDefault(b => b?.Text == target);
+	var view = dialogButton ?? (View)FindShown(activity, target);
+	foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
+	{
+		view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 1, 1, 0));
+	}
+}
+
+TextView FindShown(Activity activity, string idName)
+{
+	var field = typeof(Resource.Id).GetField(idName) ?? throw new ArgumentException("no id " + idName);
+	var id = (int)field.GetValue(null);
+	var screen = (activity as HostActivity)?.ScreenStack.CurrentScreen;
+	var view = Find(screen, id) ?? Find(activity.ContentView, id) ?? throw new ArgumentException(idName + " is not shown");
+	return view as TextView ?? throw new ArgumentException(idName + " is a " + view.GetType().Name);
+
+	static View Find(View root, int id)
+	{
+		if (root == null || root.Visibility != ViewStates.Visible)
+			return null;
+		if (root.Id == id)
+			return root;
+		var group = root as ViewGroup;
+		return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => Find(group.GetChildAt(i), id)).LastOrDefault(v => v != null);
+	}
+}
+
+void Print(Activity activity)
+{
+	var screen = (activity as HostActivity)?.ScreenStack.CurrentScreen;
+	output.WriteLine($"== {activity.GetType().Name}: {screen?.GetType().Name ?? "no screen"} ({screen?.DataContext?.GetType().Name ?? "no view model"})");
+	PrintView(activity.ContentView, 0);
+	foreach (var dialog in Dialog.ShownDialogs.OfType<AlertDialog>())
+	{
+		var buttons = new[] { -1, -3, -2 }.Select(dialog.GetButton).Where(b => b != null).Select(b => $"[{b.Text}]");
+		output.WriteLine($"Dialog \"{dialog.Title}\": {dialog.Message} {string.Join(" ", buttons)}");
+	}
+	output.Flush();
+}
+
+void PrintView(View view, int depth)
+{
+	if (view == null)
+		return;
+	var name = view.Id > 0 ? Android.Content.Res.ResourceTable.GetName(view.Id) + " " : "";
+	var text = view is TextView tv ? (tv.Text.Length > 0 ? $" \"{tv.Text}\"" : tv.Hint != null ? $" ({tv.Hint})" : tv is EditText ? " \"\"" : "") : "";
+	var state = (view.Visibility != ViewStates.Visible ? " " + view.Visibility.ToString().ToLowerInvariant() : "")
+		+ (view.Enabled ? "" : " disabled") + (view.Selected ? " selected" : "");
+	output.WriteLine($"{new string(' ', depth * 2)}{name}{view.GetType().Name}{text}{state}");
+	if (view.Visibility == ViewStates.Visible && view is ViewGroup group)
+	{
+		for (int i = 0; i < group.ChildCount; i++)
+			PrintView(group.GetChildAt(i), depth + 1);
+	}
+}
