@@ -2,13 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Android.App;
+using Android.Views;
 
 namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
 {
     /// <summary>
     /// Gives the screen of a view model type: the screen whose ScreenBase&lt;TViewModel&gt; names that
-    /// type or its nearest base type. Every ScreenBase&lt;T&gt; of the app is found; a screen built
-    /// for layout warm-up (PreloadScreenLayout) is handed out once, by the next Get without a model.
+    /// type or its nearest base type. Every ScreenBase&lt;T&gt; of the app is found. The last screen
+    /// of each type is kept: a screen built for layout warm-up (PreloadScreenLayout) is handed out by
+    /// the next Get, and a closed one (hidden, no longer in the stack) is reused after its model is
+    /// destroyed; otherwise a new screen is built.
     /// </summary>
     public class ScreenFactory
     {
@@ -21,9 +24,19 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         public object Get(Type viewModelType, Activity activity)
         {
             ScreenBase screen;
-            if (_Screens.TryGetValue(viewModelType, out screen) && screen.DataContext == null && screen.Parent == null && screen.Context == activity)
+            if (_Screens.TryGetValue(viewModelType, out screen) && screen.Context == activity)
             {
-                return screen;
+                if (screen.Visibility == ViewStates.Gone && !((activity as HostActivity)?.ScreenStack.IsInStack(viewModelType) ?? true))
+                {
+                    screen.CallModelOnDestroy();
+                    screen.DestroyModel();
+                    ((ViewGroup)screen.Parent)?.RemoveView(screen);
+                }
+
+                if (screen.DataContext == null && screen.Parent == null)
+                {
+                    return screen;
+                }
             }
 
             screen = (ScreenBase)Activator.CreateInstance(GetScreenType(viewModelType), activity);
