@@ -8,6 +8,7 @@ using WellaVik.AndroidUI.Interop;
 using WellaVik.AndroidUI.Interop.GoPro;
 using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
+using WellaVik.Business.DataAccess.Repositories;
 using WellaVik.Business.Logic.GoPro;
 using WellaVik.Common.Helpers;
 using WellaVik.Common.Interfaces;
@@ -33,6 +34,7 @@ using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Models.Main;
 using WellaVik.WcfClient.Api.OrderTypes;
+using WellaVik.WcfClient.Clients.Interfaces;
 using WellaVik.WcfClient.Common;
 using WellaVik.WcfClient.WebApi.Appointment;
 using WellaVik.WcfClient.WebApi.Offers;
@@ -77,6 +79,7 @@ namespace WellaVik.AndroidUI
                 RegisterPlatformServices(context);
                 DbContext.Initialize(IocHelper.Get<IDirectoryProvider>());
                 RegisterInfrastructure();
+                RegisterRepositories();
                 RegisterServerAccess();
                 RegisterQueryServices();
                 RegisterViewModels();
@@ -150,11 +153,23 @@ namespace WellaVik.AndroidUI
         }
 
         /// <summary>
-        /// The main API's client (over IRequestHelper) and the web API's proxies.
+        /// The repositories over the local database.
+        /// </summary>
+        private static void RegisterRepositories()
+        {
+            IocHelper.Register<IInspectionFormTemplateRepository, InspectionFormTemplateRepository>();
+            IocHelper.Register<IInspectionTypeRepository, InspectionTypeRepository>();
+        }
+
+        /// <summary>
+        /// The main API's client (over IRequestHelper) under its interfaces, and the web API's proxies.
         /// </summary>
         private static void RegisterServerAccess()
         {
             IocHelper.Register<IRequestHelper, RequestHelper>();
+            IocHelper.Register<ITypesAndTemplatesClient, CM4LibraryMobileClient>(false);
+            IocHelper.Register<IEstimateJobClient, CM4LibraryMobileClient>(false);
+            IocHelper.Register<ISharedInspectionsClient, CM4LibraryMobileClient>(false);
             IocHelper.Register<IWebInvocator, WebInvocator>();
             IocHelper.Register<IAppointmentWebService, AppointmentWebServiceProxy>();
             IocHelper.Register<ICreateOrderWebService, CreateOrderWebServiceProxy>();
