@@ -46,7 +46,7 @@ namespace WellaVik.AndroidUI.Views.ToolsAndSetings.Settings.GoPro
                 if (value)
                     LoadingPanel.Show(this, ref vwLoadingPanel);
                 else
-                    vwLoadingPanel.Hide(false);
+                    LoadingPanel.Hide(vwLoadingPanel, false);
             }
         }
 
