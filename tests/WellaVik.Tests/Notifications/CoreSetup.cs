@@ -79,6 +79,8 @@ namespace WellaVik.Tests.Notifications
 			IocHelper.Register<INotificationViewModelFactory, NotificationViewModelFactory>(false);
 			if (newServer)
 			{
+				// A handler of an app started by another test hangs on the same static event: drop it.
+				typeof(WellaVik.Business.Logic.Offers.OffersLogic).GetField("IsRefreshingChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 				_Bus.Subscribe(IocHelper.Get<SyncNotificationsCommandHandler>());
 				_Bus.Subscribe(IocHelper.Get<MarkNotificationAsSeenCommandHandler>());
 				_Bus.Subscribe(IocHelper.Get<MarkNotificationAsReadCommandHandler>());
