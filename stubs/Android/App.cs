@@ -162,6 +162,8 @@ namespace Android.App
 
 		/// <summary>Stand-in: intents that named no class of this app (views, camera, store), newest last.</summary>
 		public List<Intent> ExternalIntents { get; } = new List<Intent>();
+		/// <summary>Stand-in camera: while set, an image capture is answered with a copy of this file at the intent's output.</summary>
+		public string CameraPhoto { get; set; }
 		public IReadOnlyList<Activity> Activities => _Activities.ToList();
 		public Activity CurrentActivity => _Activities.LastOrDefault();
 		public IEnumerable<Service> RunningServices => _Services.Values.ToList();
@@ -218,6 +220,10 @@ namespace Android.App
 			if (intent.ComponentType == null || !typeof(Activity).IsAssignableFrom(intent.ComponentType))
 			{
 				ExternalIntents.Add(intent);
+				if (intent.Action == Android.Provider.MediaStore.ActionImageCapture && CameraPhoto != null && from is Activity caller)
+				{
+					new Handler(Looper.MainLooper).Post(() => TakePhoto(caller, intent, requestCode));
+				}
 				return;
 			}
 			new Handler(Looper.MainLooper).Post(() =>
@@ -226,6 +232,41 @@ namespace Android.App
 				activity._Caller = from as Activity;
 				activity._RequestCode = requestCode;
 			});
+		}
+
+		/// <summary>The camera app comes to the front (the caller pauses), writes the photo and returns Ok.</summary>
+		void TakePhoto(Activity caller, Intent intent, int requestCode)
+		{
+			if (caller.IsResumed)
+			{
+				caller.PerformPause();
+			}
+			var output = (intent.Extras?.Get(Android.Provider.MediaStore.ExtraOutput) as Android.Net.Uri)?.Path;
+			output = output == null ? null : System.Uri.UnescapeDataString(output.StartsWith("/root/") ? output.Substring(5) : output);
+			if (output != null)
+			{
+				System.IO.File.Copy(CameraPhoto, output, true);
+			}
+			caller.PerformActivityResult(requestCode, output == null ? Result.Canceled : Result.Ok, null);
+			if (!caller.IsFinishing)
+			{
+				caller.PerformResume();
+			}
+		}
+
+		/// <summary>Runs the posted messages, then measures and lays out the current activity's views at the display's size, as a frame does.</summary>
+		public void WaitForIdleSync()
+		{
+			Looper.MainLooper.RunPendingMessages();
+			var activity = CurrentActivity;
+			var root = activity?.ContentView;
+			if (root != null)
+			{
+				var display = activity.WindowManager.DefaultDisplay;
+				root.Measure(View.MeasureSpec.MakeMeasureSpec(display.Width, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(display.Height, MeasureSpecMode.Exactly));
+				root.Layout(0, 0, display.Width, display.Height);
+				Looper.MainLooper.RunPendingMessages();
+			}
 		}
 
 		internal void Finish(Activity activity)

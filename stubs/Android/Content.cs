@@ -299,8 +299,9 @@ namespace Android.Content.PM
 	{
 		internal static readonly PackageManager Instance = new PackageManager();
 
-		/// <summary>No other app is installed on the stand-in, so no activity answers an intent.</summary>
-		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) => new List<ResolveInfo>();
+		/// <summary>No other app is installed on the stand-in, so no activity answers an intent; only the stand-in camera, while it holds a photo, answers image capture.</summary>
+		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) =>
+			intent.Action == Android.Provider.MediaStore.ActionImageCapture && Android.App.Instrumentation.Instance.CameraPhoto != null ? new List<ResolveInfo> { new ResolveInfo() } : new List<ResolveInfo>();
 
 		public PackageInfo GetPackageInfo(string packageName, int flags) =>
 			new PackageInfo { PackageName = packageName, VersionName = Application.VersionName, VersionCode = 1 };

@@ -81,7 +81,10 @@ namespace Android.Graphics
 
 		public void Recycle() => IsRecycled = true;
 
-		/// <summary>Writes the image bytes it was decoded from (no encoder exists on the stand-in); false when it has none.</summary>
+		/// <summary>
+		/// Writes the image bytes it was decoded from; a bitmap made in memory (drawing does nothing on the
+		/// stand-in) is written as a blank PNG of its size, and has no JPEG or WebP encoder (false).
+		/// </summary>
 		public bool Compress(CompressFormat format, int quality, Stream stream)
 		{
 			if (IsRecycled)
@@ -90,10 +93,56 @@ namespace Android.Graphics
 			}
 			if (Source == null)
 			{
-				return false;
+				if (format != CompressFormat.Png || Width <= 0 || Height <= 0)
+				{
+					return false;
+				}
+				WriteBlankPng(stream);
+				return true;
 			}
 			stream.Write(Source, 0, Source.Length);
 			return true;
+		}
+
+		void WriteBlankPng(Stream stream)
+		{
+			var pixels = new MemoryStream();
+			using (var zlib = new System.IO.Compression.ZLibStream(pixels, System.IO.Compression.CompressionLevel.Fastest, true))
+			{
+				var row = new byte[1 + Width * 4];
+				for (int y = 0; y < Height; y++)
+				{
+					zlib.Write(row, 0, row.Length);
+				}
+			}
+			var header = new byte[13];
+			System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(header, Width);
+			System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), Height);
+			header[8] = 8;
+			header[9] = 6;
+			stream.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
+			WriteChunk(stream, "IHDR", header);
+			WriteChunk(stream, "IDAT", pixels.ToArray());
+			WriteChunk(stream, "IEND", Array.Empty<byte>());
+		}
+
+		static void WriteChunk(Stream stream, string type, byte[] data)
+		{
+			var bytes = new byte[12 + data.Length];
+			System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(bytes, data.Length);
+			System.Text.Encoding.ASCII.GetBytes(type, 0, 4, bytes, 4);
+			data.CopyTo(bytes, 8);
+			uint crc = 0xFFFFFFFF;
+			for (int i = 4; i < 8 + data.Length; i++)
+			{
+				crc ^= bytes[i];
+				for (int k = 0; k < 8; k++)
+				{
+					crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+				}
+			}
+			System.Buffers.Binary.BinaryPrimitives.WriteUInt32BigEndian(bytes.AsSpan(8 + data.Length), ~crc);
+			stream.Write(bytes, 0, bytes.Length);
 		}
 
 		public enum Config

@@ -115,6 +115,11 @@ namespace Java.Lang
 	{
 		public RuntimeException(string message) : base(message) { }
 	}
+
+	public class IllegalStateException : RuntimeException
+	{
+		public IllegalStateException(string message) : base(message) { }
+	}
 }
 
 namespace Java.IO

@@ -1,5 +1,6 @@
 // Stand-in for Android.Media, Android.Hardware, Android.Provider, Android.Database, Android.Net and
-// Android.Icu.Text of Mono.Android: no sound or camera device exists, playback finishes at once.
+// Android.Icu.Text of Mono.Android: no sound or camera device exists, playback finishes at once and a
+// recording is an empty file.
 using System;
 using Android.OS;
 
@@ -71,6 +72,53 @@ namespace Android.Media
 		public void Pause() => IsPlaying = false;
 		public void Release() { IsPlaying = false; _Prepared = false; }
 		public void Reset() { Release(); _DataSource = null; }
+	}
+
+	public enum AudioSource { Default = 0, Mic = 1 }
+	public enum OutputFormat { Default = 0, ThreeGpp = 1, Mpeg4 = 2 }
+	public enum AudioEncoder { Default = 0, AmrNb = 1, Aac = 3 }
+
+	/// <summary>No microphone: Prepare creates the output file, which stays empty; calls out of order throw as on a device.</summary>
+	public class MediaRecorder : Java.Lang.Object
+	{
+		string _OutputFile;
+		bool _Prepared, _Recording;
+
+		public void SetAudioSource(AudioSource audioSource) { }
+		public void SetOutputFormat(OutputFormat outputFormat) { }
+		public void SetAudioEncoder(AudioEncoder audioEncoder) { }
+		public void SetOutputFile(string path) => _OutputFile = path;
+
+		public void Prepare()
+		{
+			if (_OutputFile == null)
+			{
+				throw new Java.Lang.IllegalStateException("No output file");
+			}
+			System.IO.File.Create(_OutputFile).Dispose();
+			_Prepared = true;
+		}
+
+		public void Start()
+		{
+			if (!_Prepared)
+			{
+				throw new Java.Lang.IllegalStateException("start called in state not prepared");
+			}
+			_Recording = true;
+		}
+
+		public void Stop()
+		{
+			if (!_Recording)
+			{
+				throw new Java.Lang.IllegalStateException("stop called in state not recording");
+			}
+			_Recording = _Prepared = false;
+		}
+
+		public void Reset() { _Recording = _Prepared = false; _OutputFile = null; }
+		public void Release() => Reset();
 	}
 }
 

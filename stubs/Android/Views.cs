@@ -285,6 +285,8 @@ namespace Android.Views
 		public virtual View FindFocus() => IsFocused ? this : null;
 
 		public void Invalidate() { }
+		public bool WillNotDraw { get; private set; }
+		public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
 		public void PostInvalidate() { }
 		public virtual void RequestLayout() { IsLayoutRequested = true; }
 		public bool Post(Action action) => new Handler(Looper.MainLooper).Post(action);

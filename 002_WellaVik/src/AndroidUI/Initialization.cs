@@ -127,6 +127,8 @@ namespace WellaVik.AndroidUI
             IocHelper.Register<IAppInfo, AppInfoImplementation>();
             IocHelper.Register<ICloudLoggerInterop, CloudLoggerInteropImplementation>();
             IocHelper.Register<IAudioPlayer, AudioPlayerImplement>();
+            IocHelper.Register<IAudioRecorder, AudioRecorderImplementation>();
+            IocHelper.Register<IWebInterop, WebInteropImplementation>();
             IocHelper.Register<IFlashModeProvider, FlashModeProvider>();
             IocHelper.Register<IUserFeedbackHelper, UserFeedbackHelper>();
             IocHelper.Register<IMixpanelAPI, MixpanelImplementation>();

@@ -106,6 +106,15 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             outState.PutStringArrayList(ScreenStackStateKey, ScreenStack.GetSerializedScreenStack());
         }
 
+        /// <summary>
+        /// What another app (the camera) returns goes to the screen that asked for it, the current one.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            ScreenStack.CurrentScreen?.OnActivityResult(requestCode, resultCode, data);
+        }
+
         protected override void OnDestroy()
         {
             ScreenStack.DestroyAll();
