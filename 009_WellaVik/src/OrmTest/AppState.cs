@@ -34,5 +34,9 @@ namespace OrmTest
 		/// Set while the app runs, cleared when it closes properly: still set at start means the last run crashed.
 		/// </summary>
 		public bool IsSessionRunning { get; set; }
+		/// <summary>
+		/// Bytes of one upload chunk, as the server's GlobalSettings give it; 0 until an answer came.
+		/// </summary>
+		public long FileChunkSize { get; set; }
 	}
 }

@@ -48,6 +48,8 @@ namespace OrmTest
 				result = new CM4LibraryMobileClient().Authenticate(new AuthenticationInfo { MobileApplicationVersion = appInfo?.ApplicationVersion });
 				if (result != null && result.ErrorCode == MobileApiErrorCode.Success)
 				{
+					if (result.GlobalSettings != null)
+						AppStateLogic.Instance.FileChunkSize = result.GlobalSettings.FileChunkSize;
 					AppStateLogic.ApplyRepairShopInfo(result.RepairShopInfo, result.UserPermissions);
 					var wasApproved = AuthenticationResult == AuthenticationResultStatus.Approved;
 					SetResult(result.Status);
