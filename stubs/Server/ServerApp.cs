@@ -39,17 +39,19 @@ public static class ServerApp
 		var app = builder.Build();
 
 		// Main mobile API: the app's API version (header) must match, and an inactive shop answers nothing else.
+		MobileApiResult Refused(HttpContext http)
+		{
+			var version = http.Request.Headers["ApiVersion"].ToString();
+			if (version.Length > 0 && version != state.ApiVersion)
+				return new MobileApiResult { ErrorCode = MobileApiErrorCode.ApiVersionMismatch, Configuration = new MobileApiConfiguration { ApiVersion = state.ApiVersion } };
+			if (state.IsShopInactive)
+				return new MobileApiResult { ErrorCode = MobileApiErrorCode.RepairShopIsInactive };
+			return null;
+		}
+
 		void Cm<TRequest>(string operation, Func<TRequest, MobileApiResult> answer)
 		{
-			Map<TRequest>(app, operation, (request, http) =>
-			{
-				var version = http.Request.Headers["ApiVersion"].ToString();
-				if (version.Length > 0 && version != state.ApiVersion)
-					return new MobileApiResult { ErrorCode = MobileApiErrorCode.ApiVersionMismatch, Configuration = new MobileApiConfiguration { ApiVersion = state.ApiVersion } };
-				if (state.IsShopInactive)
-					return new MobileApiResult { ErrorCode = MobileApiErrorCode.RepairShopIsInactive };
-				return answer(request);
-			});
+			Map<TRequest>(app, operation, (request, http) => Refused(http) ?? answer(request));
 		}
 
 		Cm<GetAppointmentListInfo>("GetAppointments", state.GetAppointments);
@@ -73,6 +75,23 @@ public static class ServerApp
 		Cm<Empty>("GetVehicleMakeList", _ => state.GetVehicleMakeList());
 		Cm<GetRepairOrderByVinInfo>("GetRepairOrderByVin", state.GetRepairOrderByVin);
 		Map<CmApiVechicleInfoRequest>(app, "VinQuery", (r, _) => state.DecodeVin(r.Vin));
+
+		// Upload of inspections; a file chunk is the raw body, its file key and offset are in the query.
+		Cm<UploadInspectionFormStartInfo>("UploadInspectionFormStart", state.UploadInspectionFormStart);
+		Cm<UploadInspectionItemStartInfo>("UploadInspectionItemStart", state.UploadInspectionItemStart);
+		Cm<UploadFileStartInfo>("UploadFileStart", state.UploadFileStart);
+		Cm<UploadFileCompleteInfo>("UploadFileComplete", state.UploadFileComplete);
+		Cm<UploadInspectionItemCompleteInfo>("UploadInspectionItemComplete", state.UploadInspectionItemComplete);
+		Cm<UploadInspectionFormCompleteInfo>("UploadInspectionFormComplete", state.UploadInspectionFormComplete);
+		app.MapPost("/UploadFileChunk", async (HttpContext http) =>
+		{
+			var body = new MemoryStream();
+			await http.Request.Body.CopyToAsync(body);
+			var result = Refused(http) ?? (Guid.TryParse(http.Request.Query["fileKey"], out var key) && long.TryParse(http.Request.Query["offset"], out var offset)
+				? state.UploadFileChunk(key, offset, body.ToArray())
+				: new MobileApiResult { ErrorCode = MobileApiErrorCode.InvalidData, Message = "No file key or offset" });
+			return Results.Text(_serializer.Serialize(result), "application/json");
+		});
 
 		// Account operations also know the calling device and user (headers DeviceId and UserId).
 		var http = app.Services.GetRequiredService<IHttpContextAccessor>();

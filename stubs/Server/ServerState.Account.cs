@@ -59,7 +59,8 @@ public partial class ServerState
 			{
 				Status = user == null ? AuthenticationResultStatus.LoginRequired : AuthenticationResultStatus.Approved,
 				RepairShopInfo = ShopInfo(),
-				UserPermissions = Permissions(user)
+				UserPermissions = Permissions(user),
+				GlobalSettings = _seed.GlobalSettings
 			};
 		}
 	}
