@@ -5,6 +5,6 @@ namespace WellaVik.Stubs.Server;
 
 public partial class Seed
 {
-	/// <summary>Sent with every authentication answer; FileChunkSize is the largest chunk the server takes.</summary>
+	/// <summary>Sent with every authentication answer; FileChunkSize is the chunk size the app uploads files in.</summary>
 	public GlobalSettings GlobalSettings { get; set; }
 }

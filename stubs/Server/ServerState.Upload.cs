@@ -113,13 +113,10 @@ public partial class ServerState
 
 	/// <summary>
 	/// The part at offset replaces what the file held from there (a chunk sent again after a lost
-	/// answer); no gap is taken, nor a chunk above the shop's FileChunkSize.
+	/// answer); no gap is taken.
 	/// </summary>
 	public MobileApiResult UploadFileChunk(Guid fileKey, long offset, byte[] content)
 	{
-		var chunkSize = _seed.GlobalSettings?.FileChunkSize ?? 0;
-		if (chunkSize > 0 && content.Length > chunkSize)
-			return Fail<MobileApiResult>(MobileApiErrorCode.InvalidData, "Chunk of " + content.Length + " bytes is above " + chunkSize);
 		lock (_lock)
 		{
 			if (!_uploads.TryGetValue(fileKey, out var buffer))
