@@ -4,6 +4,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using System.Reflection;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
@@ -18,12 +19,21 @@ namespace WellaVik.Tests.Android
 	/// </summary>
 	public class HostStartTests
 	{
-		private static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		/// <summary>
+		/// newProcess: an app started before (whose registrations other test classes may have replaced
+		/// with their own) starts again, as a new process would.
+		/// </summary>
+		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null, bool newProcess = false)
 		{
 			if (global::Android.App.Application.Context == null)
 			{
 				global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
 				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+			}
+			else if (newProcess)
+			{
+				typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+				Initialization.InitialSetup(global::Android.App.Application.Context, false);
 			}
 			var intent = new Intent(global::Android.App.Application.Context, typeof(HostActivity));
 			if (targetScreen != null)
@@ -31,18 +41,18 @@ namespace WellaVik.Tests.Android
 				intent.PutExtra("TargetScreen", targetScreen);
 			}
 			var host = (HostActivity)Instrumentation.Instance.StartActivitySync(intent, savedState);
-			Looper.MainLooper.RunPendingMessages();
+			Instrumentation.Instance.WaitForIdleSync();
 			return host;
 		}
 
-		private static void Tap(View view)
+		internal static void Tap(View view)
 		{
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
-			Looper.MainLooper.RunPendingMessages();
+			Instrumentation.Instance.WaitForIdleSync();
 		}
 
-		private static void Close(Activity activity)
+		internal static void Close(Activity activity)
 		{
 			activity.Finish();
 			Looper.MainLooper.RunPendingMessages();

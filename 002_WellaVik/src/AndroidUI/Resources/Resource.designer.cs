@@ -55,7 +55,7 @@ namespace WellaVik.AndroidUI
 			public const int btnArrow = 0x7f080046;
 			public const int btnAudio = 0x7f080033;
 			public const int btnCircle = 0x7f080047;
-			public const int btnClear = 0x7f080089;
+			public const int btnClear = 0x7f080087;
 			public const int btnConsumer = 0x7f080035;
 			public const int btnDelete = 0x7f080010;
 			public const int btnDeliverySignature = 0x7f080038;
@@ -131,7 +131,7 @@ namespace WellaVik.AndroidUI
 			public const int inputLandline = 0x7f080044;
 			public const int inputLastName = 0x7f080041;
 			public const int inputPhone = 0x7f080043;
-			public const int lblAgreement = 0x7f080088;
+			public const int lblAgreement = 0x7f080089;
 			public const int lblCaption = 0x7f080003;
 			public const int lblCounter = 0x7f080020;
 			public const int lblDetails = 0x7f08001c;
@@ -165,7 +165,7 @@ namespace WellaVik.AndroidUI
 			public const int rlRoot = 0x7f080000;
 			public const int scrollViewContainer = 0x7f08003f;
 			public const int select_item_popup_scroll_view = 0x7f080039;
-			public const int signatureControl = 0x7f080087;
+			public const int signatureControl = 0x7f080088;
 			public const int svContainer = 0x7f080028;
 			public const int tpTabs = 0x7f080064;
 			public const int txtMileage = 0x7f080079;
