@@ -65,7 +65,7 @@ void Run(Action action)
 	try
 	{
 		action();
-		Looper.MainLooper.RunPendingMessages();
+		Instrumentation.Instance.WaitForIdleSync();
 	}
 	catch (Exception ex)
 	{

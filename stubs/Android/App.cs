@@ -254,13 +254,16 @@ namespace Android.App
 			}
 		}
 
-		/// <summary>Runs the posted messages, then measures and lays out the current activity's views at the display's size, as a frame does.</summary>
+		/// <summary>
+		/// Runs the posted messages, then measures and lays out the current activity's views at the display's
+		/// size, as frames do until no view asks for layout (a few at most).
+		/// </summary>
 		public void WaitForIdleSync()
 		{
 			Looper.MainLooper.RunPendingMessages();
 			var activity = CurrentActivity;
 			var root = activity?.ContentView;
-			if (root != null)
+			for (int frame = 0; root != null && frame < 5 && (frame == 0 || root.IsLayoutRequested); frame++)
 			{
 				var display = activity.WindowManager.DefaultDisplay;
 				root.Measure(View.MeasureSpec.MakeMeasureSpec(display.Width, MeasureSpecMode.Exactly), View.MeasureSpec.MakeMeasureSpec(display.Height, MeasureSpecMode.Exactly));

@@ -288,7 +288,7 @@ namespace Android.Views
 		public bool WillNotDraw { get; private set; }
 		public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
 		public void PostInvalidate() { }
-		public virtual void RequestLayout() { IsLayoutRequested = true; }
+		public virtual void RequestLayout() { IsLayoutRequested = true; (Parent as View)?.RequestLayout(); }
 		public bool Post(Action action) => new Handler(Looper.MainLooper).Post(action);
 		public bool PostDelayed(Action action, long delayMillis) => new Handler(Looper.MainLooper).PostDelayed(action, delayMillis);
 		public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }

@@ -295,12 +295,15 @@ namespace Android.Widget
 		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 		public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 
+		/// <summary>Stand-in: the rules are not applied; a child sits at its left and top margins.</summary>
 		protected override void OnLayout(bool changed, int l, int t, int r, int b)
 		{
 			for (int i = 0; i < ChildCount; i++)
 			{
 				var child = GetChildAt(i);
-				child.Layout(0, 0, child.MeasuredWidth, child.MeasuredHeight);
+				var margins = child.LayoutParameters as MarginLayoutParams;
+				int left = margins?.LeftMargin ?? 0, top = margins?.TopMargin ?? 0;
+				child.Layout(left, top, left + child.MeasuredWidth, top + child.MeasuredHeight);
 			}
 		}
 
