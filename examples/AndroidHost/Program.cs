@@ -52,7 +52,7 @@ while ((line = Console.In.ReadLine()) != null)
 			Run(() => Tap(activity, line.Trim().Substring(4).Trim()));
 			break;
 		case "type" when parts.Length > 1:
-			Run(() => FindShown(activity, parts[1]).Text = parts.Length > 2 ? parts[2] : "");
+			Run(() => (FindShown(activity, parts[1]) as TextView ?? throw new ArgumentException(parts[1] + " takes no text")).Text = parts.Length > 2 ? parts[2] : "");
 			break;
 		default:
 			output.WriteLine("? tap <id> | type <id> <text> | back | quit");
@@ -81,20 +81,19 @@ void Run(Action action)
 void Tap(Activity activity, string target)
 {
 	var dialogButton = Dialog.ShownDialogs.OfType<AlertDialog>().SelectMany(d => new[] { -1, -2, -3 }.Select(d.GetButton)).FirstOrDefault(b => b?.Text == target);
-	var view = dialogButton ?? (View)FindShown(activity, target);
+	var view = dialogButton ?? FindShown(activity, target);
 	foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
 	{
 		view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 1, 1, 0));
 	}
 }
 
-TextView FindShown(Activity activity, string idName)
+View FindShown(Activity activity, string idName)
 {
 	var field = typeof(Resource.Id).GetField(idName) ?? throw new ArgumentException("no id " + idName);
 	var id = (int)field.GetValue(null);
 	var screen = (activity as HostActivity)?.ScreenStack.CurrentScreen;
-	var view = Find(screen, id) ?? Find(activity.ContentView, id) ?? throw new ArgumentException(idName + " is not shown");
-	return view as TextView ?? throw new ArgumentException(idName + " is a " + view.GetType().Name);
+	return Find(screen, id) ?? Find(activity.ContentView, id) ?? throw new ArgumentException(idName + " is not shown");
 
 	static View Find(View root, int id)
 	{
