@@ -64,6 +64,8 @@ void Run(Action action)
 {
 	try
 	{
+		// What background work posted since the last line shows before the user acts on the screen.
+		Instrumentation.Instance.WaitForIdleSync();
 		action();
 		Instrumentation.Instance.WaitForIdleSync();
 	}
