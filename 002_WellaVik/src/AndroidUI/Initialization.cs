@@ -128,7 +128,6 @@ namespace WellaVik.AndroidUI
             IocHelper.Register<ICloudLoggerInterop, CloudLoggerInteropImplementation>();
             IocHelper.Register<IAudioPlayer, AudioPlayerImplement>();
             IocHelper.Register<IAudioRecorder, AudioRecorderImplementation>();
-            IocHelper.Register<IWebInterop, WebInteropImplementation>();
             IocHelper.Register<IFlashModeProvider, FlashModeProvider>();
             IocHelper.Register<IUserFeedbackHelper, UserFeedbackHelper>();
             IocHelper.Register<IMixpanelAPI, MixpanelImplementation>();
@@ -173,6 +172,7 @@ namespace WellaVik.AndroidUI
             IocHelper.Register<IEstimateJobClient, CM4LibraryMobileClient>(false);
             IocHelper.Register<ISharedInspectionsClient, CM4LibraryMobileClient>(false);
             IocHelper.Register<IWebInvocator, WebInvocator>();
+            IocHelper.Register(typeof(IWebInterop), typeof(WebInvocator).Assembly.GetType("WellaVik.Common.Shared.Interops.WebInterop", true));
             IocHelper.Register<IAppointmentWebService, AppointmentWebServiceProxy>();
             IocHelper.Register<ICreateOrderWebService, CreateOrderWebServiceProxy>();
             IocHelper.Register<ICustomerSearchWebService, CustomerSearchWebServiceProxy>();
