@@ -35,6 +35,36 @@ namespace AndroidX.RecyclerView.Widget
 	}
 }
 
+namespace AndroidX.SwipeRefreshLayout.Widget
+{
+	/// <summary>Pull to refresh: a drag down from the top of its content, let go beyond the trigger distance,
+	/// sets Refreshing and raises Refresh.</summary>
+	public class SwipeRefreshLayout : Android.Widget.FrameLayout
+	{
+		const float TriggerDistance = 120;
+		float _DownY;
+
+		public SwipeRefreshLayout(Context context) : base(context) { }
+		public SwipeRefreshLayout(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs) { }
+
+		public bool Refreshing { get; set; }
+		public event EventHandler Refresh;
+
+		public override bool DispatchTouchEvent(MotionEvent e)
+		{
+			if (e.ActionMasked == MotionEventActions.Down)
+				_DownY = e.GetY();
+			else if (e.ActionMasked == MotionEventActions.Up && Enabled && !Refreshing && e.GetY() - _DownY > TriggerDistance && (GetChildAt(0)?.ScrollY ?? 0) == 0)
+			{
+				Refreshing = true;
+				Refresh?.Invoke(this, EventArgs.Empty);
+				return true;
+			}
+			return base.DispatchTouchEvent(e) || e.ActionMasked == MotionEventActions.Down;
+		}
+	}
+}
+
 namespace AndroidX.LocalBroadcastManager.Content
 {
 	public class LocalBroadcastManager : Java.Lang.Object

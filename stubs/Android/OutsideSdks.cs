@@ -1,5 +1,5 @@
-// Stand-in for the Android-only SDKs the app calls: the GoPro WSDK (no Bluetooth radio here, so no camera
-// is found and a connection fails at once), Mixpanel with Org.Json (events kept in memory), PushSharp.Client
+// Stand-in for the Android-only SDKs the app calls: the GoPro WSDK (the cameras in reach are those the host
+// or a test arranges; one in reach connects at once), Mixpanel with Org.Json (events kept in memory), PushSharp.Client
 // (GCM/C2DM: no push server here) and ZXing's Android BarcodeReader flavour over the served ZXing.Net.
 using System;
 using System.Collections;
@@ -85,9 +85,36 @@ namespace Com.Gopro.Wsdk.Domain.Camera.Discover
 
 	public class GpCameraDiscoverer : Java.Lang.Object
 	{
+		static readonly List<GpCameraDiscoverer> _Discoverers = new List<GpCameraDiscoverer>();
+		static List<GpScanRecord> _InReach = new List<GpScanRecord>();
 		readonly Contract.IDiscoveryListener _Listener;
 
-		public GpCameraDiscoverer(Context context, EnumSet networkTypes, Contract.IDiscoveryListener listener) { _Listener = listener; }
+		public GpCameraDiscoverer(Context context, EnumSet networkTypes, Contract.IDiscoveryListener listener)
+		{
+			_Listener = listener;
+			lock (_Discoverers)
+				_Discoverers.Add(this);
+		}
+
+		/// <summary>Stand-in for the radio's surroundings, as the host or a test arranges them: the cameras now in
+		/// reach, by display name. Every discoverer reports the new list to its listener.</summary>
+		public static void SetCamerasInReach(params string[] displayNames)
+		{
+			List<GpCameraDiscoverer> discoverers;
+			lock (_Discoverers)
+			{
+				_InReach = displayNames.Select(x => new GpScanRecord { DisplayName = x }).ToList();
+				discoverers = _Discoverers.ToList();
+			}
+			foreach (var discoverer in discoverers)
+				discoverer._Listener?.OnDiscoveredRecordsChanged(discoverer, new ArrayList(_InReach));
+		}
+
+		internal static bool IsInReach(GpScanRecord record)
+		{
+			lock (_Discoverers)
+				return _InReach.Contains(record);
+		}
 
 		/// <summary>Stops the scan and turns the chosen record into a connection request.</summary>
 		public Connect.GpConnectionRequest Finish(GpScanRecord record) => new Connect.GpConnectionRequest(record);
@@ -117,15 +144,20 @@ namespace Com.Gopro.Wsdk.Domain.Camera.Connect
 
 	public class GpCameraConnector : Java.Lang.Object
 	{
-		const int BleUnavailable = 21;
+		const int Connected = 2, BleCameraNotFound = 23;
 
 		public GpCameraConnector(Context context) { }
 
-		/// <summary>No Bluetooth radio exists on the stand-in: the attempt fails at once.</summary>
+		/// <summary>A camera still in reach (GpCameraDiscoverer.SetCamerasInReach) connects at once, powered on; any other fails.</summary>
 		public GpConnectionResponse Connect(GpConnectionRequest request, IConnectionListener listener)
 		{
-			listener?.OnConnectionStatusChanged(BleUnavailable);
-			return new GpConnectionResponse { IsSuccess = false, ErrorMessage = "Bluetooth is unavailable" };
+			if (request?.ScanRecord == null || !Discover.GpCameraDiscoverer.IsInReach(request.ScanRecord))
+			{
+				listener?.OnConnectionStatusChanged(BleCameraNotFound);
+				return new GpConnectionResponse { IsSuccess = false, ErrorMessage = "Camera not found" };
+			}
+			listener?.OnConnectionStatusChanged(Connected);
+			return new GpConnectionResponse { IsSuccess = true, Camera = new GoProCamera { CameraOn = true } };
 		}
 	}
 }

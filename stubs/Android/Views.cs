@@ -192,7 +192,7 @@ namespace Android.Views
 		public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
 		public View RootView => Parent is View p ? p.RootView : this;
 
-		public bool PerformClick()
+		public virtual bool PerformClick()
 		{
 			if (_Click == null)
 			{

@@ -153,11 +153,48 @@ namespace Android.Widget
 		public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
 	}
 
-	public class CheckBox : Button
+	/// <summary>A click toggles Checked, then the click listeners run; CheckedChange follows every change.</summary>
+	public class CompoundButton : Button
+	{
+		bool _Checked;
+
+		public CompoundButton(Context context) : base(context) { Clickable = true; }
+		public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+
+		public bool Checked
+		{
+			get => _Checked;
+			set
+			{
+				if (_Checked == value)
+					return;
+				_Checked = value;
+				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+			}
+		}
+
+		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+		public void Toggle() => Checked = !Checked;
+
+		public override bool PerformClick()
+		{
+			Toggle();
+			base.PerformClick();
+			return true;
+		}
+
+		public class CheckedChangeEventArgs : EventArgs
+		{
+			public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
+			public bool IsChecked { get; }
+		}
+	}
+
+	public class CheckBox : CompoundButton
 	{
 		public CheckBox(Context context) : base(context) { }
 		public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public bool Checked { get; set; }
 	}
 
 	public class ImageView : View

@@ -9,8 +9,10 @@ using WellaVik.AndroidUI.Interop.GoPro;
 using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.Business.DataAccess.Repositories;
+using WellaVik.Business.Synchronization.CommandStack.Handlers.Hub;
 using WellaVik.Business.Logic.GoPro;
 using WellaVik.Common.Helpers;
+using WellaVik.Common.Hub;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
 using WellaVik.Common.Logging;
@@ -33,6 +35,7 @@ using WellaVik.UiController.Helpers;
 using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Models.Main;
+using WellaVik.UiController.ViewModels.Notifications.Items;
 using WellaVik.WcfClient.Api.OrderTypes;
 using WellaVik.WcfClient.Clients.Interfaces;
 using WellaVik.WcfClient.Common;
@@ -48,6 +51,7 @@ using WellaVik.WcfClient.WebApi.Warranties;
 using WellaVik.WcfClient.WebApi.CustomerSearch;
 using WellaVik.WebApi.PublicInterfaces.Orders;
 using WellaVik.WebApi.WebProxies.Orders;
+using WellaVik.Stubs.Hub;
 
 namespace WellaVik.AndroidUI
 {
@@ -183,6 +187,9 @@ namespace WellaVik.AndroidUI
             IocHelper.Register<IVehicleInfoWebService, VehicleInfoWebServiceProxy>();
             IocHelper.Register<IVersionWebService, VersionWebServiceProxy>();
             IocHelper.Register<IWarrantyWebService, WarrantyWebServiceProxy>();
+            IocHelper.RegisterInstance(new HubProxy(IocHelper.Get<IMessageBus>()));
+            IocHelper.RegisterInstance<IHubProxy>(IocHelper.Get<HubProxy>());
+            IocHelper.Register<IHubClientManager, HubClientManager>();
         }
 
         /// <summary>
@@ -219,12 +226,14 @@ namespace WellaVik.AndroidUI
             }
 
             IocHelper.RegisterInstance(new MainViewModel());
+            IocHelper.Register<INotificationViewModelFactory, NotificationViewModelFactory>(false);
         }
 
         /// <summary>
         /// One instance of each command handler of the Core assembly, subscribed for all its messages
         /// (two of them subscribe to static events when built, so each is built once). A handler
-        /// whose services are missing is logged and left out.
+        /// whose services are missing is logged and left out. Then the hub's lifecycle, and GoProLogic,
+        /// which connects saved cameras as they come in reach from now on.
         /// </summary>
         private static void SubscribeCommandHandlers()
         {
@@ -243,6 +252,9 @@ namespace WellaVik.AndroidUI
                     LogHelper.WarnException(handlerType.Name + " is not subscribed", ex);
                 }
             }
+
+            bus.Subscribe(IocHelper.Get<HubLifecycleHandler>());
+            IocHelper.RegisterInstance(IocHelper.Get<GoProLogic>());
         }
 
         #endregion

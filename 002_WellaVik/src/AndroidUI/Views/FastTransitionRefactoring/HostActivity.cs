@@ -7,6 +7,8 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using WellaVik.AndroidUI.Interop;
+using WellaVik.Business.ApplicationState.CommandStack.Messages.Events;
+using WellaVik.Infrastructure.Messaging;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Main;
 using OrmTest;
@@ -91,12 +93,14 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             base.OnResume();
             ((AppImplementation)IocHelper.Get<IApp>()).PushActivity(this, true);
             ScreenStack.ShowCurrentScreen();
+            IocHelper.Get<IMessageBus>().Publish(new AppResumeEvent());
         }
 
         protected override void OnPause()
         {
             HideBigBumericKeyboard();
             ScreenStack.HideCurrentScreen();
+            IocHelper.Get<IMessageBus>().Publish(new AppSleepEvent());
             base.OnPause();
         }
 
