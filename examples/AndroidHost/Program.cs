@@ -1,8 +1,11 @@
 // The host's part of running the app: starts the application and the launcher activity on the
 // Android stand-in, prints the screen shown, then takes the user's input from standard input:
-//   tap <id>          touch (down, up) the shown view with that id, or press a dialog's button by its text
+//   tap <id>          touch (down, up) the shown view with that id, or press a dialog's button by its text,
+//   tap <text>        or touch the list row (else the view) that shows that text
+//   pull <id>         drag the shown view with that id down (pull to refresh)
 //   type <id> <text>  put the text into the shown view with that id
 //   back              the device's back button
+//   gopro <name>      a GoPro camera of that name is now in reach of the device (none: "gopro")
 //   quit
 // The app's log goes to standard error. The server address is the app's setting
 // (SettingsConstants.ServerUrl); "--server URL" sets it for this run.
@@ -51,6 +54,12 @@ while ((line = Console.In.ReadLine()) != null)
 		case "tap" when parts.Length > 1:
 			Run(() => Tap(activity, line.Trim().Substring(4).Trim()));
 			break;
+		case "pull" when parts.Length > 1:
+			Run(() => Touch(FindShownView(activity, parts[1]), 1, 400));
+			break;
+		case "gopro":
+			Run(() => Com.Gopro.Wsdk.Domain.Camera.Discover.GpCameraDiscoverer.SetCamerasInReach(parts.Length > 1 ? new[] { line.Trim().Substring(5).Trim() } : new string[0]));
+			break;
 		case "type" when parts.Length > 1:
 			Run(() => FindShown(activity, parts[1]).Text = parts.Length > 2 ? parts[2] : "");
 			break;
@@ -81,29 +90,54 @@ void Run(Action action)
 void Tap(Activity activity, string target)
 {
 	var dialogButton = Dialog.ShownDialogs.OfType<AlertDialog>().SelectMany(d => new[] { -1, -2, -3 }.Select(d.GetButton)).FirstOrDefault(b => b?.Text == target);
-	var view = dialogButton ?? (View)FindShown(activity, target);
-	foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
-	{
-		view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 1, 1, 0));
-	}
+	var view = dialogButton ?? (typeof(Resource.Id).GetField(target) != null ? FindShownView(activity, target) : RowShowing(activity, target));
+	Touch(view, 1, 1);
+}
+
+void Touch(View view, float x, float upY)
+{
+	view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, x, 1, 0));
+	view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, x, upY, 0));
 }
 
 TextView FindShown(Activity activity, string idName)
 {
+	var view = FindShownView(activity, idName);
+	return view as TextView ?? throw new ArgumentException(idName + " is a " + view.GetType().Name);
+}
+
+View FindShownView(Activity activity, string idName)
+{
 	var field = typeof(Resource.Id).GetField(idName) ?? throw new ArgumentException("no id " + idName);
 	var id = (int)field.GetValue(null);
-	var screen = (activity as HostActivity)?.ScreenStack.CurrentScreen;
-	var view = Find(screen, id) ?? Find(activity.ContentView, id) ?? throw new ArgumentException(idName + " is not shown");
-	return view as TextView ?? throw new ArgumentException(idName + " is a " + view.GetType().Name);
+	return Find(activity, v => v.Id == id) ?? throw new ArgumentException(idName + " is not shown");
+}
 
-	static View Find(View root, int id)
+// The touch lands on the row (a list's item view) or clickable view holding the text.
+View RowShowing(Activity activity, string text)
+{
+	var view = Find(activity, v => v is TextView tv && tv.Text == text) ?? throw new ArgumentException("\"" + text + "\" is not shown");
+	for (var v = view; v != null; v = v.Parent as View)
+	{
+		if (v is App3.Interfaces.IItemTemplate || v.Clickable)
+			return v;
+	}
+	return view;
+}
+
+View Find(Activity activity, Func<View, bool> match)
+{
+	var screen = (activity as HostActivity)?.ScreenStack.CurrentScreen;
+	return FindIn(screen, match) ?? FindIn(activity.ContentView, match);
+
+	static View FindIn(View root, Func<View, bool> match)
 	{
 		if (root == null || root.Visibility != ViewStates.Visible)
 			return null;
-		if (root.Id == id)
+		if (match(root))
 			return root;
 		var group = root as ViewGroup;
-		return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => Find(group.GetChildAt(i), id)).LastOrDefault(v => v != null);
+		return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => FindIn(group.GetChildAt(i), match)).LastOrDefault(v => v != null);
 	}
 }
 
@@ -127,7 +161,7 @@ void PrintView(View view, int depth)
 	var name = view.Id > 0 ? Android.Content.Res.ResourceTable.GetName(view.Id) + " " : "";
 	var text = view is TextView tv ? (tv.Text.Length > 0 ? $" \"{tv.Text}\"" : tv.Hint != null ? $" ({tv.Hint})" : tv is EditText ? " \"\"" : "") : "";
 	var state = (view.Visibility != ViewStates.Visible ? " " + view.Visibility.ToString().ToLowerInvariant() : "")
-		+ (view.Enabled ? "" : " disabled") + (view.Selected ? " selected" : "");
+		+ (view.Enabled ? "" : " disabled") + (view.Selected ? " selected" : "") + (view is CompoundButton { Checked: true } ? " checked" : "");
 	output.WriteLine($"{new string(' ', depth * 2)}{name}{view.GetType().Name}{text}{state}");
 	if (view.Visibility == ViewStates.Visible && view is ViewGroup group)
 	{
