@@ -1,3 +1,4 @@
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -9,6 +10,10 @@ using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Main;
+using WellaVik.Business.Logic.Offers;
+using WellaVik.Tests.Notifications;
+using WellaVik.Tests.Server;
+using WellaVik.WcfClient.Common;
 using Xunit;
 
 namespace WellaVik.Tests.Android
@@ -18,13 +23,44 @@ namespace WellaVik.Tests.Android
 	/// </summary>
 	public class HostStartTests
 	{
-		private static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		public HostStartTests()
 		{
+			StartApplication();
+		}
+
+		/// <summary>
+		/// The application started anew with empty files. Initialization runs again when the application
+		/// exists already, since other tests replace the container's registrations.
+		/// </summary>
+		internal static void StartApplication()
+		{
+			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
+			typeof(OffersLogic).GetField("IsRefreshingChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			CoreSetup.ReloadUserSettings();
 			if (global::Android.App.Application.Context == null)
 			{
-				global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
 				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
 			}
+			else
+			{
+				typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+				Initialization.InitialSetup(global::Android.App.Application.Context, false);
+			}
+		}
+
+		/// <summary>
+		/// The application started anew on the fixture's server, then the launcher activity.
+		/// </summary>
+		internal static HostActivity StartOn(ServerFixture server)
+		{
+			StartApplication();
+			var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
+			appInfo.BaseApiUrl = appInfo.NewApiUrl = server.AppInfo.BaseApiUrl;
+			return Start();
+		}
+
+		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		{
 			var intent = new Intent(global::Android.App.Application.Context, typeof(HostActivity));
 			if (targetScreen != null)
 			{
@@ -35,17 +71,30 @@ namespace WellaVik.Tests.Android
 			return host;
 		}
 
-		private static void Tap(View view)
+		internal static void Tap(View view)
 		{
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
 			Looper.MainLooper.RunPendingMessages();
 		}
 
-		private static void Close(Activity activity)
+		internal static void Close(Activity activity)
 		{
 			activity.Finish();
 			Looper.MainLooper.RunPendingMessages();
+		}
+
+		/// <summary>
+		/// Runs the main looper's messages until the condition holds (background work may post them).
+		/// </summary>
+		internal static void Until(Func<bool> condition)
+		{
+			for (int i = 0; i < 250 && !condition(); i++)
+			{
+				Thread.Sleep(20);
+				Looper.MainLooper.RunPendingMessages();
+			}
+			Assert.True(condition());
 		}
 
 		[Fact]
