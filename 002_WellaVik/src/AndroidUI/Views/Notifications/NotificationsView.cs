@@ -38,7 +38,11 @@ namespace WellaVik.AndroidUI.Views.Notifications
         {
             base.OnSubscribeControlEvents();
             navBar.btnLeftButton.Click += (s, e) => Close();
-            srlRefresh.Refresh += (s, e) => ViewModel.RefreshCommand.Execute(null);
+            srlRefresh.Refresh += (s, e) =>
+            {
+                ViewModel.RefreshCommand.Execute(null);
+                srlRefresh.Refreshing = ViewModel.IsRefreshing;
+            };
         }
 
         public override void OnSetupStaticContent()
