@@ -437,6 +437,8 @@ namespace Android.App
 		/// <summary>Stand-in: the notifications posted and not cancelled, by id.</summary>
 		public IReadOnlyDictionary<int, Notification> ActiveNotifications { get { lock (_Active) { return new Dictionary<int, Notification>(_Active); } } }
 
+		/// <summary>Stand-in: the user has not turned the app's notifications off.</summary>
+		public bool AreNotificationsEnabled() => true;
 		public void Notify(int id, Notification notification) { lock (_Active) { _Active[id] = notification; } }
 		public void Cancel(int id) { lock (_Active) { _Active.Remove(id); } }
 	}

@@ -5,11 +5,13 @@ using Android.Content;
 using Android.OS;
 using OrmTest;
 using WellaVik.AndroidUI.Interop;
+using WellaVik.AndroidUI.Interop.GCM;
 using WellaVik.AndroidUI.Interop.GoPro;
 using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.Business.DataAccess.Repositories;
 using WellaVik.Business.Logic.GoPro;
+using WellaVik.Business.Logic.Push;
 using WellaVik.Common.Helpers;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
@@ -48,6 +50,7 @@ using WellaVik.WcfClient.WebApi.Warranties;
 using WellaVik.WcfClient.WebApi.CustomerSearch;
 using WellaVik.WebApi.PublicInterfaces.Orders;
 using WellaVik.WebApi.WebProxies.Orders;
+using WellaVik.Stubs.Mail;
 
 namespace WellaVik.AndroidUI
 {
@@ -90,6 +93,8 @@ namespace WellaVik.AndroidUI
                 {
                     AppDomain.CurrentDomain.UnhandledException += (s, e) => OnUncaughtException("DOMAIN", e.ExceptionObject as Exception);
                     TaskScheduler.UnobservedTaskException += (s, e) => OnUncaughtException("TASK", e.Exception);
+                    IocHelper.Get<IBackgroundThreadRunner>().RunOnBackgroundThread(() => AuthenticationLogic.Check(), "InitialSetup");
+                    PushHandlerInitializer.Init(context);
                 }
 
                 _IsInitialized = true;
@@ -132,6 +137,11 @@ namespace WellaVik.AndroidUI
             IocHelper.Register<IMixpanelAPI, MixpanelImplementation>();
             IocHelper.Register<IGoProInterop, AndroidGoProInterop>();
             IocHelper.Register<IGoProCamSettingsProvider, GoProCamSettingsProvider>();
+            IocHelper.Register<IRateAppInterop, RateAppInterop>();
+            IocHelper.Register<IPushNotifier, PushNotifierImplementation>();
+            IocHelper.Register<IPushServiceInterop, PushServiceInterop>();
+            IocHelper.Register<IPushService, PushService>();
+            IocHelper.RegisterInstance<IMailSender>(new OutboxMailSender(System.IO.Path.Combine(IocHelper.Get<IDirectoryProvider>().GetDataRootDirectory(), "outbox")));
             IocHelper.RegisterType<ScreenFactory>(true);
         }
 
@@ -167,6 +177,7 @@ namespace WellaVik.AndroidUI
         private static void RegisterServerAccess()
         {
             IocHelper.Register<IRequestHelper, RequestHelper>();
+            IocHelper.Get<IRequestHelper>().InactiveShopErrorCodeReturned += (s, e) => IocHelper.Get<IApp>().KillApp(KillAppReason.InactiveShop);
             IocHelper.Register<ITypesAndTemplatesClient, CM4LibraryMobileClient>(false);
             IocHelper.Register<IEstimateJobClient, CM4LibraryMobileClient>(false);
             IocHelper.Register<ISharedInspectionsClient, CM4LibraryMobileClient>(false);

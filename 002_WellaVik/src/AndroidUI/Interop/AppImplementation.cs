@@ -5,7 +5,10 @@ using Android.App;
 using Android.Content;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.Common.Helpers;
+using WellaVik.Common.Interfaces;
+using WellaVik.Common.Ioc;
 using WellaVik.UiController.Interfaces;
+using WellaVik.UiController.ViewModels.Main;
 using OrmTest;
 
 namespace WellaVik.AndroidUI.Interop
@@ -82,11 +85,24 @@ namespace WellaVik.AndroidUI.Interop
         }
 
         /// <summary>
-        /// Ends the app: every activity is finished.
+        /// Ends the app: every activity is finished. An inactive shop instead gets its screen on top
+        /// (once), from which support can be written to.
         /// </summary>
         public void KillApp(KillAppReason reason)
         {
             LogHelper.Warn("Killing the app: {0}", reason);
+            if (reason == KillAppReason.InactiveShop)
+            {
+                IocHelper.Get<IBackgroundThreadRunner>().RunOnUiThread(() =>
+                {
+                    if (CurrentActivity is HostActivity host && !(host.ScreenStack.CurrentScreen?.DataContext is InactiveShopViewModel))
+                    {
+                        ShowView(typeof(InactiveShopViewModel), null, null, false);
+                    }
+                }, "KillApp");
+                return;
+            }
+
             List<Activity> activities;
             lock (_Activities)
             {

@@ -6,6 +6,7 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Interop;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Main;
@@ -90,6 +91,8 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         {
             base.OnResume();
             ((AppImplementation)IocHelper.Get<IApp>()).PushActivity(this, true);
+            RecentCrashHelper.HandleRecentCrash();
+            RecentCrashHelper.SetUserLeft(false, "HostActivity.OnResume()");
             ScreenStack.ShowCurrentScreen();
         }
 
@@ -97,6 +100,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         {
             HideBigBumericKeyboard();
             ScreenStack.HideCurrentScreen();
+            RecentCrashHelper.SetUserLeft(true, "HostActivity.OnPause()");
             base.OnPause();
         }
 

@@ -36,7 +36,13 @@ namespace WellaVik.AndroidUI.Views.Main
         /// </summary>
         private static Type GetPageViewModelType(MainTabPage page)
         {
-            return null;
+            switch (page)
+            {
+                case MainTabPage.Home:
+                    return OrmTest.UserLogic.CurrentUser == null ? typeof(WellaVik.UiController.ViewModels.Main.NonAuthenticatedHomeViewModel) : null;
+                default:
+                    return null;
+            }
         }
 
         public override void OnLoadLayoutParts()
