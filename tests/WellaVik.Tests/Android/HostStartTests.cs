@@ -1,3 +1,4 @@
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -7,7 +8,10 @@ using Android.Widget;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
+using OrmTest;
+using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
+using WellaVik.WcfClient.Common;
 using WellaVik.UiController.Models.Main;
 using Xunit;
 
@@ -18,13 +22,41 @@ namespace WellaVik.Tests.Android
 	/// </summary>
 	public class HostStartTests
 	{
-		private static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		private static readonly FieldInfo _IocRegistrations = typeof(IocHelper).GetField("_Registrations", BindingFlags.NonPublic | BindingFlags.Static);
+		private static Dictionary<Type, Func<object, object>> _AppRegistrations;
+
+		/// <summary>
+		/// Creates the application once per process; later calls bring back its registrations and its
+		/// database, which other tests replace. A server address points the app's setting at it.
+		/// </summary>
+		internal static void StartApplication(string server = null)
 		{
+			var registrations = (Dictionary<Type, Func<object, object>>)_IocRegistrations.GetValue(null);
 			if (global::Android.App.Application.Context == null)
 			{
 				global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
 				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+				_AppRegistrations = new Dictionary<Type, Func<object, object>>(registrations);
 			}
+			else
+			{
+				lock (registrations)
+				{
+					foreach (var registration in _AppRegistrations)
+						registrations[registration.Key] = registration.Value;
+				}
+				DbContext.Initialize(IocHelper.Get<IDirectoryProvider>());
+			}
+			if (server != null)
+			{
+				var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
+				appInfo.BaseApiUrl = appInfo.NewApiUrl = server;
+			}
+		}
+
+		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null, string server = null)
+		{
+			StartApplication(server);
 			var intent = new Intent(global::Android.App.Application.Context, typeof(HostActivity));
 			if (targetScreen != null)
 			{
@@ -35,17 +67,30 @@ namespace WellaVik.Tests.Android
 			return host;
 		}
 
-		private static void Tap(View view)
+		internal static void Tap(View view)
 		{
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
 			Looper.MainLooper.RunPendingMessages();
 		}
 
-		private static void Close(Activity activity)
+		internal static void Close(Activity activity)
 		{
 			activity.Finish();
 			Looper.MainLooper.RunPendingMessages();
+		}
+
+		/// <summary>
+		/// Runs the UI thread's messages until the condition holds (background work posts its results there).
+		/// </summary>
+		internal static void Until(Func<bool> condition)
+		{
+			var deadline = DateTime.UtcNow.AddSeconds(10);
+			while (Looper.MainLooper.RunPendingMessages() >= 0 && !condition())
+			{
+				Assert.True(DateTime.UtcNow < deadline, "timed out");
+				Thread.Sleep(10);
+			}
 		}
 
 		[Fact]
