@@ -8,7 +8,10 @@ using Android.Widget;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
+using OrmTest;
+using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
+using WellaVik.WcfClient.Common;
 using WellaVik.UiController.Models.Main;
 using WellaVik.Business.Logic.Offers;
 using WellaVik.Tests.Notifications;
@@ -30,9 +33,10 @@ namespace WellaVik.Tests.Android
 
 		/// <summary>
 		/// The application started anew with empty files. Initialization runs again when the application
-		/// exists already, since other tests replace the container's registrations.
+		/// exists already, since other tests replace the container's registrations. A server address points
+		/// the app's setting at it.
 		/// </summary>
-		internal static void StartApplication()
+		internal static void StartApplication(string server = null)
 		{
 			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
 			typeof(OffersLogic).GetField("IsRefreshingChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -46,6 +50,11 @@ namespace WellaVik.Tests.Android
 				typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 				Initialization.InitialSetup(global::Android.App.Application.Context, false);
 			}
+			if (server != null)
+			{
+				var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
+				appInfo.BaseApiUrl = appInfo.NewApiUrl = server;
+			}
 		}
 
 		/// <summary>
@@ -53,9 +62,7 @@ namespace WellaVik.Tests.Android
 		/// </summary>
 		internal static HostActivity StartOn(ServerFixture server)
 		{
-			StartApplication();
-			var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
-			appInfo.BaseApiUrl = appInfo.NewApiUrl = server.AppInfo.BaseApiUrl;
+			StartApplication(server.AppInfo.BaseApiUrl);
 			return Start();
 		}
 
@@ -85,16 +92,16 @@ namespace WellaVik.Tests.Android
 		}
 
 		/// <summary>
-		/// Runs the main looper's messages until the condition holds (background work may post them).
+		/// Runs the UI thread's messages until the condition holds (background work posts its results there).
 		/// </summary>
 		internal static void Until(Func<bool> condition)
 		{
-			for (int i = 0; i < 250 && !condition(); i++)
+			var deadline = DateTime.UtcNow.AddSeconds(10);
+			while (Looper.MainLooper.RunPendingMessages() >= 0 && !condition())
 			{
-				Thread.Sleep(20);
-				Looper.MainLooper.RunPendingMessages();
+				Assert.True(DateTime.UtcNow < deadline, "timed out");
+				Thread.Sleep(10);
 			}
-			Assert.True(condition());
 		}
 
 		[Fact]

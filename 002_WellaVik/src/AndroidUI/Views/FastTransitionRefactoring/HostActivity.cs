@@ -6,6 +6,7 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Interop;
 using WellaVik.Business.ApplicationState.CommandStack.Messages.Events;
 using WellaVik.Infrastructure.Messaging;
@@ -92,6 +93,8 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         {
             base.OnResume();
             ((AppImplementation)IocHelper.Get<IApp>()).PushActivity(this, true);
+            RecentCrashHelper.HandleRecentCrash();
+            RecentCrashHelper.SetUserLeft(false, "HostActivity.OnResume()");
             ScreenStack.ShowCurrentScreen();
             IocHelper.Get<IMessageBus>().Publish(new AppResumeEvent());
         }
@@ -101,6 +104,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             HideBigBumericKeyboard();
             ScreenStack.HideCurrentScreen();
             IocHelper.Get<IMessageBus>().Publish(new AppSleepEvent());
+            RecentCrashHelper.SetUserLeft(true, "HostActivity.OnPause()");
             base.OnPause();
         }
 
