@@ -1,4 +1,4 @@
-// Stand-in for the real-time channel, an outside service (PubNub in the shipped app): an in-process
+// Stand-in for the real-time channel, an outside service (PubNub, as the app's message names say): an in-process
 // channel that connects at once and hands every message delivered on it to its subscribers while
 // connected. Deliver plays the part of the service sending a message.
 using WellaVik.Business.Synchronization.CommandStack.Messages.Events.Hub;
