@@ -1,15 +1,22 @@
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using System.Reflection;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
+using OrmTest;
+using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
+using WellaVik.WcfClient.Common;
 using WellaVik.UiController.Models.Main;
+using WellaVik.Business.Logic.Offers;
+using WellaVik.Tests.Notifications;
+using WellaVik.Tests.Server;
+using WellaVik.WcfClient.Common;
 using Xunit;
 
 namespace WellaVik.Tests.Android
@@ -19,22 +26,48 @@ namespace WellaVik.Tests.Android
 	/// </summary>
 	public class HostStartTests
 	{
-		/// <summary>
-		/// newProcess: an app started before (whose registrations other test classes may have replaced
-		/// with their own) starts again, as a new process would.
-		/// </summary>
-		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null, bool newProcess = false)
+		public HostStartTests()
 		{
+			StartApplication();
+		}
+
+		/// <summary>
+		/// The application started anew with empty files. Initialization runs again when the application
+		/// exists already, since other tests replace the container's registrations. A server address points
+		/// the app's setting at it.
+		/// </summary>
+		internal static void StartApplication(string server = null)
+		{
+			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
+			typeof(OffersLogic).GetField("IsRefreshingChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			CoreSetup.ReloadUserSettings();
 			if (global::Android.App.Application.Context == null)
 			{
-				global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
 				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
 			}
-			else if (newProcess)
+			else
 			{
 				typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 				Initialization.InitialSetup(global::Android.App.Application.Context, false);
 			}
+			if (server != null)
+			{
+				var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
+				appInfo.BaseApiUrl = appInfo.NewApiUrl = server;
+			}
+		}
+
+		/// <summary>
+		/// The application started anew on the fixture's server, then the launcher activity.
+		/// </summary>
+		internal static HostActivity StartOn(ServerFixture server)
+		{
+			StartApplication(server.AppInfo.BaseApiUrl);
+			return Start();
+		}
+
+		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		{
 			var intent = new Intent(global::Android.App.Application.Context, typeof(HostActivity));
 			if (targetScreen != null)
 			{
@@ -56,6 +89,21 @@ namespace WellaVik.Tests.Android
 		{
 			activity.Finish();
 			Looper.MainLooper.RunPendingMessages();
+		}
+
+		/// <summary>
+		/// Runs the UI thread's messages until the condition holds (background work posts its results there).
+		/// </summary>
+		internal static void Until(Func<bool> condition)
+		{
+			var deadline = DateTime.UtcNow.AddSeconds(10);
+			Instrumentation.Instance.WaitForIdleSync();
+			while (!condition())
+			{
+				Assert.True(DateTime.UtcNow < deadline, "timed out");
+				Thread.Sleep(10);
+				Instrumentation.Instance.WaitForIdleSync();
+			}
 		}
 
 		[Fact]

@@ -20,7 +20,6 @@ using WellaVik.UiController;
 using WellaVik.UiController.ViewModels.Inspection;
 using WellaVik.UiController.ViewModels.Inspection.ItemDetails.Media;
 using WellaVik.UiController.ViewModels.Inspection.Signature;
-using WellaVik.WcfClient.Common;
 using Xunit;
 using static WellaVik.Tests.Android.HostStartTests;
 
@@ -37,9 +36,7 @@ namespace WellaVik.Tests.Android
 
 		public MediaScreensTests(ServerFixture server)
 		{
-			_Host = Start(newProcess: true);
-			var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
-			appInfo.BaseApiUrl = appInfo.NewApiUrl = server.AppInfo.BaseApiUrl;
+			_Host = StartOn(server);
 			var inspection = new Inspection { RoNumber = "RO-11" };
 			InspectionLogic.Save(inspection);
 			_Item.InspectionId = inspection.Id;
@@ -51,16 +48,6 @@ namespace WellaVik.Tests.Android
 			IocHelper.Get<OrmTest.IApp>().ShowView(viewModelType, _Host.ScreenStack.CurrentScreen, arg);
 			Instrumentation.Instance.WaitForIdleSync();
 			return Assert.IsType<T>(_Host.ScreenStack.CurrentScreen);
-		}
-
-		private static void Until(Func<bool> condition)
-		{
-			for (int i = 0; i < 250 && !condition(); i++)
-			{
-				Thread.Sleep(20);
-				Instrumentation.Instance.WaitForIdleSync();
-			}
-			Assert.True(condition());
 		}
 
 		[Fact]

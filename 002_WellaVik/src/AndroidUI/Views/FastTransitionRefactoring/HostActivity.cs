@@ -6,7 +6,10 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Interop;
+using WellaVik.Business.ApplicationState.CommandStack.Messages.Events;
+using WellaVik.Infrastructure.Messaging;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Main;
 using OrmTest;
@@ -90,13 +93,18 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         {
             base.OnResume();
             ((AppImplementation)IocHelper.Get<IApp>()).PushActivity(this, true);
+            RecentCrashHelper.HandleRecentCrash();
+            RecentCrashHelper.SetUserLeft(false, "HostActivity.OnResume()");
             ScreenStack.ShowCurrentScreen();
+            IocHelper.Get<IMessageBus>().Publish(new AppResumeEvent());
         }
 
         protected override void OnPause()
         {
             HideBigBumericKeyboard();
             ScreenStack.HideCurrentScreen();
+            IocHelper.Get<IMessageBus>().Publish(new AppSleepEvent());
+            RecentCrashHelper.SetUserLeft(true, "HostActivity.OnPause()");
             base.OnPause();
         }
 
