@@ -1,6 +1,6 @@
 // The host's part of running the app: starts the application and the launcher activity on the
 // Android stand-in, prints the screen shown, then takes the user's input from standard input:
-//   tap <id>          touch (down, up) the shown view with that id, or press a dialog's button by its text
+//   tap <id>          touch (down, up) the shown view with that id, else the shown one with that text (a dialog's button, a row)
 //   type <id> <text>  put the text into the shown view with that id
 //   back              the device's back button
 //   quit
@@ -81,10 +81,25 @@ void Run(Action action)
 void Tap(Activity activity, string target)
 {
 	var dialogButton = Dialog.ShownDialogs.OfType<AlertDialog>().SelectMany(d => new[] { -1, -2, -3 }.Select(d.GetButton)).FirstOrDefault(b => b?.Text == target);
-	var view = dialogButton ?? (View)FindShown(activity, target);
-	foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
+	var view = dialogButton ?? (typeof(Resource.Id).GetField(target) == null ? FindByText(activity, target) : FindShown(activity, target));
+	// As on a device: a view that doesn't take the touch leaves it to its parent; the one that takes the down gets the up.
+	var taker = view;
+	while (taker != null && !taker.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0)))
+		taker = taker.Parent as View;
+	(taker ?? view).DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
+}
+
+View FindByText(Activity activity, string text)
+{
+	return Find((activity as HostActivity)?.ScreenStack.CurrentScreen) ?? Find(activity.ContentView) ?? throw new ArgumentException("no id or shown text " + text);
+
+	View Find(View root)
 	{
-		view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 1, 1, 0));
+		if (root == null || root.Visibility != ViewStates.Visible)
+			return null;
+		var group = root as ViewGroup;
+		return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => Find(group.GetChildAt(i))).LastOrDefault(v => v != null)
+			?? (root is TextView tv && tv.Text == text ? root : null);
 	}
 }
 

@@ -36,7 +36,7 @@ namespace WellaVik.AndroidUI.Views.Main
         /// </summary>
         private static Type GetPageViewModelType(MainTabPage page)
         {
-            return null;
+            return page == MainTabPage.Jobs ? typeof(OrmTest.InspectionViewModel) : null;
         }
 
         public override void OnLoadLayoutParts()
