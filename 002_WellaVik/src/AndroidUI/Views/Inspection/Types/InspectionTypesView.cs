@@ -1,6 +1,7 @@
 using System.Collections;
 using System.ComponentModel;
 using Android.Content;
+using Android.Views;
 using Android.Widget;
 using App3.Controls.NavBars;
 using WellaVik.AndroidUI.Controls.Virtualized;
@@ -30,6 +31,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.Types
             this.SetLayoutPart(ref navBar, Resource.Id.navBar);
             this.SetLayoutPart(ref etFilter, Resource.Id.etFilter);
             this.SetLayoutPart(ref lvTypes, Resource.Id.lvTypes);
+            navBar.btnRightButton.Visibility = ViewStates.Gone;
         }
 
         public override void OnSubscribeControlEvents()
