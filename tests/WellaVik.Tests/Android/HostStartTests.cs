@@ -4,11 +4,13 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using System.Reflection;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Main;
+using WellaVik.WcfClient.Common;
 using Xunit;
 
 namespace WellaVik.Tests.Android
@@ -18,12 +20,20 @@ namespace WellaVik.Tests.Android
 	/// </summary>
 	public class HostStartTests
 	{
-		private static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		/// <summary>
+		/// Starts the application as a new process would (a fresh files directory, Initialization run
+		/// again, so no other test's registrations stay), with its server setting pointed at the
+		/// server given, then the launcher activity.
+		/// </summary>
+		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null, string server = null)
 		{
-			if (global::Android.App.Application.Context == null)
+			typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
+			Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+			if (server != null)
 			{
-				global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
-				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+				var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
+				appInfo.BaseApiUrl = appInfo.NewApiUrl = server;
 			}
 			var intent = new Intent(global::Android.App.Application.Context, typeof(HostActivity));
 			if (targetScreen != null)
@@ -35,11 +45,33 @@ namespace WellaVik.Tests.Android
 			return host;
 		}
 
-		private static void Tap(View view)
+		/// <summary>
+		/// A touch as on a device: a view that doesn't take it leaves it to its parent; the one that
+		/// takes the down gets the up.
+		/// </summary>
+		internal static void Tap(View view)
 		{
-			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
-			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
+			var taker = view;
+			while (taker != null && !taker.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0)))
+			{
+				taker = taker.Parent as View;
+			}
+			(taker ?? view).DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
 			Looper.MainLooper.RunPendingMessages();
+		}
+
+		/// <summary>
+		/// The last shown view under the root with the id, or (id 0) the text.
+		/// </summary>
+		internal static TView Shown<TView>(View root, int id, string text = null) where TView : View
+		{
+			if (root == null || root.Visibility != ViewStates.Visible)
+			{
+				return null;
+			}
+			var group = root as ViewGroup;
+			return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => Shown<TView>(group.GetChildAt(i), id, text)).LastOrDefault(v => v != null)
+				?? (root is TView view && (id != 0 ? root.Id == id : root is TextView tv && tv.Text == text) ? view : null);
 		}
 
 		private static void Close(Activity activity)
