@@ -91,6 +91,16 @@ namespace WellaVik.AndroidUI.Views.Inspection.Checklist
             UpdateViews();
         }
 
+        /// <summary>
+        /// The model reads the selected template last on show, and tells no change of it then.
+        /// </summary>
+        public override void CallModelOnShow()
+        {
+            base.CallModelOnShow();
+            if (LayoutView != null && ViewModel?.Inspection != null)
+                UpdateViews();
+        }
+
         protected override void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
             base.OnViewModelPropertyChanged(sender, e);
