@@ -1,11 +1,14 @@
+using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using OrmTest;
 using WellaVik.AndroidUI;
+using WellaVik.AndroidUI.Interop;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.Common.Ioc;
 using WellaVik.Tests.Server;
+using WellaVik.UiController.Models.Inspection;
 using WellaVik.UiController.Models.Main;
 using Xunit;
 using static WellaVik.Tests.Android.HostStartTests;
@@ -80,6 +83,102 @@ namespace WellaVik.Tests.Android
 			Looper.MainLooper.RunPendingMessages();
 			Assert.Equal(new[] { "Pastillas de freno" }, Texts(Resource.Id.lvItems));
 			Assert.Equal("Red 1", Shown<Button>(Screen, Resource.Id.btnRed).Text);
+		}
+
+		private void OpenItem(string system, string type, int action)
+		{
+			TapText(system);
+			TapText(type);
+			if (Shown<View>(Screen, Resource.Id.btnComments) == null)
+				TapId(Resource.Id.btnRed);
+			TapId(action);
+		}
+
+		[Fact]
+		public void PartsQuantityAndASelectedJobAreShownAgain()
+		{
+			OpenItem("Frenos", "Pastillas de freno", Resource.Id.btnParts);
+			Type(Resource.Id.etPartsQuantity, "4");
+			TapId(Resource.Id.btnRightButton);
+			TapText("Pastillas de freno");
+			TapId(Resource.Id.btnParts);
+			Assert.Equal("4", Shown<EditText>(Screen, Resource.Id.etPartsQuantity).Text);
+			_Host.OnBackPressed();
+
+			TapText("Pastillas de freno");
+			TapId(Resource.Id.btnJobs);
+			TapText("Reemplazar pastillas");
+			TapText("Eje delantero");
+			TapText("Pastillas delanteras");
+			for (int i = 0; i < 3; i++)
+				TapId(Resource.Id.btnRightButton);
+			Assert.Equal("Red, Medir espesor, 4 parts, 1 jobs", ((ViewGroup)Shown<View>(Screen, Resource.Id.lvTypes)).GetChildAt(0).FindViewById<TextView>(Resource.Id.lblDetails).Text);
+			TapText("Pastillas de freno");
+			TapId(Resource.Id.btnJobs);
+			TapText("Reemplazar pastillas");
+			TapText("Eje delantero");
+			Assert.Equal(new[] { "Pastillas delanteras *", "Sensor de desgaste" }, Texts(Resource.Id.lvItems));
+		}
+
+		[Fact]
+		public void PartsAndLabourOfAnEstimateAreShownAgain()
+		{
+			AppStateLogic.Instance.EnableItemJobs = false;
+			OpenItem("Frenos", "Discos de freno", Resource.Id.btnEstimate);
+			Type(Resource.Id.etPartsPrice, "120.50");
+			Type(Resource.Id.etLaborPrice, "300");
+			Type(Resource.Id.etLaborTime, "1.5");
+			TapId(Resource.Id.btnRightButton);
+			TapText("Discos de freno");
+			TapId(Resource.Id.btnEstimate);
+			Assert.Equal(new[] { "120.50", "300", "1.5" }, new[] { Resource.Id.etPartsPrice, Resource.Id.etLaborPrice, Resource.Id.etLaborTime }.Select(x => Shown<EditText>(Screen, x).Text));
+		}
+
+		[Fact]
+		public void NotesOpenedAsTheReceptionOpensThemAreShownAgain()
+		{
+			var arg = new InspectionOtherNotesViewModel.ConstructorArg { InspectionId = InspectionEditLogic.EditedInspectionId };
+			void OpenNotes()
+			{
+				IocHelper.Get<ScreenManager>().PreloadScreen(typeof(InspectionOtherNotesViewModel), arg, null);
+				_Host.ScreenStack.ShowLastPreloaded(true);
+				Looper.MainLooper.RunPendingMessages();
+			}
+
+			OpenNotes();
+			TapText("El cliente espera en sucursal");
+			TapText("Kilometraje: ___");
+			Type(Resource.Id.etParameter, "45000");
+			TapId(Resource.Id.btnRightButton);
+			Assert.Equal(45000, InspectionLogic.GetById(arg.InspectionId).Mileage);
+			OpenNotes();
+			Assert.Contains("El cliente espera en sucursal *", Texts(Resource.Id.lvComments));
+			Assert.Contains(Texts(Resource.Id.lvComments), x => x.StartsWith("Kilometraje: 45") && x.EndsWith("000 *"));
+		}
+
+		[Fact]
+		public void ChosenTemplateGivesTheChecklistItsSystems_RefreshingEndsItsWait()
+		{
+			TapId(Resource.Id.btnTemplate);
+			TapId(Resource.Id.btnAction);
+			Until(() => Shown<View>(Screen, Resource.Id.lblPleaseWait) == null);
+			TapText("Servicio rápido");
+			TapId(Resource.Id.btnRightButton);
+			Until(() => Screen is WellaVik.AndroidUI.Views.Main.MainViewNew);
+			Assert.Equal("Servicio rápido", Shown<Button>(Screen, Resource.Id.btnTemplate).Text);
+			Assert.Equal(new[] { "Motor" }, Texts(Resource.Id.lvSystems).Skip(1).Take(1));
+		}
+
+		[Fact]
+		public void APushOfAnOrderOpensItsInspectionFromHistory()
+		{
+			PushNotifierImplementation.ShowNotificationImpl(_Host, "Orden 10041", "Lista", "InspectionDetails", new Dictionary<string, string> { { "InspectionRoNumber", "10041" } });
+			((NotificationManager)_Host.GetSystemService(global::Android.Content.Context.NotificationService)).ActiveNotifications.Values.Last().ContentIntent.Send();
+			Looper.MainLooper.RunPendingMessages();
+
+			Assert.IsType<HistoryInspectionViewModel>(Screen.DataContext);
+			Assert.Equal("10041", Shown<TextView>(Screen, Resource.Id.lblSubtitle).Text);
+			Assert.NotEmpty(Texts(Resource.Id.lvItems));
 		}
 	}
 
