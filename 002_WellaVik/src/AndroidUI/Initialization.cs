@@ -5,12 +5,16 @@ using Android.Content;
 using Android.OS;
 using OrmTest;
 using WellaVik.AndroidUI.Interop;
+using WellaVik.AndroidUI.Interop.GCM;
 using WellaVik.AndroidUI.Interop.GoPro;
 using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.Business.DataAccess.Repositories;
+using WellaVik.Business.Synchronization.CommandStack.Handlers.Hub;
 using WellaVik.Business.Logic.GoPro;
+using WellaVik.Business.Logic.Push;
 using WellaVik.Common.Helpers;
+using WellaVik.Common.Hub;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
 using WellaVik.Common.Logging;
@@ -33,6 +37,7 @@ using WellaVik.UiController.Helpers;
 using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Models.Main;
+using WellaVik.UiController.ViewModels.Notifications.Items;
 using WellaVik.WcfClient.Api.OrderTypes;
 using WellaVik.WcfClient.Clients.Interfaces;
 using WellaVik.WcfClient.Common;
@@ -48,6 +53,8 @@ using WellaVik.WcfClient.WebApi.Warranties;
 using WellaVik.WcfClient.WebApi.CustomerSearch;
 using WellaVik.WebApi.PublicInterfaces.Orders;
 using WellaVik.WebApi.WebProxies.Orders;
+using WellaVik.Stubs.Hub;
+using WellaVik.Stubs.Mail;
 
 namespace WellaVik.AndroidUI
 {
@@ -90,6 +97,8 @@ namespace WellaVik.AndroidUI
                 {
                     AppDomain.CurrentDomain.UnhandledException += (s, e) => OnUncaughtException("DOMAIN", e.ExceptionObject as Exception);
                     TaskScheduler.UnobservedTaskException += (s, e) => OnUncaughtException("TASK", e.Exception);
+                    IocHelper.Get<IBackgroundThreadRunner>().RunOnBackgroundThread(() => AuthenticationLogic.Check(), "InitialSetup");
+                    PushHandlerInitializer.Init(context);
                 }
 
                 _IsInitialized = true;
@@ -132,6 +141,11 @@ namespace WellaVik.AndroidUI
             IocHelper.Register<IMixpanelAPI, MixpanelImplementation>();
             IocHelper.Register<IGoProInterop, AndroidGoProInterop>();
             IocHelper.Register<IGoProCamSettingsProvider, GoProCamSettingsProvider>();
+            IocHelper.Register<IRateAppInterop, RateAppInterop>();
+            IocHelper.Register<IPushNotifier, PushNotifierImplementation>();
+            IocHelper.Register<IPushServiceInterop, PushServiceInterop>();
+            IocHelper.Register<IPushService, PushService>();
+            IocHelper.RegisterInstance<IMailSender>(new OutboxMailSender(System.IO.Path.Combine(IocHelper.Get<IDirectoryProvider>().GetDataRootDirectory(), "outbox")));
             IocHelper.RegisterType<ScreenFactory>(true);
         }
 
@@ -167,6 +181,7 @@ namespace WellaVik.AndroidUI
         private static void RegisterServerAccess()
         {
             IocHelper.Register<IRequestHelper, RequestHelper>();
+            IocHelper.Get<IRequestHelper>().InactiveShopErrorCodeReturned += (s, e) => IocHelper.Get<IApp>().KillApp(KillAppReason.InactiveShop);
             IocHelper.Register<ITypesAndTemplatesClient, CM4LibraryMobileClient>(false);
             IocHelper.Register<IEstimateJobClient, CM4LibraryMobileClient>(false);
             IocHelper.Register<ISharedInspectionsClient, CM4LibraryMobileClient>(false);
@@ -183,6 +198,9 @@ namespace WellaVik.AndroidUI
             IocHelper.Register<IVehicleInfoWebService, VehicleInfoWebServiceProxy>();
             IocHelper.Register<IVersionWebService, VersionWebServiceProxy>();
             IocHelper.Register<IWarrantyWebService, WarrantyWebServiceProxy>();
+            IocHelper.RegisterInstance(new HubProxy(IocHelper.Get<IMessageBus>()));
+            IocHelper.RegisterInstance<IHubProxy>(IocHelper.Get<HubProxy>());
+            IocHelper.Register<IHubClientManager, HubClientManager>();
         }
 
         /// <summary>
@@ -219,12 +237,14 @@ namespace WellaVik.AndroidUI
             }
 
             IocHelper.RegisterInstance(new MainViewModel());
+            IocHelper.Register<INotificationViewModelFactory, NotificationViewModelFactory>(false);
         }
 
         /// <summary>
         /// One instance of each command handler of the Core assembly, subscribed for all its messages
         /// (two of them subscribe to static events when built, so each is built once). A handler
-        /// whose services are missing is logged and left out.
+        /// whose services are missing is logged and left out. Then the hub's lifecycle, and GoProLogic,
+        /// which connects saved cameras as they come in reach from now on.
         /// </summary>
         private static void SubscribeCommandHandlers()
         {
@@ -243,6 +263,9 @@ namespace WellaVik.AndroidUI
                     LogHelper.WarnException(handlerType.Name + " is not subscribed", ex);
                 }
             }
+
+            bus.Subscribe(IocHelper.Get<HubLifecycleHandler>());
+            IocHelper.RegisterInstance(IocHelper.Get<GoProLogic>());
         }
 
         #endregion

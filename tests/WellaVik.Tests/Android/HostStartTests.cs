@@ -1,15 +1,21 @@
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using System.Reflection;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
+using OrmTest;
+using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
+using WellaVik.WcfClient.Common;
 using WellaVik.UiController.Models.Main;
+using WellaVik.Business.Logic.Offers;
+using WellaVik.Tests.Notifications;
+using WellaVik.Tests.Server;
 using WellaVik.WcfClient.Common;
 using Xunit;
 
@@ -20,21 +26,52 @@ namespace WellaVik.Tests.Android
 	/// </summary>
 	public class HostStartTests
 	{
-		/// <summary>
-		/// Starts the application as a new process would (a fresh files directory, Initialization run
-		/// again, so no other test's registrations stay), with its server setting pointed at the
-		/// server given, then the launcher activity.
-		/// </summary>
-		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null, string server = null)
+		public HostStartTests()
 		{
-			typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			StartApplication();
+		}
+
+		/// <summary>
+		/// The application started anew with empty files and no dialog shown. Initialization runs again when
+		/// the application exists already, since other tests replace the container's registrations. A server
+		/// address points the app's setting at it.
+		/// </summary>
+		internal static void StartApplication(string server = null)
+		{
+			foreach (var dialog in Dialog.ShownDialogs)
+			{
+				dialog.Dismiss();
+			}
 			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
-			Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+			typeof(OffersLogic).GetField("IsRefreshingChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			CoreSetup.ReloadUserSettings();
+			if (global::Android.App.Application.Context == null)
+			{
+				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+			}
+			else
+			{
+				typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+				Initialization.InitialSetup(global::Android.App.Application.Context, false);
+			}
 			if (server != null)
 			{
 				var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
 				appInfo.BaseApiUrl = appInfo.NewApiUrl = server;
 			}
+		}
+
+		/// <summary>
+		/// The application started anew on the fixture's server, then the launcher activity.
+		/// </summary>
+		internal static HostActivity StartOn(ServerFixture server)
+		{
+			StartApplication(server.AppInfo.BaseApiUrl);
+			return Start();
+		}
+
+		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		{
 			var intent = new Intent(global::Android.App.Application.Context, typeof(HostActivity));
 			if (targetScreen != null)
 			{
@@ -45,39 +82,30 @@ namespace WellaVik.Tests.Android
 			return host;
 		}
 
-		/// <summary>
-		/// A touch as on a device: a view that doesn't take it leaves it to its parent; the one that
-		/// takes the down gets the up.
-		/// </summary>
 		internal static void Tap(View view)
 		{
-			var taker = view;
-			while (taker != null && !taker.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0)))
-			{
-				taker = taker.Parent as View;
-			}
-			(taker ?? view).DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
+			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
 			Looper.MainLooper.RunPendingMessages();
 		}
 
-		/// <summary>
-		/// The last shown view under the root with the id, or (id 0) the text.
-		/// </summary>
-		internal static TView Shown<TView>(View root, int id, string text = null) where TView : View
-		{
-			if (root == null || root.Visibility != ViewStates.Visible)
-			{
-				return null;
-			}
-			var group = root as ViewGroup;
-			return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => Shown<TView>(group.GetChildAt(i), id, text)).LastOrDefault(v => v != null)
-				?? (root is TView view && (id != 0 ? root.Id == id : root is TextView tv && tv.Text == text) ? view : null);
-		}
-
-		private static void Close(Activity activity)
+		internal static void Close(Activity activity)
 		{
 			activity.Finish();
 			Looper.MainLooper.RunPendingMessages();
+		}
+
+		/// <summary>
+		/// Runs the UI thread's messages until the condition holds (background work posts its results there).
+		/// </summary>
+		internal static void Until(Func<bool> condition)
+		{
+			var deadline = DateTime.UtcNow.AddSeconds(10);
+			while (Looper.MainLooper.RunPendingMessages() >= 0 && !condition())
+			{
+				Assert.True(DateTime.UtcNow < deadline, "timed out");
+				Thread.Sleep(10);
+			}
 		}
 
 		[Fact]

@@ -2,10 +2,12 @@ using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using App3.Interfaces;
 using OrmTest;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Interop;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
+using WellaVik.AndroidUI.Views.Main;
 using WellaVik.Common.Ioc;
 using WellaVik.Tests.Server;
 using WellaVik.UiController.Models.Inspection;
@@ -16,20 +18,26 @@ using static WellaVik.Tests.Android.HostStartTests;
 namespace WellaVik.Tests.Android
 {
 	/// <summary>
-	/// The inspection's screens driven on the started app: signed in (as the sign-in screen would)
-	/// with a reception done (the edited inspection with an order number and VIN, the Jobs tab
-	/// shown, as the reception screen does), against the tests' server.
+	/// The inspection's screens driven on the started app against the tests' server: signed in
+	/// through the sign-in screen, with a reception done as the reception screen does it (the edited
+	/// inspection gets an order number and VIN, the Jobs tab is shown).
 	/// </summary>
 	[Collection("Database")]
-	public class InspectionScreensTests : IClassFixture<ServerFixture>
+	public class InspectionScreensTests : IClassFixture<ServerFixture>, IDisposable
 	{
 		private readonly HostActivity _Host;
 
 		public InspectionScreensTests(ServerFixture server)
 		{
-			_Host = Start(server: server.AppInfo.BaseApiUrl);
+			_Host = StartOn(server);
+			TapId(Resource.Id.btnSignIn);
+			Type(Resource.Id.etAccountName, "Taller Demo Norte");
+			Type(Resource.Id.etEmail, "ana.torres@taller-demo.example");
+			Type(Resource.Id.etPassword, "Recepcion#2026");
+			TapId(Resource.Id.btnLogIn);
+			Until(() => Screen is MainViewNew && UserLogic.CurrentUser != null);
+
 			InspectionEditLogic.EditInspection(null);
-			Assert.NotNull(UserLogic.LogIn(null, "ana.torres@taller-demo.example", "Recepcion#2026", "Taller Demo Norte", false));
 			var inspection = InspectionEditLogic.GetOrCreateCurrentlyEdited();
 			inspection.RoNumber = "20001";
 			inspection.Vin = "3N1CN7AD5JL812345";
@@ -38,9 +46,32 @@ namespace WellaVik.Tests.Android
 			Looper.MainLooper.RunPendingMessages();
 		}
 
+		public void Dispose() => Close(_Host);
+
 		private ScreenBase Screen => _Host.ScreenStack.CurrentScreen;
 
-		private void TapText(string text) => Tap(Shown<TextView>(Screen, 0, text));
+		/// <summary>
+		/// Taps the text's row (a list's item view), else the clickable view holding it, as the host does.
+		/// </summary>
+		private void TapText(string text)
+		{
+			View view = Shown<TextView>(Screen, 0, text);
+			while (!(view is IItemTemplate || view.Clickable))
+				view = (View)view.Parent;
+			Tap(view);
+		}
+
+		/// <summary>
+		/// The last shown view under the root with the id, or (id 0) the text.
+		/// </summary>
+		private static TView Shown<TView>(View root, int id, string text = null) where TView : View
+		{
+			if (root == null || root.Visibility != ViewStates.Visible)
+				return null;
+			var group = root as ViewGroup;
+			return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => Shown<TView>(group.GetChildAt(i), id, text)).LastOrDefault(v => v != null)
+				?? (root is TView view && (id != 0 ? root.Id == id : root is TextView tv && tv.Text == text) ? view : null);
+		}
 
 		private void TapId(int id) => Tap(Shown<View>(Screen, id));
 
@@ -51,16 +82,6 @@ namespace WellaVik.Tests.Android
 		}
 
 		private string[] Texts(int listId) => ((ViewGroup)Shown<View>(Screen, listId)).Children().Select(x => x.FindViewById<TextView>(Resource.Id.lblCaption).Text + (x.Selected ? " *" : "")).ToArray();
-
-		private void Until(Func<bool> condition)
-		{
-			for (int i = 0; i < 250 && !condition(); i++)
-			{
-				Thread.Sleep(20);
-				Looper.MainLooper.RunPendingMessages();
-			}
-			Assert.True(condition());
-		}
 
 		[Fact]
 		public void ChecklistShowsTheSystems_APriorityAddsAnItem_ACommentIsShownAgain()
@@ -164,7 +185,7 @@ namespace WellaVik.Tests.Android
 			Until(() => Shown<View>(Screen, Resource.Id.lblPleaseWait) == null);
 			TapText("Servicio rápido");
 			TapId(Resource.Id.btnRightButton);
-			Until(() => Screen is WellaVik.AndroidUI.Views.Main.MainViewNew);
+			Until(() => Screen is MainViewNew);
 			Assert.Equal("Servicio rápido", Shown<Button>(Screen, Resource.Id.btnTemplate).Text);
 			Assert.Equal(new[] { "Motor" }, Texts(Resource.Id.lvSystems).Skip(1).Take(1));
 		}

@@ -36,7 +36,15 @@ namespace WellaVik.AndroidUI.Views.Main
         /// </summary>
         private static Type GetPageViewModelType(MainTabPage page)
         {
-            return page == MainTabPage.Jobs ? typeof(OrmTest.InspectionViewModel) : null;
+            switch (page)
+            {
+                case MainTabPage.Home:
+                    return OrmTest.UserLogic.CurrentUser == null ? typeof(WellaVik.UiController.ViewModels.Main.NonAuthenticatedHomeViewModel) : null;
+                case MainTabPage.Jobs:
+                    return typeof(OrmTest.InspectionViewModel);
+                default:
+                    return null;
+            }
         }
 
         public override void OnLoadLayoutParts()
