@@ -32,12 +32,16 @@ namespace WellaVik.Tests.Android
 		}
 
 		/// <summary>
-		/// The application started anew with empty files. Initialization runs again when the application
-		/// exists already, since other tests replace the container's registrations. A server address points
-		/// the app's setting at it.
+		/// The application started anew with empty files and no dialog shown. Initialization runs again when
+		/// the application exists already, since other tests replace the container's registrations. A server
+		/// address points the app's setting at it.
 		/// </summary>
 		internal static void StartApplication(string server = null)
 		{
+			foreach (var dialog in Dialog.ShownDialogs)
+			{
+				dialog.Dismiss();
+			}
 			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
 			typeof(OffersLogic).GetField("IsRefreshingChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			CoreSetup.ReloadUserSettings();

@@ -40,6 +40,8 @@ namespace WellaVik.AndroidUI.Views.Main
             {
                 case MainTabPage.Home:
                     return OrmTest.UserLogic.CurrentUser == null ? typeof(WellaVik.UiController.ViewModels.Main.NonAuthenticatedHomeViewModel) : null;
+                case MainTabPage.Jobs:
+                    return typeof(OrmTest.InspectionViewModel);
                 default:
                     return null;
             }
