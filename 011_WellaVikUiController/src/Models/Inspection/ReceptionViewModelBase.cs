@@ -57,9 +57,9 @@ namespace WellaVik.UiController.Models.Inspection
 		private bool _IsLoading;
 		private DateTime? _SelectedDeliveryDate;
 		private SelectableItemModel _SelectedDeliveryTime;
-		private IList<SelectableItemModel> _DeliveryTimeList = new List<SelectableItemModel>();
-		private IList<SelectableItemModel> _ReasonsList = new List<SelectableItemModel>();
-		private IList<SelectableItemModel> _OrderTypeList = new List<SelectableItemModel>();
+		private List<SelectableItemModel> _DeliveryTimeList = new List<SelectableItemModel>();
+		private List<SelectableItemModel> _ReasonsList = new List<SelectableItemModel>();
+		private List<SelectableItemModel> _OrderTypeList = new List<SelectableItemModel>();
 		private int _FilledFromAppointmentId;
 
 		#endregion
@@ -341,11 +341,11 @@ namespace WellaVik.UiController.Models.Inspection
 
 		public bool CanSelectYear => CanSelectManufacturer;
 
-		public IList<SelectableItemModel> ManufacturerList => VehicleMakeLogic.GetAll().Select(x => CreateItem(x.VehicleMakeName, ManufacturerString)).ToList();
+		public List<SelectableItemModel> ManufacturerList => VehicleMakeLogic.GetAll().Select(x => CreateItem(x.VehicleMakeName, ManufacturerString)).ToList();
 
-		public IList<SelectableItemModel> ModelsList => VehicleMakeLogic.GetModels(ManufacturerString).Select(x => CreateItem(x.VehicleModelName, ModelString)).ToList();
+		public List<SelectableItemModel> ModelsList => VehicleMakeLogic.GetModels(ManufacturerString).Select(x => CreateItem(x.VehicleModelName, ModelString)).ToList();
 
-		public IList<SelectableItemModel> YearsList
+		public List<SelectableItemModel> YearsList
 		{
 			get
 			{
@@ -428,7 +428,7 @@ namespace WellaVik.UiController.Models.Inspection
 
 		public bool IsOrderTypeEnabled => OrderTypeList.Count > 0;
 
-		public IList<SelectableItemModel> OrderTypeList => _OrderTypeList;
+		public List<SelectableItemModel> OrderTypeList => _OrderTypeList;
 
 		public string OrderTypeString => _OrderTypeList.FirstOrDefault(x => x.IsSelected)?.Caption;
 
@@ -473,7 +473,7 @@ namespace WellaVik.UiController.Models.Inspection
 
 		public bool IsDeliveryDateSelected => SelectedDeliveryDate != null;
 
-		public IList<SelectableItemModel> DeliveryTimeList => _DeliveryTimeList;
+		public List<SelectableItemModel> DeliveryTimeList => _DeliveryTimeList;
 
 		/// <summary>
 		/// One of DeliveryTimeList (Data holds the time).
@@ -499,7 +499,7 @@ namespace WellaVik.UiController.Models.Inspection
 
 		public bool IsDeliveryTimeSelected => _SelectedDeliveryTime != null;
 
-		public IList<SelectableItemModel> ReasonsList => _ReasonsList;
+		public List<SelectableItemModel> ReasonsList => _ReasonsList;
 
 		public string ReasonsCaption => string.Join(", ", _ReasonsList.Where(x => x.IsSelected).Select(x => x.Caption));
 

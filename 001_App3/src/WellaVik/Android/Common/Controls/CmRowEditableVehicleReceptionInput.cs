@@ -6,6 +6,7 @@ using Android.Widget;
 using App3.Controls.ContentControls;
 using WellaVik.Android.Common.Controls.RowButtons;
 using WellaVik.Android.Common.Helpers;
+using WellaVik.UiController.Models.Inspection;
 using Resource = WellaVik.AndroidUI.Resource;
 
 namespace WellaVik.Android.Common.Controls
@@ -24,6 +25,7 @@ namespace WellaVik.Android.Common.Controls
         private int _HasNoTextImage = Resource.Drawable.ic_editbox_has_no_text;
         private int _Image;
         private int _MaxLength;
+        private EditableFieldModel _FieldModel;
 
         public CmRowEditableVehicleReceptionInput(Context context, IAttributeSet attrs)
             : base(context, attrs, Resource.Layout.cm_row_editable_vehicle_reception_input)
@@ -34,9 +36,45 @@ namespace WellaVik.Android.Common.Controls
             SetLayoutPart(ref imgNoText, Resource.Id.imgNoText);
 
             lblCaption.Text = attrs.GetStringAttributeValue(context, Resource.Attribute.titleText, string.Empty);
-            EditText.TextChanged += (s, e) => UpdateNoTextImage();
+            EditText.TextChanged += (s, e) =>
+            {
+                UpdateNoTextImage();
+                if (_FieldModel != null && (_FieldModel.Value ?? string.Empty) != EditText.Text)
+                {
+                    _FieldModel.Value = EditText.Text;
+                }
+            };
+            EditText.EditorAction += (s, e) =>
+            {
+                if (_FieldModel != null)
+                {
+                    _FieldModel.IsEditing = false;
+                }
+            };
             Clickable = true;
             UpdateNoTextImage();
+        }
+
+        /// <summary>
+        /// The field's value follows the text both ways; editing it takes the focus, the editor's
+        /// action ends the edit.
+        /// </summary>
+        public EditableFieldModel FieldModel
+        {
+            get { return _FieldModel; }
+            set
+            {
+                if (_FieldModel != null)
+                {
+                    _FieldModel.PropertyChanged -= FieldModel_PropertyChanged;
+                }
+                _FieldModel = value;
+                if (value != null)
+                {
+                    value.PropertyChanged += FieldModel_PropertyChanged;
+                    EditText.Text = value.Value ?? string.Empty;
+                }
+            }
         }
 
         public string Caption
@@ -106,6 +144,18 @@ namespace WellaVik.Android.Common.Controls
                 {
                     EditText.Enabled = value;
                 }
+            }
+        }
+
+        private void FieldModel_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == nameof(EditableFieldModel.Value) && EditText.Text != (_FieldModel.Value ?? string.Empty))
+            {
+                EditText.Text = _FieldModel.Value ?? string.Empty;
+            }
+            else if (e.PropertyName == nameof(EditableFieldModel.IsEditing) && _FieldModel.IsEditing)
+            {
+                EditText.RequestFocus();
             }
         }
 

@@ -11,13 +11,11 @@ using WellaVik.Android.Common.Controls.RowButtons;
 using WellaVik.Common;
 using WellaVik.Common.Helpers;
 using WellaVik.Common.Ioc;
-using WellaVik.UiController.LayoutManagers;
 using WellaVik.UiController.ViewModels.Inspection;
 using WellaVik.UiController.ViewModels.Inspection.Reception.Search;
 using System;
 using System.Linq;
 using System.ComponentModel;
-using WellaVik.UIController.Interfaces.Navigation;
 using App3.Controls.NavBars;
 using App3.Helpers;
 

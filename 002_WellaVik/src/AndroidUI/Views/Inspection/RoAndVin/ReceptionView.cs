@@ -7,48 +7,34 @@ using Android.Runtime;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using WellaVik.AndroidUI.Adapters;
-using WellaVik.AndroidUI.Adapters.Recycler;
 using WellaVik.AndroidUI.Controls;
-using WellaVik.AndroidUI.Controls.CmListViews.GridViews;
-using WellaVik.AndroidUI.Controls.NavBars;
 using WellaVik.AndroidUI.Controls.Popups;
-using WellaVik.AndroidUI.Controls.SelectionLine;
 using WellaVik.AndroidUI.Controls.Virtualized;
 using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Interop;
-using WellaVik.AndroidUI.Navigation;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
-using WellaVik.AndroidUI.Views.Inspection.Signature;
 using WellaVik.AndroidUI.Views.Inspection.ItemDetails.Media;
 using WellaVik.Android.Common.Controls;
 using WellaVik.Android.Common.Controls.RowButtons;
 using static WellaVik.Android.Common.Helpers.CustomControlHelper;
-using WellaVik.Business.ApplicationState.QueryStack.Services;
-using WellaVik.Business.Core.Enums;
 using WellaVik.Business.Inspections.QueryStack.Services.VehicleInfo.Enums;
 using WellaVik.Common;
 using WellaVik.Common.Constants;
-using WellaVik.Common.Enums;
 using WellaVik.Common.Helpers;
 using WellaVik.Common.Ioc;
-using WellaVik.UiController.Enums;
 using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Models.Inspection;
 using WellaVik.UiController.Models.Main;
 using WellaVik.UiController.ViewModels.Base;
 using WellaVik.UiController.ViewModels.Inspection;
-using WellaVik.UiController.ViewModels.Inspection.AdditionalNotes;
 using WellaVik.UiController.ViewModels.Inspection.Reception;
 using WellaVik.UiController.ViewModels.Inspection.Reception.Search;
 using WellaVik.UiController.ViewModels.Inspection.Signature;
 using WellaVik.UiController.ViewModels.Inspection.Signature.TeamMember;
 using WellaVik.UiController.ViewModels.Other;
 using WellaVik.UiController.ViewModels.Warranties;
-using WellaVik.AndroidUI.Views.Inspection.Reception.Popups;
 using WellaVik.AndroidUI.Views.Inspection.OrderHistory;
-using WellaVik.Business.Inspections.QueryStack.Services.Item.Enums;
 using OrmTest;
 
 namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
@@ -1585,7 +1571,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                     // When the recorder was preloaded, the media list frame is placed on the stack
                     // first and marked dirty, so leaving the recorder shows the list with the new
                     // recording.
-                    if (screenManager.PreloadedScreen is AudioRecorderView)
+                    if (screenManager.PreloadedViewModel is AudioRecorderViewModel)
                         ((HostActivity)Context).ScreenStack.AddFrameOrMoveToTop(typeof(InspectionTypesViewModel),
                             new InspectionTypesViewModel.ConstructorArg
                             {
