@@ -78,6 +78,30 @@ namespace Android.Hardware
 {
 	public class Camera : Java.Lang.Object
 	{
+		/// <summary>No camera device exists here: none is found (null), as on a device without one.</summary>
+		public static Camera Open() => null;
+		public Parameters GetParameters() => new Parameters();
+		public void SetPreviewCallback(IPreviewCallback callback) { }
+		public void StartPreview() { }
+		public void StopPreview() { }
+		public void Release() { }
+
+		public class Parameters : Java.Lang.Object
+		{
+			public Size PreviewSize { get; set; }
+		}
+
+		public class Size : Java.Lang.Object
+		{
+			public int Width { get; set; }
+			public int Height { get; set; }
+		}
+
+		public interface IPreviewCallback
+		{
+			void OnPreviewFrame(byte[] data, Camera camera);
+		}
+
 		public interface IAutoFocusCallback
 		{
 			void OnAutoFocus(bool success, Camera camera);

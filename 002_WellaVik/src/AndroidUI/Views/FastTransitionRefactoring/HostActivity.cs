@@ -86,6 +86,12 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             OpenTargetScreen(intent, true);
         }
 
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            ScreenStack.CurrentScreen?.OnActivityResult(requestCode, resultCode, data);
+        }
+
         protected override void OnResume()
         {
             base.OnResume();

@@ -216,6 +216,13 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             return true;
         }
 
+        /// <summary>
+        /// The result of an activity started while this screen is on top (the device's camera).
+        /// </summary>
+        public virtual void OnActivityResult(int requestCode, global::Android.App.Result resultCode, Intent data)
+        {
+        }
+
         protected virtual void HideAllKeyboards()
         {
             (Context as HostActivity)?.HideBigBumericKeyboard();

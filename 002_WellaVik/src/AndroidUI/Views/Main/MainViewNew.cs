@@ -10,6 +10,8 @@ using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Models.Main;
+using WellaVik.UiController.ViewModels.Appointments;
+using OrmTest;
 
 namespace WellaVik.AndroidUI.Views.Main
 {
@@ -36,6 +38,18 @@ namespace WellaVik.AndroidUI.Views.Main
         /// </summary>
         private static Type GetPageViewModelType(MainTabPage page)
         {
+            if (UserLogic.CurrentUser == null)
+            {
+                return null;
+            }
+
+            switch (page)
+            {
+                case MainTabPage.Home:
+                    return typeof(AppointmentsViewModel);
+                case MainTabPage.Jobs:
+                    return typeof(InspectionReceptionViewModel);
+            }
             return null;
         }
 
@@ -97,6 +111,15 @@ namespace WellaVik.AndroidUI.Views.Main
         {
             base.CallModelOnHide();
             _PageScreen?.CallModelOnHide();
+        }
+
+        /// <summary>
+        /// A screen opened from the page (a scanner) hands its result to the page's model too.
+        /// </summary>
+        public override void OnPreviousScreenResult(object result)
+        {
+            base.OnPreviousScreenResult(result);
+            _PageScreen?.OnPreviousScreenResult(result);
         }
 
         public override bool CanShowRateAppDialog()
