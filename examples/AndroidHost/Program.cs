@@ -1,8 +1,9 @@
 // The host's part of running the app: starts the application and the launcher activity on the
 // Android stand-in, prints the screen shown, then takes the user's input from standard input:
 //   tap <id>          touch (down, up) the shown view with that id, or press a dialog's button by its text
-//   type <id> <text>  put the text into the shown view with that id
+//   type <id> <text>  put the text into the shown view with that id (or the text field of that input row)
 //   back              the device's back button
+//   (empty line)      print the screen again, with what the app's background work has done since
 //   quit
 // The app's log goes to standard error. The server address is the app's setting
 // (SettingsConstants.ServerUrl); "--server URL" sets it for this run.
@@ -42,7 +43,8 @@ while ((line = Console.In.ReadLine()) != null)
 	switch (parts.FirstOrDefault())
 	{
 		case null:
-			continue;
+			Run(() => { });
+			break;
 		case "quit":
 			return;
 		case "back":
@@ -52,7 +54,7 @@ while ((line = Console.In.ReadLine()) != null)
 			Run(() => Tap(activity, line.Trim().Substring(4).Trim()));
 			break;
 		case "type" when parts.Length > 1:
-			Run(() => FindShown(activity, parts[1]).Text = parts.Length > 2 ? parts[2] : "");
+			Run(() => TextOf(FindShown(activity, parts[1]), parts[1]).Text = parts.Length > 2 ? parts[2] : "");
 			break;
 		default:
 			output.WriteLine("? tap <id> | type <id> <text> | back | quit");
@@ -64,6 +66,7 @@ void Run(Action action)
 {
 	try
 	{
+		Looper.MainLooper.RunPendingMessages();
 		action();
 		Looper.MainLooper.RunPendingMessages();
 	}
@@ -81,20 +84,23 @@ void Run(Action action)
 void Tap(Activity activity, string target)
 {
 	var dialogButton = Dialog.ShownDialogs.OfType<AlertDialog>().SelectMany(d => new[] { -1, -2, -3 }.Select(d.GetButton)).FirstOrDefault(b => b?.Text == target);
-	var view = dialogButton ?? (View)FindShown(activity, target);
-	foreach (var action in new[] { MotionEventActions.Down, MotionEventActions.Up })
+	var view = dialogButton ?? FindShown(activity, target);
+	// A view that takes neither the down nor the up (a label in a row) passes the touch to its parent.
+	for (; view != null; view = view.Parent as View)
 	{
-		view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, 1, 1, 0));
+		var taken = view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
+		if (view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0)) || taken)
+			break;
 	}
 }
 
-TextView FindShown(Activity activity, string idName)
+View FindShown(Activity activity, string idName)
 {
 	var field = typeof(Resource.Id).GetField(idName) ?? throw new ArgumentException("no id " + idName);
 	var id = (int)field.GetValue(null);
 	var screen = (activity as HostActivity)?.ScreenStack.CurrentScreen;
 	var view = Find(screen, id) ?? Find(activity.ContentView, id) ?? throw new ArgumentException(idName + " is not shown");
-	return view as TextView ?? throw new ArgumentException(idName + " is a " + view.GetType().Name);
+	return view;
 
 	static View Find(View root, int id)
 	{
@@ -105,6 +111,15 @@ TextView FindShown(Activity activity, string idName)
 		var group = root as ViewGroup;
 		return Enumerable.Range(0, group?.ChildCount ?? 0).Select(i => Find(group.GetChildAt(i), id)).LastOrDefault(v => v != null);
 	}
+}
+
+// A text view, or the one text field of an input row (a control holding an EditText).
+TextView TextOf(View view, string idName)
+{
+	return view as TextView ?? Fields(view).FirstOrDefault() ?? throw new ArgumentException(idName + " is a " + view.GetType().Name);
+
+	static IEnumerable<EditText> Fields(View v) => v is EditText e ? new[] { e }
+		: v is ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => Fields(g.GetChildAt(i))) : Enumerable.Empty<EditText>();
 }
 
 void Print(Activity activity)

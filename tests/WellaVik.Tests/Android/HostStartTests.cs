@@ -1,3 +1,4 @@
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -7,7 +8,10 @@ using Android.Widget;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
+using OrmTest;
 using WellaVik.Common.Ioc;
+using WellaVik.Tests.Server;
+using WellaVik.WcfClient.Common;
 using WellaVik.UiController.Models.Main;
 using Xunit;
 
@@ -18,13 +22,14 @@ namespace WellaVik.Tests.Android
 	/// </summary>
 	public class HostStartTests
 	{
-		private static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null)
 		{
-			if (global::Android.App.Application.Context == null)
-			{
-				global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
-				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
-			}
+			StartApplication();
+			return Open(savedState, targetScreen);
+		}
+
+		private static HostActivity Open(Bundle savedState = null, string targetScreen = null)
+		{
 			var intent = new Intent(global::Android.App.Application.Context, typeof(HostActivity));
 			if (targetScreen != null)
 			{
@@ -35,14 +40,56 @@ namespace WellaVik.Tests.Android
 			return host;
 		}
 
-		private static void Tap(View view)
+		/// <summary>
+		/// The application, with its joining (files, registrations, bus) made afresh as on a new install:
+		/// other tests replace registrations in the same process.
+		/// </summary>
+		private static void StartApplication()
+		{
+			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
+			if (global::Android.App.Application.Context == null)
+			{
+				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+				return;
+			}
+			typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+			Initialization.InitialSetup(global::Android.App.Application.Context, false);
+		}
+
+		/// <summary>
+		/// The app with its server setting at the fixture's server and the user signed in, as a start
+		/// after a sign-in finds them.
+		/// </summary>
+		internal static HostActivity StartSignedIn(ServerFixture server)
+		{
+			StartApplication();
+			var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
+			appInfo.BaseApiUrl = appInfo.NewApiUrl = server.AppInfo.BaseApiUrl;
+			UserLogic.LogIn(null, "ana.torres@taller-demo.example", "Recepcion#2026", "Taller Demo Norte", true);
+			return Open();
+		}
+
+		/// <summary>
+		/// Runs what the app posts to its UI thread until the condition holds (its server calls run in the background).
+		/// </summary>
+		internal static void Until(Func<bool> condition)
+		{
+			for (int i = 0; i < 500 && !condition(); i++)
+			{
+				Thread.Sleep(10);
+				Looper.MainLooper.RunPendingMessages();
+			}
+			Assert.True(condition());
+		}
+
+		internal static void Tap(View view)
 		{
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
 			Looper.MainLooper.RunPendingMessages();
 		}
 
-		private static void Close(Activity activity)
+		internal static void Close(Activity activity)
 		{
 			activity.Finish();
 			Looper.MainLooper.RunPendingMessages();

@@ -895,6 +895,7 @@ namespace WellaVik.UiController.Models.Inspection
 					_OrderTypeList = types.Select(x => new SelectableItemModel { Caption = x.Description, Data = x }).ToList();
 					SelectOrderType();
 					OnPropertyChanged(nameof(OrderTypeList));
+					OnPropertyChanged(nameof(IsOrderTypeEnabled));
 					OnPropertyChanged(nameof(OrderTypeString));
 					OnPropertyChanged(nameof(IsOrderTypeSelected));
 				});

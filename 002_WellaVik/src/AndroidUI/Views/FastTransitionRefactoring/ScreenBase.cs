@@ -112,8 +112,13 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         {
         }
 
+        /// <summary>
+        /// The view now shows the model's state, so its later changes are bound from here (a model
+        /// that loads in the background may change while the screen is still coming in).
+        /// </summary>
         public virtual void OnSetupStaticContent()
         {
+            BindModelChanges();
         }
 
         public virtual void OnSetupTables()
@@ -133,6 +138,11 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         /// calling this.
         /// </summary>
         public virtual void OnSubscribeModelEvents()
+        {
+            BindModelChanges();
+        }
+
+        private void BindModelChanges()
         {
             if (_DataContext is INotifyPropertyChanged model)
             {

@@ -44,7 +44,17 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             return screen;
         }
 
+        public static bool Shows(Type viewModelType)
+        {
+            return FindScreenType(viewModelType) != null;
+        }
+
         private static Type GetScreenType(Type viewModelType)
+        {
+            return FindScreenType(viewModelType) ?? throw new InvalidOperationException("No screen shows " + viewModelType);
+        }
+
+        private static Type FindScreenType(Type viewModelType)
         {
             for (var type = viewModelType; type != null; type = type.BaseType)
             {
@@ -55,7 +65,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
                 }
             }
 
-            throw new InvalidOperationException("No screen shows " + viewModelType);
+            return null;
         }
 
         private static Type GetViewModelType(Type screenType)

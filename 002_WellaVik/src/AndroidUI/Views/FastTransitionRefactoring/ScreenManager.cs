@@ -77,6 +77,12 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
 
         public void PreloadScreenLayout(Type viewModelType)
         {
+            // A warm-up only: a view model that no screen shows yet is left out.
+            if (!ScreenFactory.Shows(viewModelType))
+            {
+                return;
+            }
+
             ScreenBase screen = GetOrCreateScreenInstanceByViewModelType(viewModelType);
             PreloadScreenLayoutIfNeeded(screen);
         }

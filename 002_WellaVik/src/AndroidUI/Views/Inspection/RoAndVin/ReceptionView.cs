@@ -878,6 +878,10 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                 case nameof(ViewModel.IsOrderTypeSelected):
                     this.btnOrderType.imgCounter.Selected = this.ViewModel.IsOrderTypeSelected;
                     break;
+
+                case nameof(ViewModel.IsOrderTypeEnabled):
+                    this.btnOrderType.Enabled = this.ViewModel.IsOrderTypeEnabled;
+                    break;
                     
                 case nameof(ViewModel.IsHistorySectionVisible):
                     this.SetupHistorySection();

@@ -1,0 +1,75 @@
+using Android.Views;
+using Android.Widget;
+using WellaVik.Android.Common.Controls;
+using WellaVik.Android.Common.Controls.RowButtons;
+using WellaVik.AndroidUI;
+using WellaVik.AndroidUI.Controls.Popups;
+using WellaVik.AndroidUI.Views.Appointments;
+using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
+using WellaVik.AndroidUI.Views.Inspection.RoAndVin;
+using WellaVik.DataContract.WebApi.OrderHistory.Dto;
+using WellaVik.Tests.Server;
+using WellaVik.UiController.ViewModels.Inspection.Reception;
+using Xunit;
+using static WellaVik.Tests.Android.HostStartTests;
+
+namespace WellaVik.Tests.Android
+{
+	/// <summary>
+	/// The reception jobs through the app's screens, signed in, against the fixture's server.
+	/// </summary>
+	[Collection("Database")]
+	public class ReceptionScreensTests : IClassFixture<ServerFixture>
+	{
+		private readonly ServerFixture _Server;
+
+		public ReceptionScreensTests(ServerFixture server)
+		{
+			_Server = server;
+		}
+
+		private static List<T> All<T>(View root) where T : View
+		{
+			var found = new List<T>();
+			if (root is T match)
+				found.Add(match);
+			if (root is ViewGroup group)
+				for (int i = 0; i < group.ChildCount; i++)
+					found.AddRange(All<T>(group.GetChildAt(i)));
+			return found;
+		}
+
+		private static string Field(View screen, int id) => ((CmRowEditableVehicleReceptionInput)screen.FindViewById(id)).EditText.Text;
+
+		private static string Choice(View screen, int id) => ((CmRowButtonCounterTitleNecessityArrow)screen.FindViewById(id)).SelectedCaption;
+
+		[Fact]
+		public void TodaysAppointmentsShow_ReceivingOneFillsTheReceptionAndItsOrderGetsTheServersNumber()
+		{
+			var host = StartSignedIn(_Server);
+			Until(() => All<AppointmentItemView>(host.ScreenStack.CurrentScreen).Count == 2);
+			var rows = All<AppointmentItemView>(host.ScreenStack.CurrentScreen);
+			Assert.Equal(new[] { "09:30 1001", "12:00 1002" }, rows.Select(r => r.FindViewById<TextView>(Resource.Id.lblTime).Text + " " + r.FindViewById<TextView>(Resource.Id.lblNumber).Text));
+
+			Tap(rows[0].FindViewById(Resource.Id.llAppointment));
+			var reception = Assert.IsType<ReceptionView>(host.ScreenStack.CurrentScreen);
+			Assert.IsType<AppointmentReceptionViewModel>(reception.DataContext);
+			Until(() => Field(reception, Resource.Id.etTypedVin) == "3N1CN7AD5JL812345");
+			Until(() => Choice(reception, Resource.Id.btnModel) == "Versa");
+			Until(() => reception.FindViewById(Resource.Id.btnOrderType).Enabled);
+			Assert.Equal("ABC-123-A", Field(reception, Resource.Id.etPlates));
+
+			Tap(reception.FindViewById(Resource.Id.btnOrderType));
+			Tap(All<SelectableItemTemplate>(reception)[0]);
+			Assert.Equal("Servicio", Choice(reception, Resource.Id.btnOrderType));
+			Tap(reception.FindViewById(Resource.Id.btnRightButton));
+			Until(() => host.ScreenStack.CurrentScreen is not ReceptionView);
+
+			var jobs = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
+			Until(() => Field(jobs, Resource.Id.etRoNumber) != "");
+			var order = _Server.State.GetOrderHistory(new OrderHistoryRequest { Vin = "3N1CN7AD5JL812345" }).OrderList.Last();
+			Assert.Equal(order.OrderNumber, Field(jobs, Resource.Id.etRoNumber));
+			Close(host);
+		}
+	}
+}
