@@ -9,7 +9,10 @@ using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Inspection.RoAndVin;
 using WellaVik.DataContract.WebApi.OrderHistory.Dto;
 using WellaVik.Tests.Server;
+using WellaVik.UiController.Models.Inspection;
 using WellaVik.UiController.ViewModels.Inspection.Reception;
+using OrmTest;
+using WellaVik.Business.Logic;
 using Xunit;
 using static WellaVik.Tests.Android.HostStartTests;
 
@@ -69,6 +72,41 @@ namespace WellaVik.Tests.Android
 			Until(() => Field(jobs, Resource.Id.etRoNumber) != "");
 			var order = _Server.State.GetOrderHistory(new OrderHistoryRequest { Vin = "3N1CN7AD5JL812345" }).OrderList.Last();
 			Assert.Equal(order.OrderNumber, Field(jobs, Resource.Id.etRoNumber));
+			Close(host);
+		}
+
+		[Fact]
+		public void WalkInReceptionReportsAnUnknownVin_ASeededOneFillsCustomerAndVehicleAndListsItsHistory()
+		{
+			var host = StartSignedIn(_Server);
+			Tap(host.ScreenStack.CurrentScreen.FindViewById(Resource.Id.btnJobsTab));
+			var reception = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
+			Assert.IsType<InspectionReceptionViewModel>(reception.DataContext);
+
+			void EnterVin(string vin)
+			{
+				Tap(reception.FindViewById(Resource.Id.etTypedVin));
+				((CmRowEditableVehicleReceptionInput)reception.FindViewById(Resource.Id.etTypedVin)).EditText.Text = vin;
+				Tap(reception.FindViewById(Resource.Id.btnRightButton));
+			}
+
+			EnterVin("00000000000000000");
+			Until(() => All<CmInfoPopup>(reception).Any(p => p.IsShown));
+			Assert.Contains("No vehicle information was found in the DMS for this VIN.", All<CmInfoPopup>(reception).Select(p => p.FindViewById<TextView>(Resource.Id.lblMessage).Text));
+			All<CmInfoPopup>(reception).ForEach(p => p.Cancel(false));
+
+			EnterVin("3N1CN7AD5JL812345");
+			Until(() => Choice(reception, Resource.Id.btnModel) == "Versa");
+			var customer = InspectionConsumerInfoLogic.GetForInspection(((ReceptionViewModelBase)reception.DataContext).InspectionId);
+			Assert.Equal("Laura Méndez", customer.FirstName + " " + customer.LastName);
+
+			Tap(reception.FindViewById(Resource.Id.btnWarranty));
+			Until(() => All<TextView>(host.ScreenStack.CurrentScreen).Any(t => t.Id == Resource.Id.lblDescription));
+			Assert.Equal(new[] { "Cambio de bomba de agua", "Revisión de sensor de oxígeno" }, All<TextView>(host.ScreenStack.CurrentScreen).Where(t => t.Id == Resource.Id.lblDescription).Select(t => t.Text));
+			host.OnBackPressed();
+			Tap(reception.FindViewById(Resource.Id.btnOrderHistory));
+			Until(() => All<TextView>(host.ScreenStack.CurrentScreen).Any(t => t.Id == Resource.Id.lblName));
+			Assert.Contains("Laura Méndez", All<TextView>(host.ScreenStack.CurrentScreen).Where(t => t.Id == Resource.Id.lblName).Select(t => t.Text));
 			Close(host);
 		}
 	}
