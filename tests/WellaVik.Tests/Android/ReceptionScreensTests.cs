@@ -4,8 +4,10 @@ using WellaVik.Android.Common.Controls;
 using WellaVik.Android.Common.Controls.RowButtons;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Controls.Popups;
+using WellaVik.AndroidUI.CustomCamera;
 using WellaVik.AndroidUI.Views.Appointments;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
+using WellaVik.AndroidUI.Views.Inspection.Reception;
 using WellaVik.AndroidUI.Views.Inspection.RoAndVin;
 using WellaVik.DataContract.WebApi.OrderHistory.Dto;
 using WellaVik.Tests.Server;
@@ -107,6 +109,23 @@ namespace WellaVik.Tests.Android
 			Tap(reception.FindViewById(Resource.Id.btnOrderHistory));
 			Until(() => All<TextView>(host.ScreenStack.CurrentScreen).Any(t => t.Id == Resource.Id.lblName));
 			Assert.Contains("Laura Méndez", All<TextView>(host.ScreenStack.CurrentScreen).Where(t => t.Id == Resource.Id.lblName).Select(t => t.Text));
+			Close(host);
+		}
+
+		[Fact]
+		public void PlatesReadFromAPhotoGoToTheReception()
+		{
+			var host = StartSignedIn(_Server);
+			Tap(host.ScreenStack.CurrentScreen.FindViewById(Resource.Id.btnJobsTab));
+			var reception = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
+			Tap(reception.FindViewById(Resource.Id.btnScanPlates));
+			var scanner = Assert.IsType<PlateScannerView>(host.ScreenStack.CurrentScreen);
+
+			var comment = System.Text.Encoding.UTF8.GetBytes("abc123");
+			File.WriteAllBytes(Path.Combine(host.FilesDir.AbsolutePath, "plate.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xFE, 0, (byte)(comment.Length + 2) }.Concat(comment).Concat(new byte[] { 0xFF, 0xD9 }).ToArray());
+			scanner.OnActivityResult(CmCustomCamera.NATIVE_PHOTO_CAMERA_REQUEST_CODE, global::Android.App.Result.Ok, null);
+			Until(() => host.ScreenStack.CurrentScreen is not PlateScannerView);
+			Until(() => Field(reception, Resource.Id.etPlates) == "ABC123");
 			Close(host);
 		}
 	}
