@@ -192,7 +192,7 @@ namespace Android.Views
 		public T FindViewById<T>(int id) where T : View => FindViewById(id) as T;
 		public View RootView => Parent is View p ? p.RootView : this;
 
-		public bool PerformClick()
+		public virtual bool PerformClick()
 		{
 			if (_Click == null)
 			{
@@ -285,8 +285,10 @@ namespace Android.Views
 		public virtual View FindFocus() => IsFocused ? this : null;
 
 		public void Invalidate() { }
+		public bool WillNotDraw { get; private set; }
+		public void SetWillNotDraw(bool willNotDraw) => WillNotDraw = willNotDraw;
 		public void PostInvalidate() { }
-		public virtual void RequestLayout() { IsLayoutRequested = true; }
+		public virtual void RequestLayout() { IsLayoutRequested = true; (Parent as View)?.RequestLayout(); }
 		public bool Post(Action action) => new Handler(Looper.MainLooper).Post(action);
 		public bool PostDelayed(Action action, long delayMillis) => new Handler(Looper.MainLooper).PostDelayed(action, delayMillis);
 		public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }

@@ -153,11 +153,48 @@ namespace Android.Widget
 		public Button(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
 	}
 
-	public class CheckBox : Button
+	/// <summary>A click toggles Checked, then the click listeners run; CheckedChange follows every change.</summary>
+	public class CompoundButton : Button
+	{
+		bool _Checked;
+
+		public CompoundButton(Context context) : base(context) { Clickable = true; }
+		public CompoundButton(Context context, IAttributeSet attrs) : base(context, attrs) { Clickable = true; }
+
+		public bool Checked
+		{
+			get => _Checked;
+			set
+			{
+				if (_Checked == value)
+					return;
+				_Checked = value;
+				CheckedChange?.Invoke(this, new CheckedChangeEventArgs(value));
+			}
+		}
+
+		public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+		public void Toggle() => Checked = !Checked;
+
+		public override bool PerformClick()
+		{
+			Toggle();
+			base.PerformClick();
+			return true;
+		}
+
+		public class CheckedChangeEventArgs : EventArgs
+		{
+			public CheckedChangeEventArgs(bool isChecked) { IsChecked = isChecked; }
+			public bool IsChecked { get; }
+		}
+	}
+
+	public class CheckBox : CompoundButton
 	{
 		public CheckBox(Context context) : base(context) { }
 		public CheckBox(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		public bool Checked { get; set; }
 	}
 
 	public class ImageView : View
@@ -295,12 +332,15 @@ namespace Android.Widget
 		protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
 		public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
 
+		/// <summary>Stand-in: the rules are not applied; a child sits at its left and top margins.</summary>
 		protected override void OnLayout(bool changed, int l, int t, int r, int b)
 		{
 			for (int i = 0; i < ChildCount; i++)
 			{
 				var child = GetChildAt(i);
-				child.Layout(0, 0, child.MeasuredWidth, child.MeasuredHeight);
+				var margins = child.LayoutParameters as MarginLayoutParams;
+				int left = margins?.LeftMargin ?? 0, top = margins?.TopMargin ?? 0;
+				child.Layout(left, top, left + child.MeasuredWidth, top + child.MeasuredHeight);
 			}
 		}
 

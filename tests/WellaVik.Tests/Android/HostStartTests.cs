@@ -9,10 +9,14 @@ using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Main;
 using OrmTest;
+using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
-using WellaVik.Tests.Server;
 using WellaVik.WcfClient.Common;
 using WellaVik.UiController.Models.Main;
+using WellaVik.Business.Logic.Offers;
+using WellaVik.Tests.Notifications;
+using WellaVik.Tests.Server;
+using WellaVik.WcfClient.Common;
 using Xunit;
 
 namespace WellaVik.Tests.Android
@@ -22,13 +26,47 @@ namespace WellaVik.Tests.Android
 	/// </summary>
 	public class HostStartTests
 	{
-		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null)
+		public HostStartTests()
 		{
 			StartApplication();
-			return Open(savedState, targetScreen);
 		}
 
-		private static HostActivity Open(Bundle savedState = null, string targetScreen = null)
+		/// <summary>
+		/// The application started anew with empty files. Initialization runs again when the application
+		/// exists already, since other tests replace the container's registrations. A server address points
+		/// the app's setting at it.
+		/// </summary>
+		internal static void StartApplication(string server = null)
+		{
+			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
+			typeof(OffersLogic).GetField("IsRefreshingChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			CoreSetup.ReloadUserSettings();
+			if (global::Android.App.Application.Context == null)
+			{
+				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
+			}
+			else
+			{
+				typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+				Initialization.InitialSetup(global::Android.App.Application.Context, false);
+			}
+			if (server != null)
+			{
+				var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
+				appInfo.BaseApiUrl = appInfo.NewApiUrl = server;
+			}
+		}
+
+		/// <summary>
+		/// The application started anew on the fixture's server, then the launcher activity.
+		/// </summary>
+		internal static HostActivity StartOn(ServerFixture server)
+		{
+			StartApplication(server.AppInfo.BaseApiUrl);
+			return Start();
+		}
+
+		internal static HostActivity Start(Bundle savedState = null, string targetScreen = null)
 		{
 			var intent = new Intent(global::Android.App.Application.Context, typeof(HostActivity));
 			if (targetScreen != null)
@@ -36,63 +74,36 @@ namespace WellaVik.Tests.Android
 				intent.PutExtra("TargetScreen", targetScreen);
 			}
 			var host = (HostActivity)Instrumentation.Instance.StartActivitySync(intent, savedState);
-			Looper.MainLooper.RunPendingMessages();
+			Instrumentation.Instance.WaitForIdleSync();
 			return host;
-		}
-
-		/// <summary>
-		/// The application, with its joining (files, registrations, bus) made afresh as on a new install:
-		/// other tests replace registrations in the same process.
-		/// </summary>
-		private static void StartApplication()
-		{
-			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
-			if (global::Android.App.Application.Context == null)
-			{
-				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
-				return;
-			}
-			typeof(Initialization).GetField("_IsInitialized", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-			Initialization.InitialSetup(global::Android.App.Application.Context, false);
-		}
-
-		/// <summary>
-		/// The app with its server setting at the fixture's server and the user signed in, as a start
-		/// after a sign-in finds them.
-		/// </summary>
-		internal static HostActivity StartSignedIn(ServerFixture server)
-		{
-			StartApplication();
-			var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
-			appInfo.BaseApiUrl = appInfo.NewApiUrl = server.AppInfo.BaseApiUrl;
-			UserLogic.LogIn(null, "ana.torres@taller-demo.example", "Recepcion#2026", "Taller Demo Norte", true);
-			return Open();
-		}
-
-		/// <summary>
-		/// Runs what the app posts to its UI thread until the condition holds (its server calls run in the background).
-		/// </summary>
-		internal static void Until(Func<bool> condition)
-		{
-			for (int i = 0; i < 500 && !condition(); i++)
-			{
-				Thread.Sleep(10);
-				Looper.MainLooper.RunPendingMessages();
-			}
-			Assert.True(condition());
 		}
 
 		internal static void Tap(View view)
 		{
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
 			view.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 1, 1, 0));
-			Looper.MainLooper.RunPendingMessages();
+			Instrumentation.Instance.WaitForIdleSync();
 		}
 
 		internal static void Close(Activity activity)
 		{
 			activity.Finish();
 			Looper.MainLooper.RunPendingMessages();
+		}
+
+		/// <summary>
+		/// Runs the UI thread's messages until the condition holds (background work posts its results there).
+		/// </summary>
+		internal static void Until(Func<bool> condition)
+		{
+			var deadline = DateTime.UtcNow.AddSeconds(10);
+			Instrumentation.Instance.WaitForIdleSync();
+			while (!condition())
+			{
+				Assert.True(DateTime.UtcNow < deadline, "timed out");
+				Thread.Sleep(10);
+				Instrumentation.Instance.WaitForIdleSync();
+			}
 		}
 
 		[Fact]

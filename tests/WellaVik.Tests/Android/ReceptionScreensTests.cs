@@ -1,10 +1,10 @@
+using Android.App;
 using Android.Views;
 using Android.Widget;
 using WellaVik.Android.Common.Controls;
 using WellaVik.Android.Common.Controls.RowButtons;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Controls.Popups;
-using WellaVik.AndroidUI.CustomCamera;
 using WellaVik.AndroidUI.Views.Appointments;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Inspection.Reception;
@@ -33,6 +33,13 @@ namespace WellaVik.Tests.Android
 			_Server = server;
 		}
 
+		private HostActivity StartSignedIn()
+		{
+			StartApplication(_Server.AppInfo.BaseApiUrl);
+			UserLogic.LogIn(null, "ana.torres@taller-demo.example", "Recepcion#2026", "Taller Demo Norte", false);
+			return Start();
+		}
+
 		private static List<T> All<T>(View root) where T : View
 		{
 			var found = new List<T>();
@@ -51,7 +58,7 @@ namespace WellaVik.Tests.Android
 		[Fact]
 		public void TodaysAppointmentsShow_ReceivingOneFillsTheReceptionAndItsOrderGetsTheServersNumber()
 		{
-			var host = StartSignedIn(_Server);
+			var host = StartSignedIn();
 			Until(() => All<AppointmentItemView>(host.ScreenStack.CurrentScreen).Count == 2);
 			var rows = All<AppointmentItemView>(host.ScreenStack.CurrentScreen);
 			Assert.Equal(new[] { "09:30 1001", "12:00 1002" }, rows.Select(r => r.FindViewById<TextView>(Resource.Id.lblTime).Text + " " + r.FindViewById<TextView>(Resource.Id.lblNumber).Text));
@@ -80,7 +87,7 @@ namespace WellaVik.Tests.Android
 		[Fact]
 		public void WalkInReceptionReportsAnUnknownVin_ASeededOneFillsCustomerAndVehicleAndListsItsHistory()
 		{
-			var host = StartSignedIn(_Server);
+			var host = StartSignedIn();
 			Tap(host.ScreenStack.CurrentScreen.FindViewById(Resource.Id.btnJobsTab));
 			var reception = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
 			Assert.IsType<InspectionReceptionViewModel>(reception.DataContext);
@@ -115,15 +122,24 @@ namespace WellaVik.Tests.Android
 		[Fact]
 		public void PlatesReadFromAPhotoGoToTheReception()
 		{
-			var host = StartSignedIn(_Server);
+			var host = StartSignedIn();
 			Tap(host.ScreenStack.CurrentScreen.FindViewById(Resource.Id.btnJobsTab));
 			var reception = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
 			Tap(reception.FindViewById(Resource.Id.btnScanPlates));
 			var scanner = Assert.IsType<PlateScannerView>(host.ScreenStack.CurrentScreen);
 
 			var comment = System.Text.Encoding.UTF8.GetBytes("abc123");
-			File.WriteAllBytes(Path.Combine(host.FilesDir.AbsolutePath, "plate.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xFE, 0, (byte)(comment.Length + 2) }.Concat(comment).Concat(new byte[] { 0xFF, 0xD9 }).ToArray());
-			scanner.OnActivityResult(CmCustomCamera.NATIVE_PHOTO_CAMERA_REQUEST_CODE, global::Android.App.Result.Ok, null);
+			var photo = Path.Combine(Path.GetTempPath(), "plate-" + Guid.NewGuid().ToString("N") + ".jpg");
+			File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xFE, 0, (byte)(comment.Length + 2) }.Concat(comment).Concat(new byte[] { 0xFF, 0xD9 }).ToArray());
+			Instrumentation.Instance.CameraPhoto = photo;
+			try
+			{
+				Tap(scanner.FindViewById(Resource.Id.btnPhoto));
+			}
+			finally
+			{
+				Instrumentation.Instance.CameraPhoto = null;
+			}
 			Until(() => host.ScreenStack.CurrentScreen is not PlateScannerView);
 			Until(() => Field(reception, Resource.Id.etPlates) == "ABC123");
 			Close(host);

@@ -6,7 +6,10 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using WellaVik.AndroidUI.Helpers;
 using WellaVik.AndroidUI.Interop;
+using WellaVik.Business.ApplicationState.CommandStack.Messages.Events;
+using WellaVik.Infrastructure.Messaging;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Main;
 using OrmTest;
@@ -86,23 +89,22 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             OpenTargetScreen(intent, true);
         }
 
-        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
-        {
-            base.OnActivityResult(requestCode, resultCode, data);
-            ScreenStack.CurrentScreen?.OnActivityResult(requestCode, resultCode, data);
-        }
-
         protected override void OnResume()
         {
             base.OnResume();
             ((AppImplementation)IocHelper.Get<IApp>()).PushActivity(this, true);
+            RecentCrashHelper.HandleRecentCrash();
+            RecentCrashHelper.SetUserLeft(false, "HostActivity.OnResume()");
             ScreenStack.ShowCurrentScreen();
+            IocHelper.Get<IMessageBus>().Publish(new AppResumeEvent());
         }
 
         protected override void OnPause()
         {
             HideBigBumericKeyboard();
             ScreenStack.HideCurrentScreen();
+            IocHelper.Get<IMessageBus>().Publish(new AppSleepEvent());
+            RecentCrashHelper.SetUserLeft(true, "HostActivity.OnPause()");
             base.OnPause();
         }
 
@@ -110,6 +112,15 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         {
             base.OnSaveInstanceState(outState);
             outState.PutStringArrayList(ScreenStackStateKey, ScreenStack.GetSerializedScreenStack());
+        }
+
+        /// <summary>
+        /// What another app (the camera) returns goes to the screen that asked for it, the current one.
+        /// </summary>
+        protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+            ScreenStack.CurrentScreen?.OnActivityResult(requestCode, resultCode, data);
         }
 
         protected override void OnDestroy()

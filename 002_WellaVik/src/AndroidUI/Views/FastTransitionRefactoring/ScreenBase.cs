@@ -227,7 +227,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         }
 
         /// <summary>
-        /// The result of an activity started while this screen is on top (the device's camera).
+        /// The result of an activity (the camera) this screen started.
         /// </summary>
         public virtual void OnActivityResult(int requestCode, global::Android.App.Result resultCode, Intent data)
         {

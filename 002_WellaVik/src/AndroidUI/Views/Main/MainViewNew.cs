@@ -38,19 +38,15 @@ namespace WellaVik.AndroidUI.Views.Main
         /// </summary>
         private static Type GetPageViewModelType(MainTabPage page)
         {
-            if (UserLogic.CurrentUser == null)
-            {
-                return null;
-            }
-
             switch (page)
             {
                 case MainTabPage.Home:
-                    return typeof(AppointmentsViewModel);
+                    return OrmTest.UserLogic.CurrentUser == null ? typeof(WellaVik.UiController.ViewModels.Main.NonAuthenticatedHomeViewModel) : typeof(AppointmentsViewModel);
                 case MainTabPage.Jobs:
-                    return typeof(InspectionReceptionViewModel);
+                    return OrmTest.UserLogic.CurrentUser == null ? null : typeof(InspectionReceptionViewModel);
+                default:
+                    return null;
             }
-            return null;
         }
 
         public override void OnLoadLayoutParts()
