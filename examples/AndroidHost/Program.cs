@@ -3,9 +3,10 @@
 //   tap <id>          touch (down, up) the shown view with that id, or press a dialog's button by its text,
 //   tap <text>        or touch the list row (else the view) that shows that text
 //   pull <id>         drag the shown view with that id down (pull to refresh)
-//   type <id> <text>  put the text into the shown view with that id
+//   type <id> <text>  put the text into the shown view with that id (or into the field of that input row)
 //   back              the device's back button
 //   gopro <name>      a GoPro camera of that name is now in reach of the device (none: "gopro")
+//   (empty line)      print the screen again, with what the app's background work has done since
 //   quit
 // The app's log goes to standard error. The server address is the app's setting
 // (SettingsConstants.ServerUrl); "--server URL" sets it for this run.
@@ -45,7 +46,8 @@ while ((line = Console.In.ReadLine()) != null)
 	switch (parts.FirstOrDefault())
 	{
 		case null:
-			continue;
+			Run(() => { });
+			break;
 		case "quit":
 			return;
 		case "back":
@@ -105,7 +107,11 @@ void Touch(View view, float x, float upY)
 TextView FindShown(Activity activity, string idName)
 {
 	var view = FindShownView(activity, idName);
-	return view as TextView ?? throw new ArgumentException(idName + " is a " + view.GetType().Name);
+	// An input row (a control holding one text field) takes the text into its field.
+	return view as TextView ?? Fields(view).FirstOrDefault() ?? throw new ArgumentException(idName + " is a " + view.GetType().Name);
+
+	static IEnumerable<EditText> Fields(View v) => v is EditText e ? new[] { e }
+		: v is ViewGroup g ? Enumerable.Range(0, g.ChildCount).SelectMany(i => Fields(g.GetChildAt(i))) : Enumerable.Empty<EditText>();
 }
 
 View FindShownView(Activity activity, string idName)
