@@ -1575,7 +1575,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                     // When the recorder was preloaded, the media list frame is placed on the stack
                     // first and marked dirty, so leaving the recorder shows the list with the new
                     // recording.
-                    if (screenManager.PreloadedViewModel is AudioRecorderViewModel)
+                    if (screenManager.PreloadedScreen is AudioRecorderView)
                         ((HostActivity)Context).ScreenStack.AddFrameOrMoveToTop(typeof(InspectionTypesViewModel),
                             new InspectionTypesViewModel.ConstructorArg
                             {
