@@ -45,6 +45,7 @@ namespace WellaVik.Tests.Android
 			global::Android.App.Application.FilesDirectory = Path.Combine(Path.GetTempPath(), "wellavik-host-" + Guid.NewGuid().ToString("N"));
 			typeof(OffersLogic).GetField("IsRefreshingChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 			CoreSetup.ReloadUserSettings();
+			InspectionEditLogic.EditInspection(null);
 			if (global::Android.App.Application.Context == null)
 			{
 				Instrumentation.Instance.CallApplicationOnCreate(new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));

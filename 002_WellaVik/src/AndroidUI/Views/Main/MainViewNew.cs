@@ -10,6 +10,8 @@ using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Models.Main;
+using WellaVik.UiController.ViewModels.Appointments;
+using OrmTest;
 
 namespace WellaVik.AndroidUI.Views.Main
 {
@@ -39,9 +41,12 @@ namespace WellaVik.AndroidUI.Views.Main
             switch (page)
             {
                 case MainTabPage.Home:
-                    return OrmTest.UserLogic.CurrentUser == null ? typeof(WellaVik.UiController.ViewModels.Main.NonAuthenticatedHomeViewModel) : null;
+                    return OrmTest.UserLogic.CurrentUser == null ? typeof(WellaVik.UiController.ViewModels.Main.NonAuthenticatedHomeViewModel) : typeof(AppointmentsViewModel);
                 case MainTabPage.Jobs:
-                    return typeof(OrmTest.InspectionViewModel);
+                    if (OrmTest.UserLogic.CurrentUser == null)
+                        return null;
+                    // The checklist once the edited inspection has its order, else a walk-in reception.
+                    return string.IsNullOrEmpty(OrmTest.InspectionEditLogic.GetCurrentlyEdited()?.RoNumber) ? typeof(InspectionReceptionViewModel) : typeof(OrmTest.InspectionViewModel);
                 default:
                     return null;
             }
@@ -105,6 +110,15 @@ namespace WellaVik.AndroidUI.Views.Main
         {
             base.CallModelOnHide();
             _PageScreen?.CallModelOnHide();
+        }
+
+        /// <summary>
+        /// A screen opened from the page (a scanner) hands its result to the page's model too.
+        /// </summary>
+        public override void OnPreviousScreenResult(object result)
+        {
+            base.OnPreviousScreenResult(result);
+            _PageScreen?.OnPreviousScreenResult(result);
         }
 
         public override bool CanShowRateAppDialog()
