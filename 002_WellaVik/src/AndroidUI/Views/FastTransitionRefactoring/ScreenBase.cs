@@ -80,6 +80,16 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             part = null;
         }
 
+        /// <summary>
+        /// Writes the model's text into the field only where it differs, so the field's own edits
+        /// coming back from the model leave the cursor and TextChanged alone.
+        /// </summary>
+        protected static void SetText(EditText editText, string text)
+        {
+            if (editText.Text != (text ?? ""))
+                editText.Text = text;
+        }
+
         public virtual void OnLoadLayoutParts()
         {
         }

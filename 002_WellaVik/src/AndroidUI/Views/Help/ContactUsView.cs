@@ -97,12 +97,6 @@ namespace WellaVik.AndroidUI.Views.Help
                 LoadingPanel.Hide(vwLoadingPanel, false);
         }
 
-        private static void SetText(EditText editText, string text)
-        {
-            if (editText.Text != (text ?? ""))
-                editText.Text = text;
-        }
-
         private void BtnBack_Click(object sender, EventArgs e)
         {
             ((HostActivity)Context).ScreenStack.CloseCurrentScreen(this, true);

@@ -70,8 +70,7 @@ namespace WellaVik.AndroidUI.Views.Inspection
 
         private void ShowFilter()
         {
-            if (etFilter.Text != (ViewModel.Filter ?? string.Empty))
-                etFilter.Text = ViewModel.Filter;
+            SetText(etFilter, ViewModel.Filter);
         }
     }
 }

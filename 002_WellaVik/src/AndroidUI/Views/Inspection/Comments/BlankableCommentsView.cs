@@ -71,8 +71,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.Comments
 
         private void UpdateNewComment()
         {
-            if (etNewComment.Text != (ViewModel.NewCommentText ?? ""))
-                etNewComment.Text = ViewModel.NewCommentText;
+            SetText(etNewComment, ViewModel.NewCommentText);
             btnAdd.Enabled = ViewModel.CanAddNewComment;
         }
     }

@@ -50,8 +50,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.Types
             base.OnSetupStaticContent();
             if (ViewModel == null)
                 return;
-            if (etFilter.Text != (ViewModel.Filter ?? ""))
-                etFilter.Text = ViewModel.Filter;
+            SetText(etFilter, ViewModel.Filter);
             lvTypes.ItemsSource = (IList)ViewModel.Types;
         }
 

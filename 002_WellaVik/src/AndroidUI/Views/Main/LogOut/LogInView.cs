@@ -115,12 +115,6 @@ namespace WellaVik.AndroidUI.Views.Main.LogOut
                 LoadingPanel.Hide(vwLoadingPanel, false);
         }
 
-        private static void SetText(EditText editText, string text)
-        {
-            if (editText.Text != (text ?? ""))
-                editText.Text = text;
-        }
-
         private void ShowMessage(int messageId)
         {
             CmInfoPopup.Show(this, ref _InfoPopup, null, Resources.GetString(messageId), Resources.GetString(Resource.String.ok), null);
