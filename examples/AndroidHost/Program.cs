@@ -8,7 +8,8 @@
 //   gopro <name>      a GoPro camera of that name is now in reach of the device (none: "gopro")
 //   (empty line)      print the screen again, with what the app's background work has done since
 //   quit
-// The app's log goes to standard error. The server address is the app's setting
+// The app's log is kept in its files (files/data/WellaVikLog.db3); what it prints goes to standard error.
+// The server address is the app's setting
 // (SettingsConstants.ServerUrl); "--server URL" sets it for this run.
 using Android.App;
 using Android.Content;

@@ -34,7 +34,19 @@ namespace WellaVik.Common.Utilities
 			Append(text, "ms", execTimeMs?.ToString());
 			Append(text, "exception", exception?.ToString());
 			var log = text.ToString();
-			_backgroundThreadRunner.RunOnBackgroundThread(() => WriteLog(log), nameof(WriteLog));
+			_backgroundThreadRunner.RunOnBackgroundThread(() =>
+			{
+				try
+				{
+					WriteLog(log);
+				}
+				catch (Exception ex)
+				{
+					// Told on the console, not through the app's loggers: a failed write logged
+					// again through this logger would fail and loop.
+					new ConsoleLogger(GetType().Name).Log(LogLevel.Error, "Log not written: " + log, exception: ex);
+				}
+			}, nameof(WriteLog));
 		}
 
 		protected abstract void WriteLog(string log);

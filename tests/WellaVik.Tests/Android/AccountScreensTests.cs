@@ -19,6 +19,7 @@ using WellaVik.Tests.Server;
 using WellaVik.UiController;
 using WellaVik.UiController.Models.Main;
 using WellaVik.UiController.ViewModels;
+using WellaVik.WcfClient.Common;
 using Xunit;
 using static WellaVik.Tests.Android.HostStartTests;
 
@@ -112,12 +113,13 @@ namespace WellaVik.Tests.Android
 			IocHelper.Get<IApp>().ShowView<ContactUsViewModel>(null, null, false);
 			Type(host, Resource.Id.etEmail, Ana);
 			Type(host, Resource.Id.etComments, "The VIN scanner does not focus.");
+			Until(() => UserFeedbackLogic.GetLogForSend().Contains("Started; server"));
 			Tap(Shown<Button>(host, Resource.Id.btnSend));
 			Until(() => IsTold(host, Resource.String.contact_us_sent));
 
 			var message = Assert.Single(_Server.State.ContactMessages, x => x.Message == "The VIN scanner does not focus.");
 			Assert.Equal(Ana, message.UserEmail);
-			Assert.NotNull(message.Log);
+			Assert.Contains("Started; server", message.Log);
 			Close(host);
 		}
 
