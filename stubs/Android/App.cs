@@ -62,9 +62,10 @@ namespace Android.App
 
 	public class Application : ContextWrapper
 	{
-		/// <summary>Stand-in: the package name and version the manifest would give.</summary>
+		/// <summary>Stand-in: the package name and version the manifest would give; the version is read from the manifest beside the app.</summary>
 		public static string PackageNameValue { get; set; } = "com.wellavik.androidui";
-		public static string VersionName { get; set; } = "1.0";
+		public static string VersionName { get; set; } = System.IO.File.Exists(Manifest) ? System.Xml.Linq.XDocument.Load(Manifest).Root.Attribute(System.Xml.Linq.XNamespace.Get("http://schemas.android.com/apk/res/android") + "versionName")?.Value : null;
+		static string Manifest => System.IO.Path.Combine(AppContext.BaseDirectory, "AndroidManifest.xml");
 		/// <summary>Stand-in: the folder that Context.FilesDir gives (the app's private files).</summary>
 		public static string FilesDirectory { get; set; } = System.IO.Path.Combine(AppContext.BaseDirectory, "files");
 

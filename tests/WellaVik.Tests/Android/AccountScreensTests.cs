@@ -128,7 +128,7 @@ namespace WellaVik.Tests.Android
 		{
 			var host = Start();
 			IocHelper.Get<IApp>().ShowView<HelpViewModel>(null, null, false);
-			Assert.Equal("DrasaRen Plus version 1.0", Shown<TextView>(host, Resource.Id.lblAppVersion).Text);
+			Assert.Equal("DrasaRen Plus version " + IocHelper.Get<IAppInfo>().ApplicationVersion, Shown<TextView>(host, Resource.Id.lblAppVersion).Text);
 			Until(() => AppStateLogic.Instance.VersionString == "3.4.0");
 
 			host.ScreenStack.CloseCurrentScreen(host.ScreenStack.CurrentScreen, false);
