@@ -27,6 +27,14 @@ namespace OrmTest
 			if (FindInspection() == null && !string.IsNullOrEmpty(_Arg.InspectionRoNumber))
 				_Bus.Run(new RefreshInspectionFromServerCommand(_Arg.InspectionRoNumber));
 
+			if (FindInspection() == null)
+			{
+				// Not on the server either: the user is told, and the screen closes once shown.
+				IocHelper.Get<IDialogInterop>().ShowDialog(View, null, "The inspection of order " + _Arg.InspectionRoNumber + " was not found.", x => { }, "OK");
+				RunOnUiThread(() => View?.Close(false), nameof(OnShow));
+				return;
+			}
+
 			base.OnShow();
 
 			var notification = _Arg.ServerNotification;

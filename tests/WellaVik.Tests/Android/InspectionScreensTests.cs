@@ -191,12 +191,20 @@ namespace WellaVik.Tests.Android
 		}
 
 		[Fact]
-		public void APushOfAnOrderOpensItsInspectionFromHistory()
+		public void APushOfAnOrderOpensItsInspectionFromHistory_OneTheServerHasNotIsToldAndClosed()
 		{
-			PushNotifierImplementation.ShowNotificationImpl(_Host, "Orden 10041", "Lista", "InspectionDetails", new Dictionary<string, string> { { "InspectionRoNumber", "10041" } });
-			((NotificationManager)_Host.GetSystemService(global::Android.Content.Context.NotificationService)).ActiveNotifications.Values.Last().ContentIntent.Send();
-			Looper.MainLooper.RunPendingMessages();
+			void Push(string roNumber)
+			{
+				PushNotifierImplementation.ShowNotificationImpl(_Host, "Orden " + roNumber, "Lista", "InspectionDetails", new Dictionary<string, string> { { "InspectionRoNumber", roNumber } });
+				((NotificationManager)_Host.GetSystemService(global::Android.Content.Context.NotificationService)).ActiveNotifications.Values.Last().ContentIntent.Send();
+				Looper.MainLooper.RunPendingMessages();
+			}
 
+			Push("99999");
+			Until(() => Screen is MainViewNew);
+			Tap(Dialog.ShownDialogs.OfType<AlertDialog>().Single(x => x.Message == "The inspection of order 99999 was not found.").GetButton(-1));
+
+			Push("10041");
 			Assert.IsType<HistoryInspectionViewModel>(Screen.DataContext);
 			Assert.Equal("10041", Shown<TextView>(Screen, Resource.Id.lblSubtitle).Text);
 			Assert.NotEmpty(Texts(Resource.Id.lvItems));
