@@ -51,6 +51,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.Comments
         public override void SetupDataModel(InspectionItemCommentModel model)
         {
             base.SetupDataModel(model);
+            etParameter.Text = (model as InspectionItemBlankableCommentModel)?.Parameter;
             Bind();
         }
 
