@@ -148,11 +148,11 @@ namespace WellaVik.Tests.Android
 			OpenItem("Frenos", "Discos de freno", Resource.Id.btnEstimate);
 			Type(Resource.Id.etPartsPrice, "120.50");
 			Type(Resource.Id.etLaborPrice, "300");
-			Type(Resource.Id.etLaborTime, "1.5");
+			Type(Resource.Id.etLaborTime, "0,5");
 			TapId(Resource.Id.btnRightButton);
 			TapText("Discos de freno");
 			TapId(Resource.Id.btnEstimate);
-			Assert.Equal(new[] { "120.50", "300", "1.5" }, new[] { Resource.Id.etPartsPrice, Resource.Id.etLaborPrice, Resource.Id.etLaborTime }.Select(x => Shown<EditText>(Screen, x).Text));
+			Assert.Equal(new[] { "120.5", "300", "0.5" }, new[] { Resource.Id.etPartsPrice, Resource.Id.etLaborPrice, Resource.Id.etLaborTime }.Select(x => Shown<EditText>(Screen, x).Text));
 		}
 
 		[Fact]

@@ -54,7 +54,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.Estimates
                 return;
             navBar.btnRightButton.Visibility = ViewModel.IsReadonly ? ViewStates.Gone : ViewStates.Visible;
             etPartsPrice.Enabled = etLaborPrice.Enabled = etLaborTime.Enabled = !ViewModel.IsReadonly;
-            UpdateFields();
+            UpdateFields(true);
         }
 
         protected override void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -63,28 +63,29 @@ namespace WellaVik.AndroidUI.Views.Inspection.Estimates
             UpdateFields();
         }
 
-        private void UpdateFields()
+        private void UpdateFields(bool isShown = false)
         {
-            NumberText.Show(etPartsPrice, ViewModel.PartsPrice);
-            NumberText.Show(etLaborPrice, ViewModel.LaborPrice);
-            NumberText.Show(etLaborTime, (decimal?)ViewModel.LaborTime);
+            NumberText.Show(etPartsPrice, ViewModel.PartsPrice, isShown);
+            NumberText.Show(etLaborPrice, ViewModel.LaborPrice, isShown);
+            NumberText.Show(etLaborTime, (decimal?)ViewModel.LaborTime, isShown);
         }
     }
 
     /// <summary>
-    /// A number field's text: read as a number (null when empty or no number), and set from the
-    /// model only when it reads as another number, so typing is left alone.
+    /// A number field's text: read as a number (null when empty or no number; a comma is read as
+    /// the decimal point that the fields show), and set from the model only when it reads as
+    /// another number, so typing is left alone, or when the screen is shown.
     /// </summary>
     internal static class NumberText
     {
         public static decimal? ToDecimal(string text)
         {
-            return decimal.TryParse(text, NumberStyles.Number, CultureInfo.InvariantCulture, out var value) ? value : (decimal?)null;
+            return decimal.TryParse(text?.Replace(',', '.'), NumberStyles.Number, CultureInfo.InvariantCulture, out var value) ? value : (decimal?)null;
         }
 
-        public static void Show(EditText field, decimal? value)
+        public static void Show(EditText field, decimal? value, bool isShown = false)
         {
-            if (ToDecimal(field.Text) != value)
+            if (isShown || ToDecimal(field.Text) != value)
                 field.Text = value?.ToString(CultureInfo.InvariantCulture) ?? "";
         }
     }
