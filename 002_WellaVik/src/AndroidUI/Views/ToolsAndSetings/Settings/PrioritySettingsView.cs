@@ -6,6 +6,7 @@ using App3.Controls.NavBars;
 using OrmTest;
 using WellaVik.Android.Common.Controls.RowButtons;
 using WellaVik.AndroidUI.Controls.Popups;
+using WellaVik.AndroidUI.Views.Inspection;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.UiController.ViewModels.Base;
 using WellaVik.UiController.ViewModels.Main.Settings;
@@ -56,9 +57,9 @@ namespace WellaVik.AndroidUI.Views.ToolsAndSetings.Settings
             base.OnSetupStaticContent();
             if (ViewModel == null)
                 return;
-            btnFullInspection.SelectedCaption = ViewModel.DefaultPriorityForFullInspection.ToString();
-            btnSingleItem.SelectedCaption = ViewModel.DefaultPriorityForSingleItem.ToString();
-            btnUnselectedItems.SelectedCaption = ViewModel.DefaultPriorityForUnselectedItems.ToString();
+            btnFullInspection.SelectedCaption = InspectionItemTemplate.Caption(ViewModel.DefaultPriorityForFullInspection);
+            btnSingleItem.SelectedCaption = InspectionItemTemplate.Caption(ViewModel.DefaultPriorityForSingleItem);
+            btnUnselectedItems.SelectedCaption = InspectionItemTemplate.Caption(ViewModel.DefaultPriorityForUnselectedItems);
         }
 
         /// <summary>
@@ -78,7 +79,7 @@ namespace WellaVik.AndroidUI.Views.ToolsAndSetings.Settings
 
         private void Pick(CmRowButtonCounterTitleNecessityArrow row, InspectionItemPriority current, Action<InspectionItemPriority> set)
         {
-            var items = _Priorities.Select(x => new ValuableSelectableItemModel<InspectionItemPriority>(x.ToString(), x) { IsSelected = x == current }).ToList();
+            var items = _Priorities.Select(x => new ValuableSelectableItemModel<InspectionItemPriority>(InspectionItemTemplate.Caption(x), x) { IsSelected = x == current }).ToList();
             _PriorityPopup?.RemoveFromSuperview();
             _PriorityPopup = null;
             CmSelectItemPopup.Show(this, ref _PriorityPopup, row.Caption, items, onPopupClosed: (s, e) =>
