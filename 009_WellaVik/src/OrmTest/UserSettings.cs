@@ -46,6 +46,7 @@ namespace OrmTest
 				DefaultPriorityForFullInspection = InspectionItemPriority.Green,
 				DefaultPriorityForSingleItem = InspectionItemPriority.Yellow,
 				DefaultPriorityForUnselectedItems = InspectionItemPriority.Other,
+				VideoFlashMode = FlashMode.Off,
 				ShowRecentlyUsed = true,
 				EnableVehicleInformationField = true
 			};
