@@ -19,6 +19,7 @@ using WellaVik.Tests.Server;
 using WellaVik.UiController;
 using WellaVik.UiController.Models.Main;
 using WellaVik.UiController.ViewModels;
+using WellaVik.WcfClient.Common;
 using Xunit;
 using static WellaVik.Tests.Android.HostStartTests;
 
@@ -112,12 +113,13 @@ namespace WellaVik.Tests.Android
 			IocHelper.Get<IApp>().ShowView<ContactUsViewModel>(null, null, false);
 			Type(host, Resource.Id.etEmail, Ana);
 			Type(host, Resource.Id.etComments, "The VIN scanner does not focus.");
+			Until(() => UserFeedbackLogic.GetLogForSend().Contains("Started; server"));
 			Tap(Shown<Button>(host, Resource.Id.btnSend));
 			Until(() => IsTold(host, Resource.String.contact_us_sent));
 
 			var message = Assert.Single(_Server.State.ContactMessages, x => x.Message == "The VIN scanner does not focus.");
 			Assert.Equal(Ana, message.UserEmail);
-			Assert.NotNull(message.Log);
+			Assert.Contains("Started; server", message.Log);
 			Close(host);
 		}
 
@@ -126,7 +128,7 @@ namespace WellaVik.Tests.Android
 		{
 			var host = Start();
 			IocHelper.Get<IApp>().ShowView<HelpViewModel>(null, null, false);
-			Assert.Equal("DrasaRen Plus version 1.0", Shown<TextView>(host, Resource.Id.lblAppVersion).Text);
+			Assert.Equal("DrasaRen Plus version " + IocHelper.Get<IAppInfo>().ApplicationVersion, Shown<TextView>(host, Resource.Id.lblAppVersion).Text);
 			Until(() => AppStateLogic.Instance.VersionString == "3.4.0");
 
 			host.ScreenStack.CloseCurrentScreen(host.ScreenStack.CurrentScreen, false);
