@@ -78,6 +78,20 @@ namespace WellaVik.Tests.Android
 		}
 
 		[Fact]
+		public void SessionTheServerNoLongerKnows_TheCheckSignsOutAndHomeLeadsToSignInAtOnce()
+		{
+			UserLogic.LogIn(null, Ana, AnaPassword, Shop, false);
+			var host = Start();
+			Until(() => Shown<View>(host, Resource.Id.llAppointment) != null);
+
+			((Seed)typeof(ServerState).GetField("_seed", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_Server.State)).Devices.Single(d => d.Id == AppStateLogic.Instance.DeviceId).SignedInUserIds.Clear();
+			AuthenticationLogic.Check();
+			Until(() => Shown<Button>(host, Resource.Id.btnSignIn) is Button signIn && ((View)signIn.Parent.Parent).Visibility == ViewStates.Visible);
+			Assert.Null(UserLogic.CurrentUser);
+			Close(host);
+		}
+
+		[Fact]
 		public void InactiveShopAnswerShowsItsScreen_SupportGetsAnEmail()
 		{
 			var shop = ((Seed)typeof(ServerState).GetField("_seed", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_Server.State)).Shop;

@@ -4,6 +4,7 @@ using Android.Content;
 using Android.Views;
 using Android.Widget;
 using WellaVik.Android.Common.Controls;
+using WellaVik.AndroidUI.Views.Main;
 using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Models.Main;
@@ -17,7 +18,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
     /// OnSetupStaticContent, then OnSetupTables, OnSubscribeModelEvents, PreCacheNextScreens,
     /// OnShowFinished; on hide OnUnsubscribeModelEvents and OnDestroyTables.
     /// </summary>
-    public abstract class ScreenBase : RelativeLayout, IView
+    public abstract class ScreenBase : RelativeLayout, IView, ITabScreen
     {
         private readonly int _LayoutId;
         private object _DataContext;
@@ -38,6 +39,11 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         public bool IsPremeasured { get; set; }
 
         public object ViewModelCreationArg { get; set; }
+
+        /// <summary>
+        /// The tab host when this screen is the page of one of its tabs, else null.
+        /// </summary>
+        public MainViewNew ParentScreen { get; set; }
 
         public object DataContext
         {
@@ -260,11 +266,17 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         }
 
         /// <summary>
-        /// Goes back to the previous screen, or with goToMainScreen to the tab host.
+        /// Goes back to the previous screen, or with goToMainScreen to the tab host; a tab's page is
+        /// in no stack frame, so its tab host picks the tab's page again.
         /// </summary>
         public virtual void Close(bool goToMainScreen = false)
         {
             HideAllKeyboards();
+            if (ParentScreen != null)
+            {
+                ParentScreen.ShowCurrentPage();
+                return;
+            }
             ((HostActivity)Context).ScreenStack.CloseCurrentScreen(this, true, goToMainScreen ? typeof(MainViewModel) : null);
         }
 

@@ -7,6 +7,7 @@ using Android.Views;
 using Android.Widget;
 using App3.Controls.Other;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
+using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.Models.Main;
@@ -78,6 +79,18 @@ namespace WellaVik.AndroidUI.Views.Main
             tpTabs.SelectedIndexChanged -= TpTabs_SelectedIndexChanged;
         }
 
+        public override void OnSubscribeModelEvents()
+        {
+            base.OnSubscribeModelEvents();
+            AuthenticationLogic.StateChanged += AuthenticationLogic_StateChanged;
+        }
+
+        public override void OnUnsubscribeModelEvents()
+        {
+            base.OnUnsubscribeModelEvents();
+            AuthenticationLogic.StateChanged -= AuthenticationLogic_StateChanged;
+        }
+
         public override void OnSetupStaticContent()
         {
             base.OnSetupStaticContent();
@@ -121,6 +134,15 @@ namespace WellaVik.AndroidUI.Views.Main
             _PageScreen?.OnPreviousScreenResult(result);
         }
 
+        /// <summary>
+        /// Back goes to the page first (to close its popups).
+        /// </summary>
+        public override void OnBackPressed(CancelEventArgs e)
+        {
+            base.OnBackPressed(e);
+            _PageScreen?.OnBackPressed(e);
+        }
+
         public override bool CanShowRateAppDialog()
         {
             return _PageScreen == null || _PageScreen.CanShowRateAppDialog();
@@ -135,9 +157,17 @@ namespace WellaVik.AndroidUI.Views.Main
         }
 
         /// <summary>
+        /// A check or sign-in may have signed the user out: Home then leads to sign-in.
+        /// </summary>
+        private void AuthenticationLogic_StateChanged(object sender, EventArgs e)
+        {
+            IocHelper.Get<IBackgroundThreadRunner>().RunOnUiThread(ShowCurrentPage, nameof(AuthenticationLogic_StateChanged));
+        }
+
+        /// <summary>
         /// Selects the tab of the current page and shows its page over the old one's.
         /// </summary>
-        private void ShowCurrentPage()
+        internal void ShowCurrentPage()
         {
             var page = ViewModel.CurrentPage;
             tpTabs.SelectedIndex = (int)page;
@@ -163,10 +193,7 @@ namespace WellaVik.AndroidUI.Views.Main
                 var viewModel = (ViewModelBase)IocHelper.Get(viewModelType, null);
                 screen.DataContext = viewModel;
                 viewModel.View = screen;
-                if (screen is ITabScreen tabScreen)
-                {
-                    tabScreen.ParentScreen = this;
-                }
+                screen.ParentScreen = this;
                 _PageScreens[page] = screen;
             }
 
