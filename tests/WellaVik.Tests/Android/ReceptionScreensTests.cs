@@ -10,9 +10,12 @@ using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.AndroidUI.Views.Inspection.Checklist;
 using WellaVik.AndroidUI.Views.Inspection.Reception;
 using WellaVik.AndroidUI.Views.Inspection.RoAndVin;
+using WellaVik.Common.Ioc;
 using WellaVik.DataContract.WebApi.OrderHistory.Dto;
+using WellaVik.DataContract.WebApi.TowerStatus.Dto;
 using WellaVik.Tests.Server;
 using WellaVik.UiController.Models.Inspection;
+using WellaVik.UiController.ViewModels.Appointments;
 using WellaVik.UiController.ViewModels.Inspection.Reception;
 using OrmTest;
 using WellaVik.Business.Logic;
@@ -56,8 +59,20 @@ namespace WellaVik.Tests.Android
 
 		private static string Choice(View screen, int id) => ((CmRowButtonCounterTitleNecessityArrow)screen.FindViewById(id)).SelectedCaption;
 
+		private static void Type(View screen, int id, string text)
+		{
+			Tap(screen.FindViewById(id));
+			((CmRowEditableVehicleReceptionInput)screen.FindViewById(id)).EditText.Text = text;
+		}
+
+		private static void EnterVin(View reception, string vin)
+		{
+			Type(reception, Resource.Id.etTypedVin, vin);
+			Tap(reception.FindViewById(Resource.Id.btnRightButton));
+		}
+
 		[Fact]
-		public void TodaysAppointmentsShow_ReceivingOneFillsTheReceptionAndItsOrderGetsTheServersNumber()
+		public void TodaysAppointmentsShow_ReceivingOneFillsTheReceptionAndItsOrderGetsTheServersNumberAndTheTowerBeingTyped()
 		{
 			var host = StartSignedIn();
 			Until(() => All<AppointmentItemView>(host.ScreenStack.CurrentScreen).Count == 2);
@@ -75,6 +90,7 @@ namespace WellaVik.Tests.Android
 			Tap(reception.FindViewById(Resource.Id.btnOrderType));
 			Tap(All<SelectableItemTemplate>(reception)[0]);
 			Assert.Equal("Servicio", Choice(reception, Resource.Id.btnOrderType));
+			Type(reception, Resource.Id.etTower, "77");
 			Tap(reception.FindViewById(Resource.Id.btnRightButton));
 			Until(() => host.ScreenStack.CurrentScreen is not ReceptionView);
 
@@ -82,6 +98,52 @@ namespace WellaVik.Tests.Android
 			Until(() => All<InspectionView>(host.ScreenStack.CurrentScreen).Any());
 			var order = _Server.State.GetOrderHistory(new OrderHistoryRequest { Vin = "3N1CN7AD5JL812345" }).OrderList.Last();
 			Assert.Equal(order.OrderNumber, InspectionEditLogic.GetCurrentlyEdited().RoNumber);
+			Assert.Equal(order.OrderNumber, _Server.State.GetTowerStatus(new TowerStatusRequest { TowerNumber = "77" }).UsedByOrder);
+			Close(host);
+		}
+
+		[Fact]
+		public void UserWithoutAppointmentRightsSeesNone_DoneOnAnAppointmentsReceptionDoesNotThrow()
+		{
+			StartApplication(_Server.AppInfo.BaseApiUrl);
+			UserLogic.LogIn(null, "luis.gomez@taller-demo.example", "Mecanico#2026", "Taller Demo Norte", false);
+			var host = Start();
+			Until(() => All<AppointmentsView>(host.ScreenStack.CurrentScreen).Single().DataContext is AppointmentsViewModel { Items: not null });
+			Assert.Empty(All<AppointmentItemView>(host.ScreenStack.CurrentScreen));
+
+			IocHelper.Get<IApp>().ShowView<AppointmentReceptionViewModel>(null, new AppointmentReceptionViewModel.ConstructorArg { AppointmentId = "A-1001", AppointmentNumber = "1001" }, false);
+			var reception = Assert.IsType<ReceptionView>(host.ScreenStack.CurrentScreen);
+			Tap(reception.FindViewById(Resource.Id.btnRightButton));
+			Assert.Same(reception, host.ScreenStack.CurrentScreen);
+			Close(host);
+		}
+
+		[Fact]
+		public void WalkInReception_ANewVinDropsTheFormerVehicle_BackClosesAPopupFirst_TheOrderCreatedShowsTheChecklist()
+		{
+			var host = StartSignedIn();
+			Tap(host.ScreenStack.CurrentScreen.FindViewById(Resource.Id.btnJobsTab));
+			var reception = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
+			EnterVin(reception, "3N1CN7AD5JL812345");
+			Until(() => Choice(reception, Resource.Id.btnModel) == "Versa" && Field(reception, Resource.Id.etPlates) == "ABC-123-A");
+
+			Tap(reception.FindViewById(Resource.Id.etTypedVin));
+			Tap(Dialog.ShownDialogs.OfType<AlertDialog>().Single().GetButton(-1));
+			EnterVin(reception, "WVWZZZ1KZ8W123456");
+			Until(() => Choice(reception, Resource.Id.btnModel) == "Golf");
+			Assert.Equal("", Field(reception, Resource.Id.etPlates));
+			All<CmInfoPopup>(reception).ForEach(p => p.Cancel(false));
+
+			Tap(reception.FindViewById(Resource.Id.btnOrderType));
+			Tap(All<SelectableItemTemplate>(reception)[0]);
+			Tap(reception.FindViewById(Resource.Id.btnOrderType));
+			host.OnBackPressed();
+			Assert.False(host.IsFinishing);
+			Assert.DoesNotContain(All<CmSelectItemPopup>(reception), p => p.IsShown);
+
+			Tap(reception.FindViewById(Resource.Id.btnRightButton));
+			Until(() => All<InspectionView>(host.ScreenStack.CurrentScreen).Any(v => v.Visibility == ViewStates.Visible));
+			Assert.False(string.IsNullOrEmpty(InspectionEditLogic.GetCurrentlyEdited().RoNumber));
 			Close(host);
 		}
 
@@ -93,19 +155,12 @@ namespace WellaVik.Tests.Android
 			var reception = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
 			Assert.IsType<InspectionReceptionViewModel>(reception.DataContext);
 
-			void EnterVin(string vin)
-			{
-				Tap(reception.FindViewById(Resource.Id.etTypedVin));
-				((CmRowEditableVehicleReceptionInput)reception.FindViewById(Resource.Id.etTypedVin)).EditText.Text = vin;
-				Tap(reception.FindViewById(Resource.Id.btnRightButton));
-			}
-
-			EnterVin("00000000000000000");
+			EnterVin(reception, "00000000000000000");
 			Until(() => All<CmInfoPopup>(reception).Any(p => p.IsShown));
 			Assert.Contains("No vehicle information was found in the DMS for this VIN.", All<CmInfoPopup>(reception).Select(p => p.FindViewById<TextView>(Resource.Id.lblMessage).Text));
 			All<CmInfoPopup>(reception).ForEach(p => p.Cancel(false));
 
-			EnterVin("3N1CN7AD5JL812345");
+			EnterVin(reception, "3N1CN7AD5JL812345");
 			Until(() => Choice(reception, Resource.Id.btnModel) == "Versa");
 			var customer = InspectionConsumerInfoLogic.GetForInspection(((ReceptionViewModelBase)reception.DataContext).InspectionId);
 			Assert.Equal("Laura Méndez", customer.FirstName + " " + customer.LastName);

@@ -163,14 +163,23 @@ namespace WellaVik.UiController.Models.Inspection
 		}
 
 		/// <summary>
-		/// Jobs chosen for the former vehicle no longer apply and are deleted; the manufacturer's
-		/// template is looked up again.
+		/// Jobs chosen for the former vehicle no longer apply and are deleted, nor do its make, model,
+		/// year and plates, so the new VIN's vehicle is looked up and its appointment fills the
+		/// reception; the manufacturer's template is looked up again.
 		/// </summary>
 		protected virtual void OnVinChanged()
 		{
 			IsDirty = true;
 			_NeedCheckFormManufacturerApprovedTemplate = true;
+			_FilledFromAppointmentId = 0;
 			DeleteJobs();
+			if (IsVehicleInfoSet)
+			{
+				_Inspection.Plates = null;
+				_Inspection.VehicleInfoId = null;
+				SaveInspection();
+				SetLoadDataImplement(_Inspection, null, true);
+			}
 			OnPropertyChanged(nameof(Vin));
 			OnPropertyChanged(nameof(IsHistorySectionVisible));
 		}
@@ -680,10 +689,16 @@ namespace WellaVik.UiController.Models.Inspection
 		}
 
 		/// <summary>
-		/// The fields the shop requires and the reception lacks are named in ValidationFailed.
+		/// The field being typed is taken first; the fields the shop requires and the reception lacks
+		/// are named in ValidationFailed. With no inspection (an appointment the user may not see)
+		/// there is no order.
 		/// </summary>
 		protected bool ValidateOrder()
 		{
+			if (_Inspection == null)
+				return false;
+
+			SwitchInputFocusTo(null);
 			var missing = new List<string>();
 			void Require(bool required, bool isSet, string name)
 			{

@@ -8,8 +8,9 @@ using OrmTest;
 namespace WellaVik.UiController.ViewModels.Appointments
 {
 	/// <summary>
-	/// The signed-in home page: today's appointments in day sections, loaded off the UI thread each
-	/// time the page shows; receiving one opens its reception.
+	/// The signed-in home page: today's appointments in day sections (none for a user who may not
+	/// see appointments), loaded off the UI thread each time the page shows; receiving one opens its
+	/// reception.
 	/// </summary>
 	public class AppointmentsViewModel : ItemsViewModelBase<Appointment, AppointmentsDayViewModel>
 	{
@@ -24,7 +25,7 @@ namespace WellaVik.UiController.ViewModels.Appointments
 
 		protected override IList<Appointment> GetItems()
 		{
-			return _AppointmentsQueryService.GetAppointmentsToday()?.Appointments;
+			return AppStateLogic.Instance.AllowSeeAppointments ? _AppointmentsQueryService.GetAppointmentsToday()?.Appointments : null;
 		}
 
 		protected override IList<AppointmentsDayViewModel> CreateItemsCollection(IList<Appointment> items)
