@@ -11,5 +11,11 @@ namespace WellaVik.Common.Hub
         void Pause();
 
         HubStatus Status { get; }
+
+        /// <summary>
+        /// The receiver gets each message the channel delivers while connected.
+        /// </summary>
+        void Subscribe(Action<object> receiver);
+        void Unsubscribe(Action<object> receiver);
     }
 }

@@ -1,17 +1,15 @@
-// Stand-in for the real-time channel (see HubProxy.cs): subscribes the app's hub clients to the
-// channel's messages by message type.
+// Subscribes the app's hub clients to the real-time channel's messages, by message type.
 using WellaVik.Business.Inspections.QueryStack.HubClients.Sync;
-using WellaVik.Common.Hub;
 using WellaVik.WcfClient.Dto.HubMessages.Notifications;
 
-namespace WellaVik.Stubs.Hub;
+namespace WellaVik.Common.Hub;
 
 public class HubClientManager : IHubClientManager
 {
-	private readonly HubProxy _Proxy;
+	private readonly IHubProxy _Proxy;
 	private readonly INotificationsHubClient _NotificationsClient;
 
-	public HubClientManager(HubProxy proxy, INotificationsHubClient notificationsClient)
+	public HubClientManager(IHubProxy proxy, INotificationsHubClient notificationsClient)
 	{
 		_Proxy = proxy ?? throw new ArgumentNullException(nameof(proxy));
 		_NotificationsClient = notificationsClient ?? throw new ArgumentNullException(nameof(notificationsClient));
