@@ -162,8 +162,10 @@ namespace Android.App
 
 		/// <summary>Stand-in: intents that named no class of this app (views, camera, store), newest last.</summary>
 		public List<Intent> ExternalIntents { get; } = new List<Intent>();
-		/// <summary>Stand-in camera: while set, an image capture is answered with a copy of this file at the intent's output.</summary>
+		/// <summary>Stand-in camera: while set, an image capture is answered with a copy of this file at the intent's output (and Camera.Open sees it).</summary>
 		public string CameraPhoto { get; set; }
+		/// <summary>Stand-in camera: while set, a video capture is answered with a copy of this file, under a content Uri.</summary>
+		public string CameraVideo { get; set; }
 		public IReadOnlyList<Activity> Activities => _Activities.ToList();
 		public Activity CurrentActivity => _Activities.LastOrDefault();
 		public IEnumerable<Service> RunningServices => _Services.Values.ToList();
@@ -220,9 +222,9 @@ namespace Android.App
 			if (intent.ComponentType == null || !typeof(Activity).IsAssignableFrom(intent.ComponentType))
 			{
 				ExternalIntents.Add(intent);
-				if (intent.Action == Android.Provider.MediaStore.ActionImageCapture && CameraPhoto != null && from is Activity caller)
+				if (from is Activity caller && from.PackageManager.QueryIntentActivities(intent, PackageInfoFlags.MatchDefaultOnly).Count > 0)
 				{
-					new Handler(Looper.MainLooper).Post(() => TakePhoto(caller, intent, requestCode));
+					new Handler(Looper.MainLooper).Post(() => Capture(caller, intent, requestCode));
 				}
 				return;
 			}
@@ -234,8 +236,11 @@ namespace Android.App
 			});
 		}
 
-		/// <summary>The camera app comes to the front (the caller pauses), writes the photo and returns Ok.</summary>
-		void TakePhoto(Activity caller, Intent intent, int requestCode)
+		/// <summary>
+		/// The camera app comes to the front (the caller pauses) and returns Ok: a photo written to the
+		/// intent's output, or a video recorded with its content Uri as the result's data.
+		/// </summary>
+		void Capture(Activity caller, Intent intent, int requestCode)
 		{
 			if (caller.IsResumed)
 			{
@@ -243,11 +248,12 @@ namespace Android.App
 			}
 			var output = (intent.Extras?.Get(Android.Provider.MediaStore.ExtraOutput) as Android.Net.Uri)?.Path;
 			output = output == null ? null : System.Uri.UnescapeDataString(output.StartsWith("/root/") ? output.Substring(5) : output);
-			if (output != null)
+			var video = intent.Action == Android.Provider.MediaStore.ActionVideoCapture ? new Intent().SetData(caller.ContentResolver.InsertVideo(CameraVideo)) : null;
+			if (output != null && video == null)
 			{
 				System.IO.File.Copy(CameraPhoto, output, true);
 			}
-			caller.PerformActivityResult(requestCode, output == null ? Result.Canceled : Result.Ok, null);
+			caller.PerformActivityResult(requestCode, output == null && video == null ? Result.Canceled : Result.Ok, video);
 			if (!caller.IsFinishing)
 			{
 				caller.PerformResume();
@@ -374,6 +380,18 @@ namespace Android.App
 		public bool Cancelable { get; private set; } = true;
 		public Button GetButton(int whichButton) => _Buttons.TryGetValue((DialogButtonType)whichButton, out var b) ? b : null;
 
+		/// <summary>A press of the button dismisses the dialog, then calls the handler.</summary>
+		public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
+		{
+			var button = new Button(Context) { Text = text };
+			button.Click += (s, e) =>
+			{
+				Dismiss();
+				handler?.Invoke(this, new DialogClickEventArgs(whichButton));
+			};
+			_Buttons[(DialogButtonType)whichButton] = button;
+		}
+
 		public class Builder : Java.Lang.Object
 		{
 			readonly AlertDialog _Dialog;
@@ -391,13 +409,7 @@ namespace Android.App
 
 			Builder SetButton(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
 			{
-				var button = new Button(_Dialog.Context) { Text = text };
-				button.Click += (s, e) =>
-				{
-					_Dialog.Dismiss();
-					handler?.Invoke(_Dialog, new DialogClickEventArgs((int)which));
-				};
-				_Dialog._Buttons[which] = button;
+				_Dialog.SetButton((int)which, text, handler);
 				return this;
 			}
 		}
@@ -410,17 +422,13 @@ namespace Android.App
 			DatePicker = new DatePicker(context);
 			DatePicker.UpdateDate(year, monthOfYear, dayOfMonth);
 			DateSet += callBack;
+			// The positive button reports the picker's date, as the user's OK does.
+			SetButton((int)DialogButtonType.Positive, "OK", (s, e) => DateSet?.Invoke(this, new DateSetEventArgs(DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth)));
+			SetButton((int)DialogButtonType.Negative, "Cancel", null);
 		}
 
 		public DatePicker DatePicker { get; }
 		public event EventHandler<DateSetEventArgs> DateSet;
-
-		/// <summary>Stand-in for the user's OK: reports the picker's date.</summary>
-		public void PerformDateSet()
-		{
-			Dismiss();
-			DateSet?.Invoke(this, new DateSetEventArgs(DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
-		}
 
 		public class DateSetEventArgs : EventArgs
 		{

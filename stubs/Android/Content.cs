@@ -299,9 +299,10 @@ namespace Android.Content.PM
 	{
 		internal static readonly PackageManager Instance = new PackageManager();
 
-		/// <summary>No other app is installed on the stand-in, so no activity answers an intent; only the stand-in camera, while it holds a photo, answers image capture.</summary>
+		/// <summary>No other app is installed on the stand-in, so no activity answers an intent; only the stand-in camera answers image capture while it holds a photo, and video capture while it holds a video.</summary>
 		public IList<ResolveInfo> QueryIntentActivities(Intent intent, PackageInfoFlags flags) =>
-			intent.Action == Android.Provider.MediaStore.ActionImageCapture && Android.App.Instrumentation.Instance.CameraPhoto != null ? new List<ResolveInfo> { new ResolveInfo() } : new List<ResolveInfo>();
+			intent.Action == Android.Provider.MediaStore.ActionImageCapture && Android.App.Instrumentation.Instance.CameraPhoto != null
+			|| intent.Action == Android.Provider.MediaStore.ActionVideoCapture && Android.App.Instrumentation.Instance.CameraVideo != null ? new List<ResolveInfo> { new ResolveInfo() } : new List<ResolveInfo>();
 
 		public PackageInfo GetPackageInfo(string packageName, int flags) =>
 			new PackageInfo { PackageName = packageName, VersionName = Application.VersionName, VersionCode = 1 };

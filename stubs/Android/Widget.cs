@@ -144,6 +144,16 @@ namespace Android.Widget
 		public EditText(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		public EditText(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
 		public void SelectAll() => SetSelection(0, Length());
+
+		/// <summary>A touch that lifts on the field gives it the focus (the view that had it loses it), as in touch mode on a device.</summary>
+		public override bool OnTouchEvent(MotionEvent e)
+		{
+			if (e.ActionMasked == MotionEventActions.Up && Enabled && !IsFocused)
+			{
+				RequestFocus();
+			}
+			return base.OnTouchEvent(e);
+		}
 	}
 
 	public class Button : TextView

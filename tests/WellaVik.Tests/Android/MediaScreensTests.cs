@@ -19,6 +19,7 @@ using WellaVik.Tests.Server;
 using WellaVik.UiController;
 using WellaVik.UiController.ViewModels.Inspection;
 using WellaVik.UiController.ViewModels.Inspection.ItemDetails.Media;
+using WellaVik.UiController.Models.Inspection.Media;
 using WellaVik.UiController.ViewModels.Inspection.Signature;
 using Xunit;
 using static WellaVik.Tests.Android.HostStartTests;
@@ -85,6 +86,27 @@ namespace WellaVik.Tests.Android
 			finally
 			{
 				Instrumentation.Instance.CameraPhoto = null;
+				Close(_Host);
+			}
+		}
+
+		[Fact]
+		public void VideoFromTheCameraApp_StoredOnTheItem()
+		{
+			var video = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".mp4");
+			File.WriteAllBytes(video, new byte[] { 0, 0, 0, 24, 102, 116, 121, 112 });
+			Instrumentation.Instance.CameraVideo = video;
+			try
+			{
+				var screen = Show<EditVideoView>(typeof(EditVideoViewModel), new MediaFileViewModelBase.ConstructorArg { InspectionItemId = _Item.Id, Index = 1, IsNew = true });
+				Tap(screen.FindViewById(Resource.Id.btnRecord));
+
+				var stored = DbContext.DB.Table<MediaFile>().Single(x => x.InspectionItemId == _Item.Id && x.Type == MediaFileType.Video);
+				Assert.Equal(File.ReadAllBytes(video), File.ReadAllBytes(MediaFileHelpers.GetFullFilePath(stored)));
+			}
+			finally
+			{
+				Instrumentation.Instance.CameraVideo = null;
 				Close(_Host);
 			}
 		}

@@ -1,6 +1,7 @@
 using Android.App;
 using Android.Views;
 using Android.Widget;
+using App3.Controls.NavBars;
 using WellaVik.Android.Common.Controls;
 using WellaVik.Android.Common.Controls.RowButtons;
 using WellaVik.AndroidUI;
@@ -39,6 +40,32 @@ namespace WellaVik.Tests.Android
 			StartApplication(_Server.AppInfo.BaseApiUrl);
 			UserLogic.LogIn(null, "ana.torres@taller-demo.example", "Recepcion#2026", "Taller Demo Norte", false);
 			return Start();
+		}
+
+		/// <summary>
+		/// Signed in, the Jobs tab: a walk-in reception.
+		/// </summary>
+		private ReceptionView StartWalkInReception(out HostActivity host)
+		{
+			host = StartSignedIn();
+			Tap(host.ScreenStack.CurrentScreen.FindViewById(Resource.Id.btnJobsTab));
+			return All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
+		}
+
+		/// <summary>
+		/// The picture is in front of the device's camera while the action runs.
+		/// </summary>
+		private static void WithCameraPhoto(string picture, Action action)
+		{
+			Instrumentation.Instance.CameraPhoto = picture;
+			try
+			{
+				action();
+			}
+			finally
+			{
+				Instrumentation.Instance.CameraPhoto = null;
+			}
 		}
 
 		private static List<T> All<T>(View root) where T : View
@@ -88,9 +115,7 @@ namespace WellaVik.Tests.Android
 		[Fact]
 		public void WalkInReceptionReportsAnUnknownVin_ASeededOneFillsCustomerAndVehicleAndListsItsHistory()
 		{
-			var host = StartSignedIn();
-			Tap(host.ScreenStack.CurrentScreen.FindViewById(Resource.Id.btnJobsTab));
-			var reception = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
+			var reception = StartWalkInReception(out var host);
 			Assert.IsType<InspectionReceptionViewModel>(reception.DataContext);
 
 			void EnterVin(string vin)
@@ -123,26 +148,73 @@ namespace WellaVik.Tests.Android
 		[Fact]
 		public void PlatesReadFromAPhotoGoToTheReception()
 		{
-			var host = StartSignedIn();
-			Tap(host.ScreenStack.CurrentScreen.FindViewById(Resource.Id.btnJobsTab));
-			var reception = All<ReceptionView>(host.ScreenStack.CurrentScreen).Single();
+			var reception = StartWalkInReception(out var host);
 			Tap(reception.FindViewById(Resource.Id.btnScanPlates));
 			var scanner = Assert.IsType<PlateScannerView>(host.ScreenStack.CurrentScreen);
 
 			var comment = System.Text.Encoding.UTF8.GetBytes("abc123");
 			var photo = Path.Combine(Path.GetTempPath(), "plate-" + Guid.NewGuid().ToString("N") + ".jpg");
 			File.WriteAllBytes(photo, new byte[] { 0xFF, 0xD8, 0xFF, 0xFE, 0, (byte)(comment.Length + 2) }.Concat(comment).Concat(new byte[] { 0xFF, 0xD9 }).ToArray());
-			Instrumentation.Instance.CameraPhoto = photo;
-			try
-			{
-				Tap(scanner.FindViewById(Resource.Id.btnPhoto));
-			}
-			finally
-			{
-				Instrumentation.Instance.CameraPhoto = null;
-			}
+			WithCameraPhoto(photo, () => Tap(scanner.FindViewById(Resource.Id.btnPhoto)));
 			Until(() => host.ScreenStack.CurrentScreen is not PlateScannerView);
 			Until(() => Field(reception, Resource.Id.etPlates) == "ABC123");
+			Close(host);
+		}
+
+		[Fact]
+		public void VinReadFromTheCameraPreviewFillsTheReceptionsVinAndVehicle()
+		{
+			var reception = StartWalkInReception(out var host);
+
+			// A Code 128 barcode of the VIN as a greyscale picture (PGM) in front of the camera.
+			var barcode = new ZXing.BarcodeWriterPixelData { Format = ZXing.BarcodeFormat.CODE_128, Options = new ZXing.Common.EncodingOptions { Width = 400, Height = 100, Margin = 20 } }.Write("1HGCM82633A004352");
+			var picture = Path.Combine(Path.GetTempPath(), "vin-" + Guid.NewGuid().ToString("N") + ".pgm");
+			File.WriteAllBytes(picture, System.Text.Encoding.ASCII.GetBytes($"P5\n{barcode.Width} {barcode.Height}\n255\n").Concat(barcode.Pixels.Where((b, i) => i % 4 == 0)).ToArray());
+			WithCameraPhoto(picture, () =>
+			{
+				Tap(reception.FindViewById(Resource.Id.btnScanVin));
+				Assert.IsType<VinScannerView>(host.ScreenStack.CurrentScreen);
+				Until(() => host.ScreenStack.CurrentScreen is not VinScannerView);
+			});
+			Assert.Equal("1HGCM82633A004352", ((ReceptionViewModelBase)reception.DataContext).ScannedVin);
+			Until(() => Choice(reception, Resource.Id.btnModel) == "Accord");
+			Close(host);
+		}
+
+		[Fact]
+		public void MobileChangedInTheCustomerScreen_KeptAfterReopening()
+		{
+			var reception = StartWalkInReception(out var host);
+			EditText Input(int id) => host.ScreenStack.CurrentScreen.FindViewById(id).FindViewById<EditText>(Resource.Id.txtTextInput);
+
+			Tap(reception.FindViewById(Resource.Id.btnConsumer));
+			Assert.IsType<ConsumerView>(host.ScreenStack.CurrentScreen);
+			Tap(Input(Resource.Id.inputPhone));
+			Input(Resource.Id.inputPhone).Text = "5587654321";
+			Tap(Input(Resource.Id.inputLandline));
+			Until(() => host.ScreenStack.CurrentScreen.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton.Enabled);
+			Tap(host.ScreenStack.CurrentScreen.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton);
+			Until(() => host.ScreenStack.CurrentScreen is not ConsumerView);
+
+			Tap(reception.FindViewById(Resource.Id.btnConsumer));
+			Assert.IsType<ConsumerView>(host.ScreenStack.CurrentScreen);
+			Assert.Equal("5587654321", Input(Resource.Id.inputPhone).Text);
+			Close(host);
+		}
+
+		[Fact]
+		public void DeliveryDatePickedInTheDialogIsShown()
+		{
+			var reception = StartWalkInReception(out var host);
+
+			Tap(reception.FindViewById(Resource.Id.dpDate));
+			var dialog = Assert.Single(Dialog.ShownDialogs.OfType<DatePickerDialog>());
+			var date = DateTime.Today.AddDays(3);
+			dialog.DatePicker.UpdateDate(date.Year, date.Month - 1, date.Day);
+			Tap(dialog.GetButton((int)global::Android.Content.DialogButtonType.Positive));
+
+			Assert.Equal(date, ((ReceptionViewModelBase)reception.DataContext).SelectedDeliveryDate);
+			Assert.Equal(((ReceptionViewModelBase)reception.DataContext).SelectedDeliveryDateString, Choice(reception, Resource.Id.dpDate));
 			Close(host);
 		}
 	}
