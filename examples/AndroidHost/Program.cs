@@ -6,10 +6,13 @@
 //   type <id> <text>  put the text into the shown view with that id (or into the field of that input row)
 //   back              the device's back button
 //   gopro <name>      a GoPro camera of that name is now in reach of the device (none: "gopro")
+//   photo <file>      the picture the device's camera takes (and shows in its preview, if a PGM); none: "photo"
+//   video <file>      the video the device's camera app records; none: "video"
+//   date <yyyy-MM-dd> sets the shown date picker's date ("tap OK" confirms it)
 //   (empty line)      print the screen again, with what the app's background work has done since
-//   quit
+//   quit              leave the app as a device does when it is closed (pause, stop)
 // The app's log goes to standard error. The server address is the app's setting
-// (SettingsConstants.ServerUrl); "--server URL" sets it for this run.
+// (SettingsConstants.ServerUrl); "--server URL" sets it for this run, before the app starts.
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -18,20 +21,18 @@ using Android.Views;
 using Android.Widget;
 using WellaVik.AndroidUI;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
-using WellaVik.Common.Ioc;
-using WellaVik.WcfClient.Common;
+using WellaVik.Common.Constants;
 
 var output = Console.Out;
 Console.SetOut(Console.Error);
 
-var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
-Instrumentation.Instance.CallApplicationOnCreate(application);
 var server = Array.IndexOf(args, "--server");
 if (server >= 0 && server + 1 < args.Length)
 {
-	var appInfo = (AppInfoImplementation)IocHelper.Get<IAppInfo>();
-	appInfo.BaseApiUrl = appInfo.NewApiUrl = args[server + 1];
+	SettingsConstants.ServerUrl = args[server + 1];
 }
+var application = new MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer);
+Instrumentation.Instance.CallApplicationOnCreate(application);
 
 Instrumentation.Instance.StartActivitySync(new Intent(application, typeof(HostActivity)));
 Run(() => { });
@@ -49,6 +50,9 @@ while ((line = Console.In.ReadLine()) != null)
 			Run(() => { });
 			break;
 		case "quit":
+			Instrumentation.Instance.WaitForIdleSync();
+			Instrumentation.Instance.CallActivityOnPause(activity);
+			Instrumentation.Instance.CallActivityOnStop(activity);
 			return;
 		case "back":
 			Run(() => activity.OnBackPressed());
@@ -62,11 +66,24 @@ while ((line = Console.In.ReadLine()) != null)
 		case "gopro":
 			Run(() => Com.Gopro.Wsdk.Domain.Camera.Discover.GpCameraDiscoverer.SetCamerasInReach(parts.Length > 1 ? new[] { line.Trim().Substring(5).Trim() } : new string[0]));
 			break;
+		case "photo":
+			Run(() => Instrumentation.Instance.CameraPhoto = parts.Length > 1 ? Path.GetFullPath(line.Trim().Substring(5).Trim()) : null);
+			break;
+		case "video":
+			Run(() => Instrumentation.Instance.CameraVideo = parts.Length > 1 ? Path.GetFullPath(line.Trim().Substring(5).Trim()) : null);
+			break;
+		case "date" when parts.Length > 1:
+			Run(() =>
+			{
+				var date = DateTime.ParseExact(parts[1], "yyyy-MM-dd", null);
+				Dialog.ShownDialogs.OfType<DatePickerDialog>().Last().DatePicker.UpdateDate(date.Year, date.Month - 1, date.Day);
+			});
+			break;
 		case "type" when parts.Length > 1:
 			Run(() => FindShown(activity, parts[1]).Text = parts.Length > 2 ? parts[2] : "");
 			break;
 		default:
-			output.WriteLine("? tap <id> | type <id> <text> | back | quit");
+			output.WriteLine("? tap <id> | type <id> <text> | pull <id> | back | gopro <name> | photo <file> | video <file> | date <yyyy-MM-dd> | quit");
 			break;
 	}
 }
@@ -157,7 +174,7 @@ void Print(Activity activity)
 	foreach (var dialog in Dialog.ShownDialogs.OfType<AlertDialog>())
 	{
 		var buttons = new[] { -1, -3, -2 }.Select(dialog.GetButton).Where(b => b != null).Select(b => $"[{b.Text}]");
-		output.WriteLine($"Dialog \"{dialog.Title}\": {dialog.Message} {string.Join(" ", buttons)}");
+		output.WriteLine($"Dialog \"{dialog.Title}\": {(dialog as DatePickerDialog)?.DatePicker.DateTime.ToString("yyyy-MM-dd") ?? dialog.Message} {string.Join(" ", buttons)}");
 	}
 	output.Flush();
 }
@@ -169,7 +186,7 @@ void PrintView(View view, int depth)
 	var name = view.Id > 0 ? Android.Content.Res.ResourceTable.GetName(view.Id) + " " : "";
 	var text = view is TextView tv ? (tv.Text.Length > 0 ? $" \"{tv.Text}\"" : tv.Hint != null ? $" ({tv.Hint})" : tv is EditText ? " \"\"" : "") : "";
 	var state = (view.Visibility != ViewStates.Visible ? " " + view.Visibility.ToString().ToLowerInvariant() : "")
-		+ (view.Enabled ? "" : " disabled") + (view.Selected ? " selected" : "") + (view is CompoundButton { Checked: true } ? " checked" : "");
+		+ (view.Enabled ? "" : " disabled") + (view.Selected ? " selected" : "") + (view is CompoundButton { Checked: true } ? " checked" : "") + (view.IsFocused ? " focused" : "");
 	output.WriteLine($"{new string(' ', depth * 2)}{name}{view.GetType().Name}{text}{state}");
 	if (view.Visibility == ViewStates.Visible && view is ViewGroup group)
 	{

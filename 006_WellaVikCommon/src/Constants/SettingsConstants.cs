@@ -28,9 +28,10 @@ namespace WellaVik.Common.Constants
         public const double InspectionFormTemplatesLocalCacheHours = 4.0;
         public const int RefreshPushTokenAfterDays = 7;
         /// <summary>
-        /// Address of the server (both APIs), the start value of IAppInfo.BaseApiUrl and NewApiUrl.
+        /// Address of the server (both APIs), the start value of IAppInfo.BaseApiUrl and NewApiUrl;
+        /// whoever starts the app may point it elsewhere before it starts.
         /// </summary>
-        public const string ServerUrl = "http://127.0.0.1:5080";
+        public static string ServerUrl { get; set; } = "http://127.0.0.1:5080";
         /// <summary>
         /// Where mail to support goes (inactive shop, database snapshots).
         /// </summary>
