@@ -138,10 +138,10 @@ View FindShownView(Activity activity, string idName)
 	return Find(activity, v => v.Id == id) ?? throw new ArgumentException(idName + " is not shown");
 }
 
-// The touch lands on the row (a list's item view) or clickable view holding the text.
+// The touch lands on the row (a list's item view) or clickable view holding the text (or an empty field's hint).
 View RowShowing(Activity activity, string text)
 {
-	var view = Find(activity, v => v is TextView tv && tv.Text == text) ?? throw new ArgumentException("\"" + text + "\" is not shown");
+	var view = Find(activity, v => v is TextView tv && (tv.Text == text || tv.Text.Length == 0 && tv.Hint == text)) ?? throw new ArgumentException("\"" + text + "\" is not shown");
 	for (var v = view; v != null; v = v.Parent as View)
 	{
 		if (v is App3.Interfaces.IItemTemplate || v.Clickable)

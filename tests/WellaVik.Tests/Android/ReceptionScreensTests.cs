@@ -190,7 +190,7 @@ namespace WellaVik.Tests.Android
 			Tap(reception.FindViewById(Resource.Id.btnConsumer));
 			Assert.IsType<ConsumerView>(host.ScreenStack.CurrentScreen);
 			Tap(Input(Resource.Id.inputPhone));
-			Input(Resource.Id.inputPhone).Text = "5587654321";
+			Input(Resource.Id.inputPhone).Text = "5599998888";
 			Tap(Input(Resource.Id.inputLandline));
 			Until(() => host.ScreenStack.CurrentScreen.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton.Enabled);
 			Tap(host.ScreenStack.CurrentScreen.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton);
@@ -198,7 +198,7 @@ namespace WellaVik.Tests.Android
 
 			Tap(reception.FindViewById(Resource.Id.btnConsumer));
 			Assert.IsType<ConsumerView>(host.ScreenStack.CurrentScreen);
-			Assert.Equal("5587654321", Input(Resource.Id.inputPhone).Text);
+			Assert.Equal("5599998888", Input(Resource.Id.inputPhone).Text);
 			Close(host);
 		}
 
