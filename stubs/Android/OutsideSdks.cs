@@ -22,8 +22,12 @@ namespace Com.Gopro.Wsdk.Domain.Camera
 	{
 		readonly List<ICameraObserver> _Observers = new List<ICameraObserver>();
 
+		public GoProCamera() { ControlGateway = new Controllers.ControlGateway(this); }
+
 		public bool? CameraOn { get; internal set; }
-		public Controllers.ControlGateway ControlGateway { get; } = new Controllers.ControlGateway();
+		/// <summary>The camera's own shutter state, worked through its ControlGateway.</summary>
+		internal bool ShutterOn { get; set; }
+		public Controllers.ControlGateway ControlGateway { get; }
 
 		public string StartStatusUpdating() => Guid.NewGuid().ToString();
 		public void StopStatusUpdating(string token) { }
@@ -34,10 +38,13 @@ namespace Com.Gopro.Wsdk.Domain.Camera
 
 	public class CameraFacade : Java.Lang.Object
 	{
-		public CameraFacade(Context context, GoProCamera camera) { }
+		readonly GoProCamera _Camera;
 
-		public bool IsShutterAvailable => false;
-		public bool? IsShutterOn => null;
+		public CameraFacade(Context context, GoProCamera camera) { _Camera = camera; }
+
+		/// <summary>A connected camera's shutter can be worked while it is on.</summary>
+		public bool IsShutterAvailable => _Camera.CameraOn == true;
+		public bool? IsShutterOn => _Camera.ShutterOn;
 	}
 }
 
@@ -45,8 +52,24 @@ namespace Com.Gopro.Wsdk.Domain.Camera.Controllers
 {
 	public class ControlGateway : Java.Lang.Object
 	{
-		public Operation.Control.CommandResult SendPower(bool on) => new Operation.Control.CommandResult(false);
-		public Operation.Control.CommandResult SetShutter(bool on) => new Operation.Control.CommandResult(false);
+		readonly GoProCamera _Camera;
+
+		internal ControlGateway(GoProCamera camera) { _Camera = camera; }
+
+		public Operation.Control.CommandResult SendPower(bool on)
+		{
+			_Camera.CameraOn = on;
+			return new Operation.Control.CommandResult(true);
+		}
+
+		/// <summary>Opens or closes the shutter of a camera that is on; a camera that is off refuses.</summary>
+		public Operation.Control.CommandResult SetShutter(bool on)
+		{
+			if (_Camera.CameraOn != true)
+				return new Operation.Control.CommandResult(false);
+			_Camera.ShutterOn = on;
+			return new Operation.Control.CommandResult(true);
+		}
 	}
 }
 
