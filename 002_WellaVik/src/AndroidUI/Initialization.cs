@@ -267,7 +267,8 @@ namespace WellaVik.AndroidUI
             }
 
             bus.Subscribe(IocHelper.Get<HubLifecycleHandler>());
-            IocHelper.RegisterInstance(IocHelper.Get<GoProLogic>());
+            IocHelper.RegisterType<GoProLogic>(true);
+            IocHelper.Get<GoProLogic>();
         }
 
         #endregion

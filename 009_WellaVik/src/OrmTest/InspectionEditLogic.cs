@@ -1,3 +1,7 @@
+using WellaVik.Business.DataAccess.Entities.Inspection;
+using WellaVik.Business.Logic.GoPro;
+using WellaVik.Common.Ioc;
+
 namespace OrmTest
 {
 	/// <summary>
@@ -10,9 +14,34 @@ namespace OrmTest
 		/// </summary>
 		public static int EditedInspectionId { get; private set; }
 
+		/// <summary>
+		/// An inspection edited for the first time gets its InspectionEditStartInfo row; a change of the
+		/// edited inspection goes to GoProLogic.
+		/// </summary>
 		public static void EditInspection(Inspection inspection)
 		{
-			EditedInspectionId = inspection?.Id ?? 0;
+			int id = inspection?.Id ?? 0;
+			bool changed = id != EditedInspectionId;
+			EditedInspectionId = id;
+			if (id != 0 && GetEditStartInfo(id) == null)
+			{
+				DbContext.Insert(new InspectionEditStartInfo { InspectionId = id, EditStartedDtm = DateTime.Now });
+			}
+			if (changed)
+			{
+				IocHelper.Get<GoProLogic>().OnEditedInspectionChanged();
+			}
+		}
+
+		/// <summary>
+		/// Null when the inspection has never been edited.
+		/// </summary>
+		public static InspectionEditStartInfo GetEditStartInfo(int inspectionId)
+		{
+			lock (DbContext.Locker)
+			{
+				return DbContext.DB.Table<InspectionEditStartInfo>().Where(x => x.InspectionId == inspectionId).FirstOrDefault();
+			}
 		}
 
 		/// <summary>
@@ -35,7 +64,7 @@ namespace OrmTest
 				{
 					inspection = new Inspection { Status = InspectionStatus.InMemory };
 					InspectionLogic.Save(inspection);
-					EditedInspectionId = inspection.Id;
+					EditInspection(inspection);
 				}
 				return inspection;
 			});

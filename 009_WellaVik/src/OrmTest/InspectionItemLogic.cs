@@ -1,5 +1,7 @@
 using WellaVik.Business.DataAccess.Entities.Inspection.Estimates;
 using WellaVik.Business.DataAccess.Entities.Inspection.Other;
+using WellaVik.Business.Logic.GoPro;
+using WellaVik.Common.Ioc;
 
 namespace OrmTest
 {
@@ -68,7 +70,7 @@ ORDER BY
 		}
 
 		/// <summary>
-		/// A new item of the type, Pending until it is sent, created by the signed-in user.
+		/// A new item of the type, Pending until it is sent, created by the signed-in user; GoProLogic is told.
 		/// </summary>
 		public static InspectionItem Create(int inspectionId, int inspectionTypeId, InspectionItemPriority priority)
 		{
@@ -81,6 +83,7 @@ ORDER BY
 				CreatedServerUserId = UserLogic.CurrentUser?.ServerUserId ?? 0
 			};
 			Save(item);
+			IocHelper.Get<GoProLogic>().OnItemAdded();
 			return item;
 		}
 	}

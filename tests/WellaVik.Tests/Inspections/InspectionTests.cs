@@ -11,6 +11,7 @@ using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
 using WellaVik.Infrastructure.Messaging;
 using WellaVik.Tests.Data;
+using WellaVik.Tests.Notifications;
 using WellaVik.Tests.Server;
 using WellaVik.Tests.UiController;
 using WellaVik.UiController.Models.Inspection;
@@ -36,6 +37,7 @@ namespace WellaVik.Tests.Inspections
 			UserSettingsLogic.Instance.SelectedInspectionFormTemplateId = 0;
 			IocHelper.RegisterInstance<IMessageBus>(_Bus);
 			IocHelper.RegisterInstance<IBackgroundThreadRunner>(new ViewModelBaseTests.InlineRunner());
+			CoreSetup.RegisterGoProLogic();
 			IocHelper.RegisterInstance<IDialogInterop>(new Dialogs());
 			IocHelper.Register<ITypesAndTemplatesClient, CM4LibraryMobileClient>(false);
 			IocHelper.Register<IEstimateJobClient, CM4LibraryMobileClient>(false);

@@ -1,9 +1,12 @@
 using System.Reflection;
+using Android.App;
 using OrmTest;
+using WellaVik.AndroidUI.Interop.GoPro;
 using WellaVik.Business.Inspections.CommandStack.Handlers.Notifications;
 using WellaVik.Business.Inspections.CommandStack.Handlers.Offers;
 using WellaVik.Business.Inspections.QueryStack.Services.Notifications;
 using WellaVik.Business.Inspections.QueryStack.Services.Offers;
+using WellaVik.Business.Logic.GoPro;
 using WellaVik.Common.Helpers;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
@@ -87,6 +90,15 @@ namespace WellaVik.Tests.Notifications
 				_Bus.Subscribe(IocHelper.Get<RefreshOffersCommandHandler>());
 			}
 			return _Bus;
+		}
+
+		/// <summary>
+		/// The GoProLogic the start-up builds, which item creation and a change of the edited inspection
+		/// reach, for tests that run without the start-up.
+		/// </summary>
+		public static void RegisterGoProLogic()
+		{
+			IocHelper.RegisterInstance(new GoProLogic(new AndroidGoProInterop(new Activity(), new InlineRunner()), new GoProCamSettingsProvider()));
 		}
 
 		/// <summary>

@@ -15,6 +15,7 @@ using WellaVik.Common.Other;
 using WellaVik.DataContract.WebApi.CustomerSearch.Dto;
 using WellaVik.DataContract.WebApi.Orders.Dto;
 using WellaVik.Infrastructure.Messaging;
+using WellaVik.Tests.Notifications;
 using WellaVik.Tests.Server;
 using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.ViewModels.Appointments;
@@ -86,6 +87,7 @@ namespace WellaVik.Tests.Reception
 			_Server = server;
 			DbContext.Initialize(new Dirs());
 			IocHelper.RegisterInstance<IBackgroundThreadRunner>(new Runner());
+			CoreSetup.RegisterGoProLogic();
 			IocHelper.RegisterInstance<IMessageBus>(_Bus);
 			IocHelper.RegisterInstance<ICustomerSearchService>(new CustomerSearchService(new CustomerSearchWebServiceProxy(server.Invocator, server.AppInfo)));
 			var state = AppStateLogic.Instance;

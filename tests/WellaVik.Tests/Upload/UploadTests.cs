@@ -65,6 +65,7 @@ namespace WellaVik.Tests.Upload
 			DbContext.Initialize(new DatabaseTests.TempDirectoryProvider());
 			IocHelper.RegisterInstance<IMessageBus>(_Bus);
 			IocHelper.RegisterInstance<IBackgroundThreadRunner>(new CoreSetup.InlineRunner());
+			CoreSetup.RegisterGoProLogic();
 			IocHelper.RegisterInstance<WellaVik.WcfClient.Common.IAppInfo>(server.AppInfo);
 			IocHelper.RegisterInstance<ISerializer>(new JsonSerializerImplementation());
 			IocHelper.RegisterInstance<IRequestHelper>(_Transport = new Transport(new RequestHelper(new JsonSerializerImplementation(), server.AppInfo)));
