@@ -524,6 +524,7 @@ namespace OrmTest
 			{
 				contacts = DbContext.DB.Table<ConsumerContact>().Where(x => x.InspectionId == inspection.Id && x.IsSelected).OrderBy(x => x.OrderIndex).ToList();
 			}
+			var editStartInfo = InspectionEditLogic.GetEditStartInfo(inspection.Id);
 			var result = client.UploadInspectionFormComplete(new UploadInspectionFormCompleteInfo
 			{
 				RepairOrderNumber = inspection.RoNumber,
@@ -547,6 +548,8 @@ namespace OrmTest
 				Plates = inspection.Plates,
 				KBA = inspection.Kba,
 				Tower = inspection.Tower,
+				RecordingStartDate = editStartInfo?.RecordingStartDate,
+				RecordingEndDate = editStartInfo?.RecordingEndDate,
 				DeliveryDate = inspection.DeliveryDate,
 				OrderType = string.IsNullOrEmpty(inspection.OrderTypeKey) ? null : new OrderTypeDto { Key = inspection.OrderTypeKey }
 			});
