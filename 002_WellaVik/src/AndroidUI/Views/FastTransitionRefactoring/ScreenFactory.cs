@@ -8,7 +8,8 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
 {
     /// <summary>
     /// Gives the screen of a view model type: the screen whose ScreenBase&lt;TViewModel&gt; names that
-    /// type or its nearest base type. Every ScreenBase&lt;T&gt; of the app is found. The last screen
+    /// type or its nearest base type. Every ScreenBase&lt;T&gt; of the app is found but RoNumberAndVinView,
+    /// the older screen of the walk-in reception, whose place ReceptionView holds. The last screen
     /// of each type is kept: a screen built for layout warm-up (PreloadScreenLayout) is handed out by
     /// the next Get, and a closed one (hidden, no longer in the stack) is reused after its model is
     /// destroyed; otherwise a new screen is built.
@@ -16,7 +17,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
     public class ScreenFactory
     {
         private static readonly Dictionary<Type, Type> _ScreenTypes = typeof(ScreenFactory).Assembly.GetTypes()
-            .Where(x => !x.IsAbstract && typeof(ScreenBase).IsAssignableFrom(x) && GetViewModelType(x) != null)
+            .Where(x => !x.IsAbstract && typeof(ScreenBase).IsAssignableFrom(x) && GetViewModelType(x) != null && x != typeof(Inspection.RoAndVin.RoNumberAndVinView))
             .ToDictionary(GetViewModelType);
 
         private readonly Dictionary<Type, ScreenBase> _Screens = new Dictionary<Type, ScreenBase>();

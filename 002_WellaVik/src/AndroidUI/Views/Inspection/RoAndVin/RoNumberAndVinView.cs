@@ -21,13 +21,15 @@ using WellaVik.Common.Ioc;
 using WellaVik.UiController;
 using WellaVik.UiController.Models.Inspection;
 using WellaVik.UiController.ViewModels.Inspection;
-using WellaVik.UiController.ViewModels.Inspection.OperationViewModels;
+using WellaVik.UiController.ViewModels.Inspection.Signature;
+using WellaVik.UiController.ViewModels.Inspection.Reception;
+using WellaVik.UiController.ViewModels.Base;
 using WellaVik.UiController.ViewModels.Other;
 using OrmTest;
 
 namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 {
-    public class RoNumberAndVinView : ScreenBase<RoAndVinViewModel>
+    public class RoNumberAndVinView : ScreenBase<InspectionReceptionViewModel>
     {
         /// <summary>
         /// One flag shared by every preload-on-touch button. Only one gesture runs at a time, and
@@ -272,7 +274,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             screenManager.PreloadScreenLayout(typeof(VinScannerViewModel));
             screenManager.PreloadScreenLayout(typeof(AudioRecorderViewModel));
             screenManager.PreloadScreenLayout(typeof(InspectionOtherNotesViewModel));
-            screenManager.PreloadScreenLayout(typeof(InspectionConsumerViewModel));
+            screenManager.PreloadScreenLayout(typeof(ConsumerViewModel));
             screenManager.PreloadScreenLayout(typeof(SignatureViewModel));
             screenManager.PreloadScreenLayout(typeof(DeliverySignatureViewModel));
         }
@@ -406,7 +408,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
         /// The popup field is nulled so ShowModal creates a fresh popup each time. The message is
         /// filled with the allowed min and max year.
         /// </summary>
-        private void ViewModel_InvalidYearValueEntered(object sender, RoAndVinViewModel.WrongYearEventAgrs eventArgs)
+        private void ViewModel_InvalidYearValueEntered(object sender, InspectionReceptionViewModel.WrongYearEventAgrs eventArgs)
         {
             _WrongYearPopup = null;
             YesNoDialoguePopup.ShowModal(rlRoot, ref _WrongYearPopup,
@@ -715,7 +717,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                     {
                         // Choosing a make goes through SetManufacturerManually rather than a plain
                         // property set.
-                        ViewModel.SetManufacturerManually(e1.SelectedItem);
+                        ViewModel.SetManufacturerManually(e1.SelectedItem as SelectableItemModel);
                     }
                 }
                 , inputType: global::Android.Text.InputTypes.ClassText);
@@ -753,7 +755,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                 {
                     if (e1.Result == PopupResult.Success)
                     {
-                        ViewModel.SelectedModel = e1.SelectedItem;
+                        ViewModel.SelectedModel = e1.SelectedItem as SelectableItemModel;
                     }
                 }
                 , inputType: global::Android.Text.InputTypes.ClassText);
@@ -914,7 +916,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 case MotionEventActions.Down:
                     // preload screen on down
-                    IocHelper.Get<ScreenManager>().PreloadScreen(typeof(InspectionConsumerViewModel), new InspectionConsumerViewModel.ConstructorArg
+                    IocHelper.Get<ScreenManager>().PreloadScreen(typeof(ConsumerViewModel), new ConsumerViewModel.ConstructorArg
                     {
                         InspectionId = ViewModel.InspectionId,
                         IsReadonly = false,
@@ -972,7 +974,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                     // preload screen on down
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(SignatureViewModel), new SignatureViewModel.ConstructorArg
                     {
-                        InspectionId = null,
+                        InspectionId = ViewModel.InspectionId,
                         IsReadonly = false,
                     }, btnSignature, ShowScreenFlags.OpenNew, null);
                     break;
@@ -1187,7 +1189,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         {
                             if (e1.Result == PopupResult.Success)
                             {
-                                ViewModel.SelectedYear = e1.SelectedItem;
+                                ViewModel.SelectedYear = e1.SelectedItem as SelectableItemModel;
                             }
                             else
                             {
