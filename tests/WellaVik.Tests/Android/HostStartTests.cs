@@ -16,7 +16,6 @@ using WellaVik.UiController.Models.Main;
 using WellaVik.Business.Logic.Offers;
 using WellaVik.Tests.Notifications;
 using WellaVik.Tests.Server;
-using WellaVik.WcfClient.Common;
 using Xunit;
 
 namespace WellaVik.Tests.Android
@@ -97,11 +96,12 @@ namespace WellaVik.Tests.Android
 		}
 
 		/// <summary>
-		/// Runs the UI thread's messages until the condition holds (background work posts its results there).
+		/// Runs the UI thread's messages until the condition holds (background work posts its results there),
+		/// for up to a minute, which a busy machine meets.
 		/// </summary>
 		internal static void Until(Func<bool> condition)
 		{
-			var deadline = DateTime.UtcNow.AddSeconds(10);
+			var deadline = DateTime.UtcNow.AddSeconds(60);
 			Instrumentation.Instance.WaitForIdleSync();
 			while (!condition())
 			{

@@ -107,8 +107,7 @@ namespace WellaVik.Tests.Android
 
 			EnterVin("3N1CN7AD5JL812345");
 			Until(() => Choice(reception, Resource.Id.btnModel) == "Versa");
-			var customer = InspectionConsumerInfoLogic.GetForInspection(((ReceptionViewModelBase)reception.DataContext).InspectionId);
-			Assert.Equal("Laura Méndez", customer.FirstName + " " + customer.LastName);
+			Until(() => InspectionConsumerInfoLogic.GetForInspection(((ReceptionViewModelBase)reception.DataContext).InspectionId) is { } customer && customer.FirstName + " " + customer.LastName == "Laura Méndez");
 
 			Tap(reception.FindViewById(Resource.Id.btnWarranty));
 			Until(() => All<TextView>(host.ScreenStack.CurrentScreen).Any(t => t.Id == Resource.Id.lblDescription));

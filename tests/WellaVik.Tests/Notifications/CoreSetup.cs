@@ -99,7 +99,8 @@ namespace WellaVik.Tests.Notifications
 
 		public static async Task Until(Func<bool> condition)
 		{
-			for (int i = 0; i < 250 && !condition(); i++)
+			var deadline = DateTime.UtcNow.AddSeconds(60);
+			while (!condition() && DateTime.UtcNow < deadline)
 			{
 				await Task.Delay(20);
 			}

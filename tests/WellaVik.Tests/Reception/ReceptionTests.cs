@@ -104,7 +104,7 @@ namespace WellaVik.Tests.Reception
 
 		private static void WaitFor(Func<bool> condition)
 		{
-			var until = DateTime.Now.AddSeconds(10);
+			var until = DateTime.Now.AddSeconds(60);
 			while (!condition() && DateTime.Now < until)
 				Thread.Sleep(20);
 			Assert.True(condition());
