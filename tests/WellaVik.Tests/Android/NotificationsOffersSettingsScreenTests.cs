@@ -1,4 +1,5 @@
 using Android.App;
+using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -103,6 +104,7 @@ namespace WellaVik.Tests.Android
 			Assert.IsType<CameraSettingsView>(camera);
 			Tap(camera.FindViewById(Resource.Id.cbUseCustomVideoCamera));
 			camera.FindViewById<EditText>(Resource.Id.etPhotoPreviewWidth).Text = "1280";
+			camera.FindViewById<EditText>(Resource.Id.etPhotoPreviewHeight).Text = "720";
 			_Host.OnBackPressed();
 			Looper.MainLooper.RunPendingMessages();
 
@@ -111,28 +113,46 @@ namespace WellaVik.Tests.Android
 			var reopened = _Host.ScreenStack.CurrentScreen;
 			Assert.True(reopened.FindViewById<CheckBox>(Resource.Id.cbUseCustomVideoCamera).Checked);
 			Assert.False(reopened.FindViewById<CheckBox>(Resource.Id.cbUseCustomPhotoCamera).Checked);
-			Assert.Equal("1280", reopened.FindViewById<EditText>(Resource.Id.etPhotoPreviewWidth).Text);
+			Assert.Equal(("1280", "720"), (reopened.FindViewById<EditText>(Resource.Id.etPhotoPreviewWidth).Text, reopened.FindViewById<EditText>(Resource.Id.etPhotoPreviewHeight).Text));
 			Close(_Host);
 		}
 
 		[Fact]
-		public void GoPro_ACameraInReachIsConnectedAndSaved()
+		public void GoPro_ACameraInReachIsConnectedAndSaved_ConnectOnlyIsNotSaved_ASavedOneIsConnectedOnceInReach()
 		{
 			var menu = Show(typeof(SettingsViewModel));
 			Tap(Row(menu, "GoPro cameras"));
 			var screen = Assert.IsType<GoProCamSettingsView>(_Host.ScreenStack.CurrentScreen);
-			GpCameraDiscoverer.SetCamerasInReach("HERO9 Taller");
+			var goPro = IocHelper.Get<IGoProInterop>();
+			View Mark(int id) => Row(screen, "HERO9 Taller").FindViewById(id);
+			string Answer(string camera, int button)
+			{
+				Tap(Row(screen, camera));
+				var dialog = Dialog.ShownDialogs.OfType<AlertDialog>().Single();
+				Tap(dialog.GetButton(button));
+				return dialog.Message;
+			}
+			GpCameraDiscoverer.SetCamerasInReach("HERO9 Taller", "HERO7 Patio");
 			Looper.MainLooper.RunPendingMessages();
 
-			Tap(Row(screen, "HERO9 Taller"));
-			Tap(Dialog.ShownDialogs.OfType<AlertDialog>().Single().GetButton(-1));
-			Until(() => Row(screen, "HERO9 Taller").FindViewById(Resource.Id.vwConnected).Visibility == ViewStates.Visible);
-
-			Assert.Equal("HERO9 Taller", IocHelper.Get<IGoProInterop>().ConnectedCamera.Name);
-			Assert.Equal(ViewStates.Visible, Row(screen, "HERO9 Taller").FindViewById(Resource.Id.vwAutoconnect).Visibility);
+			Answer("HERO9 Taller", (int)DialogButtonType.Positive);
+			Until(() => Mark(Resource.Id.vwConnected).Visibility == ViewStates.Visible);
+			Assert.Equal(ViewStates.Visible, Mark(Resource.Id.vwAutoconnect).Visibility);
+			Answer("HERO7 Patio", (int)DialogButtonType.Neutral);
+			Until(() => goPro.ConnectedCamera?.Name == "HERO7 Patio");
 			CoreSetup.ReloadUserSettings();
 			Assert.Equal("HERO9 Taller", UserSettingsLogic.Instance.SavedGoProCamNamesCsv);
-			IocHelper.Get<IGoProInterop>().Disconnect();
+
+			goPro.Disconnect();
+			GpCameraDiscoverer.SetCamerasInReach("HERO7 Patio");
+			Until(() => Mark(Resource.Id.vwConnected).Visibility == ViewStates.Gone && Mark(Resource.Id.vwAutoconnect).Visibility == ViewStates.Visible);
+			Assert.Equal("Camera HERO9 Taller isn't available right now", Answer("HERO9 Taller", (int)DialogButtonType.Positive));
+			Assert.Null(goPro.ConnectedCamera);
+			// The app's GoProLogic is built by the first start in this process, over that start's camera link.
+			new GoProLogic(goPro, IocHelper.Get<IGoProCamSettingsProvider>());
+			GpCameraDiscoverer.SetCamerasInReach("HERO7 Patio", "HERO9 Taller");
+			Until(() => goPro.ConnectedCamera?.Name == "HERO9 Taller");
+			goPro.Disconnect();
 			GpCameraDiscoverer.SetCamerasInReach();
 			Close(_Host);
 		}

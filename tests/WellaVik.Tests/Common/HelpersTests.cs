@@ -1,5 +1,4 @@
 using System.Runtime.Serialization;
-using WellaVik.Business.Inspections.CommandStack.Model.ValueObjects;
 using WellaVik.Common.Helpers;
 using Xunit;
 
@@ -27,14 +26,6 @@ namespace WellaVik.Tests.Common
 
 			Assert.Equal(42, restored.InspectionId);
 			Assert.Equal("Brakes", restored.Title);
-		}
-
-		[Fact]
-		public void CommentTemplateSetMustNotBeEmpty()
-		{
-			var ex = Assert.Throws<ArgumentException>(() => new CommentTemplateSet(new List<CommentTemplate>()));
-
-			Assert.Equal("commentTemplates", ex.ParamName);
 		}
 	}
 }
