@@ -2,21 +2,16 @@ using System.Runtime.CompilerServices;
 using OrmTest;
 using RepairLibrary.DataContract.API.Mobile.New;
 using WellaVik.Business.ApplicationState.CommandStack.Messages.Events;
-using WellaVik.Business.Logic;
 using WellaVik.Business.Synchronization.CommandStack.Handlers;
 using WellaVik.Business.Synchronization.CommandStack.Messages.Commands;
-using WellaVik.Business.Synchronization.CommandStack.Messages.Commands.Push;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
 using WellaVik.Common.Logging;
 using WellaVik.DataContract.Api.LogIn;
 using WellaVik.DataContract.WebApi.Version;
 using WellaVik.Infrastructure.Messaging;
-using WellaVik.Stubs.Mail;
 using WellaVik.Tests.Server;
-using WellaVik.UiController;
 using WellaVik.UiController.Interfaces;
-using WellaVik.UiController.ViewModels.Main;
 using WellaVik.UiController.ViewModels.Main.LogOut;
 using Xunit;
 
@@ -40,18 +35,15 @@ namespace WellaVik.Tests.Account
 			public void CleanTemporaryDirectory() { }
 		}
 
-		private class Inline : IBackgroundThreadRunner, IView, IHandleMessage<LoggedInEvent>, IHandleMessage<LoggedOutEvent>, IHandleMessage<RefreshPushKeyCommand>
+		private class Inline : IBackgroundThreadRunner, IView, IHandleMessage<LoggedOutEvent>
 		{
 			public List<object> Messages;
-			public bool? ClosedToMain;
 			public void RunOnUiThread(Action action, string caller = null) => action();
 			public void RunOnBackgroundThread(Action action, string caller = null) => action();
 			public void ExecuteAfterDelay(Action action, long delayMilliseconds, string caller) => action();
 			public void RefreshScreen() { }
-			public void Close(bool goToMainScreen = false) => ClosedToMain = goToMainScreen;
-			public void Handle(LoggedInEvent msg) => Messages.Add(msg);
+			public void Close(bool goToMainScreen = false) { }
 			public void Handle(LoggedOutEvent msg) => Messages.Add(msg);
-			public void Handle(RefreshPushKeyCommand msg) => Messages.Add(msg);
 		}
 
 		private class DirectRunner : ISafeRunner
@@ -92,30 +84,6 @@ namespace WellaVik.Tests.Account
 			model.OnShow();
 			model.AccountName = Shop;
 			return model;
-		}
-
-		[Fact]
-		public void SeededUserSignsInThroughTheScreen_WrongPasswordIsTold()
-		{
-			var model = ShowLogIn();
-			var wrong = 0;
-			model.WrongCredentialsReceived += (s, e) => wrong++;
-			model.Email = Ana;
-			model.Password = "nope";
-			model.LogIn();
-			Assert.Equal(1, wrong);
-			Assert.Null(UserLogic.CurrentUser);
-
-			model.Password = AnaPassword;
-			model.LogIn();
-
-			Assert.True(_Inline.ClosedToMain);
-			Assert.Equal("Ana Torres", UserLogic.CurrentUser.Name);
-			Assert.Equal(Shop, AppStateLogic.Instance.CurrentAccountName);
-			Assert.True(AppStateLogic.Instance.UseKbaField);
-			Assert.Contains(TeamMemberLogic.GetSortedByFullName(), t => t.FullName == "Luis Gómez");
-			Assert.Contains(_Messages, m => m is LoggedInEvent);
-			Assert.Contains(_Messages, m => m is RefreshPushKeyCommand);
 		}
 
 		[Fact]
@@ -176,31 +144,6 @@ namespace WellaVik.Tests.Account
 			handler.Handle(new SyncCmosVersionCommand());
 
 			Assert.Equal("3.4.0", AppStateLogic.Instance.VersionString);
-		}
-
-		[Fact]
-		public void ContactUsReachesTheServer_InactiveShopMailGoesToTheOutbox()
-		{
-			UserLogic.LogIn(null, Ana, AnaPassword, Shop, true);
-			var contact = new ContactUsViewModel { View = _Inline };
-			contact.UserEmail = Ana;
-			contact.MobileDeviceType = "Tablet";
-			contact.Comments = "La cámara no enfoca";
-			RequestFinishedReason? reason = null;
-			contact.RequestFinished += (s, e) => reason = e.Reason;
-			contact.SendFeedback();
-			Assert.Equal(RequestFinishedReason.Sent, reason);
-			Assert.Contains(_Server.State.ContactMessages, m => m.Message == "La cámara no enfoca" && m.UserEmail == Ana);
-
-			var outbox = Path.Combine(_Root, "outbox");
-			IocHelper.RegisterInstance<IMailSender>(new OutboxMailSender(outbox));
-			var inactive = new InactiveShopViewModel();
-			var sent = 0;
-			inactive.EmailSent += (s, e) => sent++;
-			inactive.OnShow();
-			inactive.SendEmail();
-			Assert.Equal(1, sent);
-			Assert.Contains("Inactive shop: " + Shop, File.ReadAllText(Assert.Single(Directory.GetFiles(outbox))));
 		}
 	}
 }

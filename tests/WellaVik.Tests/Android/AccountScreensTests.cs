@@ -72,7 +72,8 @@ namespace WellaVik.Tests.Android
 			Type(host, Resource.Id.etPassword, AnaPassword);
 			Tap(Shown<Button>(host, Resource.Id.btnLogIn));
 			Until(() => host.ScreenStack.CurrentScreen is MainViewNew);
-			Assert.Equal("Ana Torres", UserLogic.CurrentUser.Name);
+			Assert.Equal(("Ana Torres", Shop, true), (UserLogic.CurrentUser.Name, AppStateLogic.Instance.CurrentAccountName, AppStateLogic.Instance.UseKbaField));
+			Until(() => TeamMemberLogic.GetSortedByFullName().Any(t => t.FullName == "Luis Gómez"));
 			Assert.NotEqual(ViewStates.Visible, ((View)Shown<Button>(host, Resource.Id.btnSignIn).Parent.Parent).Visibility);
 			Close(host);
 		}

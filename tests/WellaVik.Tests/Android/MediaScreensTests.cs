@@ -71,6 +71,11 @@ namespace WellaVik.Tests.Android
 				Tap(screen.FindViewById(Resource.Id.btnUndo));
 				Assert.Empty(Marks());
 				Tap(screen.FindViewById(Resource.Id.btnArrow));
+				// A drag is one step: undone at once, the arrow is back where it was placed.
+				foreach (var (action, x) in new[] { (MotionEventActions.Down, 100f), (MotionEventActions.Move, 150f), (MotionEventActions.Move, 200f), (MotionEventActions.Up, 200f) })
+					screen.FindViewById<ViewGroup>(Resource.Id.rlCanvas).GetChildAt(0).DispatchTouchEvent(MotionEvent.Obtain(0, 0, action, x, 100, 0));
+				Assert.NotEqual(400f, ((ArrowOverlayModel)Marks().Single().OverlayModel).ArrowPoint.X);
+				Tap(screen.FindViewById(Resource.Id.btnUndo));
 				Tap(screen.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton);
 				Assert.IsNotType<EditPhotoOverlaysView>(_Host.ScreenStack.CurrentScreen);
 
@@ -81,6 +86,9 @@ namespace WellaVik.Tests.Android
 				screen = Show<EditPhotoOverlaysView>(typeof(EditPhotoOverlaysViewModel), new MediaFileViewModelBase.ConstructorArg { InspectionItemId = _Item.Id, MediaFileId = arg.MediaFileId, Index = 1 });
 				var arrow = Assert.IsType<ArrowOverlayControl>(Assert.Single(Marks()));
 				Assert.Equal(400f, ((ArrowOverlayModel)arrow.OverlayModel).ArrowPoint.X);
+				var file = screen.ViewModel.FilePath;
+				Tap(screen.FindViewById(Resource.Id.btnDelete));
+				Assert.Equal((false, 0), (File.Exists(file), PhotoOverlayLogic.GetForMediFile(arg.MediaFileId).Count));
 			}
 			finally
 			{
@@ -93,10 +101,15 @@ namespace WellaVik.Tests.Android
 		public void AudioNoteRecordedFromTheRecorder_ThenRenamed()
 		{
 			var recorder = Show<AudioRecorderView>(typeof(AudioRecorderViewModel), new AudioRecorderViewModel.ConstructorArg { InspectionId = _Item.InspectionId });
-			Tap(recorder.FindViewById(Resource.Id.btnStart));
-			Until(() => recorder.FindViewById<TextView>(Resource.Id.lblState).Text == CmMessages.AudioNotes.RecordingCaption);
-			Thread.Sleep(1100);
-			Tap(recorder.FindViewById(Resource.Id.btnStop));
+			// The first recording, under a second, is dropped and the recorder stays; the second becomes the note.
+			foreach (var length in new[] { 0, 1100 })
+			{
+				Until(() => recorder.ViewModel.State == AudioRecorderState.None);
+				Tap(recorder.FindViewById(Resource.Id.btnStart));
+				Until(() => recorder.FindViewById<TextView>(Resource.Id.lblState).Text == CmMessages.AudioNotes.RecordingCaption);
+				Thread.Sleep(length);
+				Tap(recorder.FindViewById(Resource.Id.btnStop));
+			}
 			Until(() => _Host.ScreenStack.CurrentScreen != recorder);
 
 			var note = DbContext.DB.Table<InspectionItem>().Single(x => x.InspectionId == _Item.InspectionId && x.Id != _Item.Id);

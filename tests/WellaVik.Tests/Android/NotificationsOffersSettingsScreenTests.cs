@@ -75,6 +75,9 @@ namespace WellaVik.Tests.Android
 			Assert.Equal(new[] { true, false, false, true, false }, Enumerable.Range(0, 5).Select(i => rows.GetChildAt(i) is DayHeaderTemplate));
 			Assert.Equal(new[] { "Cita nueva", "Cita confirmada", "Orden lista" }, Enumerable.Range(0, 5).Select(rows.GetChildAt)
 				.OfType<NotificationItemTemplate>().Select(x => x.FindViewById<TextView>(Resource.Id.lblCaption).Text));
+			Tap(Row(screen, "Orden lista"));
+			Until(() => _Host.ScreenStack.CurrentScreen.FindViewById<TextView>(Resource.Id.lblSubtitle)?.Text == "10041");
+			_Host.OnBackPressed();
 			Tap(Row(screen, "Cita confirmada"));
 			Until(() => _Server.State.GetLastNotifications(1, 100).Notifications.Single(x => x.Id == 1).IsRead);
 			Assert.IsType<MainViewNew>(_Host.ScreenStack.CurrentScreen);

@@ -82,6 +82,7 @@ namespace WellaVik.Tests.Android
 			Until(() => All<InspectionView>(host.ScreenStack.CurrentScreen).Any());
 			var order = _Server.State.GetOrderHistory(new OrderHistoryRequest { Vin = "3N1CN7AD5JL812345" }).OrderList.Last();
 			Assert.Equal(order.OrderNumber, InspectionEditLogic.GetCurrentlyEdited().RoNumber);
+			Assert.Equal(("Laura", "Nissan", "ABC-123-A"), (order.FirstName, order.Brand, order.Plates));
 			Close(host);
 		}
 

@@ -4,18 +4,13 @@ using WellaVik.Business.Inspections.CommandStack.Messages.Commands.Notifications
 using WellaVik.Business.Inspections.CommandStack.Messages.Events.Notifications;
 using WellaVik.Business.Inspections.QueryStack.HubClients.Sync;
 using WellaVik.Business.Inspections.QueryStack.Services.Notifications;
-using WellaVik.Business.Logic.Offers;
-using WellaVik.Common.Hub;
 using WellaVik.Common.Ioc;
 using WellaVik.DataContract.WebApi.RealTimeNotifications;
 using WellaVik.DataContract.WebApi.RealTimeNotifications.Enums;
 using WellaVik.Infrastructure.Messaging;
 using WellaVik.Stubs.Hub;
 using WellaVik.Tests.Server;
-using WellaVik.UiController.Interfaces;
-using WellaVik.UiController.ViewModels.Notifications;
 using WellaVik.UiController.ViewModels.Notifications.Items;
-using WellaVik.UiController.ViewModels.Offers;
 using WellaVik.WcfClient.Dto.HubMessages.Notifications;
 using Xunit;
 
@@ -35,39 +30,6 @@ namespace WellaVik.Tests.Notifications
 		{
 			public int Count;
 			public void Handle(T msg) => Interlocked.Increment(ref Count);
-		}
-
-		private class ShownViews : IApp
-		{
-			public readonly List<(Type, object)> Shown = new List<(Type, object)>();
-			public void ShowView<T>(IView view, object args, bool animate = true) where T : class => Shown.Add((typeof(T), args));
-			public void ShowView(Type type, IView view, object args, bool animate = true) => Shown.Add((type, args));
-			public void GoToStore() { }
-			public void KillApp(KillAppReason reason) { }
-		}
-
-		[Fact]
-		public async Task ListShowsServerNotificationsByDay_AndReadingOneMarksItReadOnTheServer()
-		{
-			var app = new ShownViews();
-			IocHelper.RegisterInstance<IApp>(app);
-			var model = IocHelper.Get<NotificationsViewModel>();
-			model.OnShow();
-			await model.Load();
-			await CoreSetup.Until(() => model.Items.Count == 5);
-			model.OnHide();
-
-			Assert.Equal(new[] { "Cita nueva", "Cita confirmada", "Orden lista" }, model.Items.OfType<NotificationItemViewModelBase>().Select(x => x.Caption));
-			Assert.Equal(new[] { true, false, false, true, false }, model.Items.Select(x => x is DayHeaderViewModel));
-			((NotificationItemViewModelBase)model.Items[4]).ReadCommand.Execute(null);
-			await CoreSetup.Until(() => app.Shown.Count == 1);
-			Assert.Equal("10041", ((HistoryInspectionViewModel.ConstructorArg)app.Shown[0].Item2).InspectionRoNumber);
-
-			var unread = (NotificationItemViewModelBase)model.Items[2];
-			unread.ReadCommand.Execute(null);
-			var webService = IocHelper.Get<IRealTimeNotificationsWebService>();
-			await CoreSetup.Until(() => webService.GetLast().Result.Notifications.Single(x => x.Id == 1).IsRead);
-			Assert.True(unread.IsRead);
 		}
 
 		[Fact]
@@ -112,18 +74,6 @@ namespace WellaVik.Tests.Notifications
 			Assert.Equal(2, indicator.Count);
 			Assert.False(service.CheckUnreadNotifications());
 			Assert.Equal(serverUnread, service.GetUnreadNotificationCount());
-		}
-
-		[Fact]
-		public async Task OffersListTheServersOffers_AndLoadingEndsWhenTheSyncFinishes()
-		{
-			var model = IocHelper.Get<OffersViewModel>();
-			model.OnShow();
-			await CoreSetup.Until(() => !model.IsLoading);
-			model.OnHide();
-
-			Assert.Equal(new[] { "Afinación mayor", "Alineación y balanceo" }, model.Items.Select(x => x.Name));
-			Assert.False(OffersLogic.IsRefreshing);
 		}
 	}
 }

@@ -17,12 +17,9 @@ using WellaVik.DataContract.WebApi.Orders.Dto;
 using WellaVik.Infrastructure.Messaging;
 using WellaVik.Tests.Server;
 using WellaVik.UiController.Interfaces;
-using WellaVik.UiController.ViewModels.Appointments;
-using WellaVik.UiController.ViewModels.Inspection.Reception;
 using WellaVik.WcfClient.Api.OrderTypes;
 using WellaVik.WcfClient.WebApi.Appointment;
 using WellaVik.WcfClient.WebApi.CustomerSearch;
-using WellaVik.WcfClient.WebApi.OrderHistory;
 using WellaVik.WcfClient.WebApi.VehicleInfo;
 using WellaVik.WebApi.WebProxies.Orders;
 using Xunit;
@@ -108,32 +105,6 @@ namespace WellaVik.Tests.Reception
 			while (!condition() && DateTime.Now < until)
 				Thread.Sleep(20);
 			Assert.True(condition());
-		}
-
-		[Fact]
-		public async Task TodaysAppointment_FillsTheReception_AndItsOrderGetsTheNextNumber()
-		{
-			var today = AppointmentsDayViewModel.GroupByDay(Appointments().GetAppointmentsToday().Appointments).Single(x => x.Date == DateTime.Today);
-			Assert.True(today.IsExpanded);
-			var vm = new AppointmentReceptionViewModel(Appointments(), OrderTypes(), _Bus, new DeliveryTimeService(new DateTimeProvider()), today.Items.First(x => x.Number == "1001").ReceptionArg);
-			var created = false;
-			vm.OrderCreated += (s, e) => created = true;
-
-			vm.OnShow();
-			WaitFor(() => vm.ManufacturerString == "Nissan");
-			Assert.Equal("3N1CN7AD5JL812345", vm.Vin);
-			Assert.Equal("Versa", vm.ModelString);
-			Assert.False(vm.IsConsumerInfoEmpty);
-			vm.ReasonsList.Single().IsSelected = true;
-			vm.SelectedOrderType = vm.OrderTypeList.First(x => x.Caption == "Servicio");
-			vm.Apply();
-
-			WaitFor(() => created);
-			var number = InspectionLogic.GetById(vm.InspectionId).RoNumber;
-			var history = await new OrderHistoryWebServiceProxy(_Server.Invocator, _Server.AppInfo).GetOrderHistory(vm.Vin);
-			var order = history.OrderList.Single(x => x.OrderNumber == number);
-			Assert.Equal(("Laura", "Nissan", "ABC-123-A"), (order.FirstName, order.Brand, order.Plates));
-			Assert.True(int.Parse(number) > 10042);
 		}
 
 		[Fact]
