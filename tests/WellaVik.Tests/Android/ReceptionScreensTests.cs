@@ -102,7 +102,8 @@ namespace WellaVik.Tests.Android
 			}
 
 			EnterVin("00000000000000000");
-			Until(() => All<CmInfoPopup>(reception).Any(p => p.IsShown));
+			// The lookup ends with the CMOS step, which decodes the VIN the reception holds then: the next VIN waits for it.
+			Until(() => All<CmInfoPopup>(reception).Any(p => p.IsShown && p.FindViewById<TextView>(Resource.Id.lblMessage).Text == "No repair order data was found for this VIN."));
 			Assert.Contains("No vehicle information was found in the DMS for this VIN.", All<CmInfoPopup>(reception).Select(p => p.FindViewById<TextView>(Resource.Id.lblMessage).Text));
 			All<CmInfoPopup>(reception).ForEach(p => p.Cancel(false));
 
