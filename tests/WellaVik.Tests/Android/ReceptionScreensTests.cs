@@ -125,6 +125,7 @@ namespace WellaVik.Tests.Android
 			Until(() => All<InspectionView>(host.ScreenStack.CurrentScreen).Any());
 			var order = _Server.State.GetOrderHistory(new OrderHistoryRequest { Vin = "3N1CN7AD5JL812345" }).OrderList.Last();
 			Assert.Equal(order.OrderNumber, InspectionEditLogic.GetCurrentlyEdited().RoNumber);
+			Assert.Equal(("Laura", "Nissan", "ABC-123-A"), (order.FirstName, order.Brand, order.Plates));
 			Assert.Equal(order.OrderNumber, _Server.State.GetTowerStatus(new TowerStatusRequest { TowerNumber = "77" }).UsedByOrder);
 			Close(host);
 		}
@@ -181,14 +182,14 @@ namespace WellaVik.Tests.Android
 			Assert.IsType<InspectionReceptionViewModel>(reception.DataContext);
 
 			EnterVin(reception, "00000000000000000");
-			Until(() => All<CmInfoPopup>(reception).Any(p => p.IsShown));
+			// The lookup ends with the CMOS step, which decodes the VIN the reception holds then: the next VIN waits for it.
+			Until(() => All<CmInfoPopup>(reception).Any(p => p.IsShown && p.FindViewById<TextView>(Resource.Id.lblMessage).Text == "No repair order data was found for this VIN."));
 			Assert.Contains("No vehicle information was found in the DMS for this VIN.", All<CmInfoPopup>(reception).Select(p => p.FindViewById<TextView>(Resource.Id.lblMessage).Text));
 			All<CmInfoPopup>(reception).ForEach(p => p.Cancel(false));
 
 			EnterVin(reception, "3N1CN7AD5JL812345");
 			Until(() => Choice(reception, Resource.Id.btnModel) == "Versa");
-			var customer = InspectionConsumerInfoLogic.GetForInspection(((ReceptionViewModelBase)reception.DataContext).InspectionId);
-			Assert.Equal("Laura Méndez", customer.FirstName + " " + customer.LastName);
+			Until(() => InspectionConsumerInfoLogic.GetForInspection(((ReceptionViewModelBase)reception.DataContext).InspectionId) is { } customer && customer.FirstName + " " + customer.LastName == "Laura Méndez");
 
 			Tap(reception.FindViewById(Resource.Id.btnWarranty));
 			Until(() => All<TextView>(host.ScreenStack.CurrentScreen).Any(t => t.Id == Resource.Id.lblDescription));
