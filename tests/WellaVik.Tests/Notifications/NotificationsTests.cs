@@ -4,6 +4,7 @@ using WellaVik.Business.Inspections.CommandStack.Messages.Commands.Notifications
 using WellaVik.Business.Inspections.CommandStack.Messages.Events.Notifications;
 using WellaVik.Business.Inspections.QueryStack.HubClients.Sync;
 using WellaVik.Business.Inspections.QueryStack.Services.Notifications;
+using WellaVik.Common.Hub;
 using WellaVik.Common.Ioc;
 using WellaVik.DataContract.WebApi.RealTimeNotifications;
 using WellaVik.DataContract.WebApi.RealTimeNotifications.Enums;
