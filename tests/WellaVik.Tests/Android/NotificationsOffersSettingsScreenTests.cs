@@ -151,8 +151,6 @@ namespace WellaVik.Tests.Android
 			Until(() => Mark(Resource.Id.vwConnected).Visibility == ViewStates.Gone && Mark(Resource.Id.vwAutoconnect).Visibility == ViewStates.Visible);
 			Assert.Equal("Camera HERO9 Taller isn't available right now", Answer("HERO9 Taller", (int)DialogButtonType.Positive));
 			Assert.Null(goPro.ConnectedCamera);
-			// The app's GoProLogic is built by the first start in this process, over that start's camera link.
-			new GoProLogic(goPro, IocHelper.Get<IGoProCamSettingsProvider>());
 			GpCameraDiscoverer.SetCamerasInReach("HERO7 Patio", "HERO9 Taller");
 			Until(() => goPro.ConnectedCamera?.Name == "HERO9 Taller");
 			goPro.Disconnect();
