@@ -17,6 +17,7 @@ using WellaVik.Common.Constants;
 using WellaVik.Common.Ioc;
 using WellaVik.Tests.Server;
 using WellaVik.UiController;
+using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.ViewModels.Inspection;
 using WellaVik.UiController.ViewModels.Inspection.ItemDetails.Media;
 using WellaVik.UiController.Models.Inspection.Media;
@@ -111,6 +112,11 @@ namespace WellaVik.Tests.Android
 
 				var stored = DbContext.DB.Table<MediaFile>().Single(x => x.InspectionItemId == _Item.Id && x.Type == MediaFileType.Video);
 				Assert.Equal(File.ReadAllBytes(video), File.ReadAllBytes(MediaFileHelpers.GetFullFilePath(stored)));
+				// Back from the camera app, the screen shows the stored video; Done reports it added.
+				Until(() => screen.FindViewById<TextView>(Resource.Id.lblFilePath).Text == MediaFileHelpers.GetFullFilePath(stored));
+				Assert.Equal((false, true), (screen.FindViewById(Resource.Id.btnRecord).Enabled, screen.FindViewById(Resource.Id.btnDelete).Enabled));
+				Tap(screen.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton);
+				Assert.True(Assert.IsType<CameraResult>(screen.ViewModel.Result).IsVideoAdded);
 			}
 			finally
 			{

@@ -51,7 +51,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.Estimates
                 return;
             navBar.btnRightButton.Visibility = ViewModel.IsReadonly ? ViewStates.Gone : ViewStates.Visible;
             etPartsQuantity.Enabled = !ViewModel.IsReadonly;
-            UpdateField();
+            UpdateField(true);
         }
 
         protected override void OnViewModelPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -60,9 +60,9 @@ namespace WellaVik.AndroidUI.Views.Inspection.Estimates
             UpdateField();
         }
 
-        private void UpdateField()
+        private void UpdateField(bool isShown = false)
         {
-            NumberText.Show(etPartsQuantity, ViewModel.PartsQuantity);
+            NumberText.Show(etPartsQuantity, ViewModel.PartsQuantity, isShown);
         }
     }
 }

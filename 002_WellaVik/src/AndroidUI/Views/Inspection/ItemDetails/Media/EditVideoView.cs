@@ -1,10 +1,12 @@
 using System.ComponentModel;
 using Android.App;
 using Android.Content;
+using Android.OS;
 using Android.Widget;
 using App3.Controls.NavBars;
 using WellaVik.Android.Common.Helpers;
 using WellaVik.AndroidUI.CustomCamera;
+using WellaVik.AndroidUI.Interop;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
 using WellaVik.UiController.Models.Inspection.Media;
 
@@ -69,8 +71,11 @@ namespace WellaVik.AndroidUI.Views.Inspection.ItemDetails.Media
             if (requestCode != CmCustomCamera.NATIVE_VIDEO_CAMERA_REQUEST_CODE || resultCode != Result.Ok)
                 return;
             var filePath = MediaHelper.GetVideoRealPathFromURI((Activity)Context, data?.Data);
-            if (!string.IsNullOrEmpty(filePath))
-                ViewModel.CreateNewMediaFile(filePath);
+            if (string.IsNullOrEmpty(filePath))
+                return;
+            ViewModel.CreateNewMediaFile(filePath);
+            // The screen is hidden now; saving its state keeps the new file's Id for the model's next OnShow.
+            OnModelSaveScreenState(new ModelStateInteropImplement(new Bundle()));
         }
 
         private void ShowFile()
