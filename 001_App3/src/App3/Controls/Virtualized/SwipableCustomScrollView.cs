@@ -349,7 +349,7 @@ namespace App3.Controls.Virtualized
                         && x > child.Left && x < child.Right
                         && y > child.Top  && y < child.Bottom)
                     {
-                        processed = ProcessSwipeOnDescendant(child, e, x, y);
+                        processed = ProcessSwipeOnDescendant(child, e, x - child.Left, y - child.Top);
                         if (processed)
                         {
                             return true;
