@@ -39,7 +39,7 @@ namespace WellaVik.Android.Common.Common
 		{
 			// A cache hit skips the scan over every loaded assembly.
 			var preresolved = TryGetFromCache( typeName );
-			if( preresolved != null )
+			if( preresolved != null || _Cache.ContainsKey( typeName ) )
 			{
 				return preresolved;
 			}
