@@ -113,9 +113,9 @@ namespace WellaVik.Android.Common.Helpers
                     };
                     txtTextInput.SetFilters(filters);
                     // The visible-password variation shows no suggestions, so two upper-case
-                    // letters are entered as typed. No class flag is set, leaving the class bits
-                    // zero.
-                    txtTextInput.InputType = InputTypes.TextFlagCapCharacters | InputTypes.TextVariationVisiblePassword;
+                    // letters are entered as typed. The text class is set so the variation and
+                    // caps flag take effect.
+                    txtTextInput.InputType = InputTypes.ClassText | InputTypes.TextFlagCapCharacters | InputTypes.TextVariationVisiblePassword;
                     break;
                 case CustomInputType.Number:
                     txtTextInput.InputType = InputTypes.ClassNumber;
