@@ -41,7 +41,6 @@ namespace WellaVik.Android.Common.Common.Adapters
             if (notifyCollectionChanged != null)
             {
                 notifyCollectionChanged.CollectionChanged += Items_CollectionChanged;
-                notifyCollectionChanged.CollectionChanged -= Items_CollectionChanged;
             }
 
             SetDataContextToItemsControls = true;
