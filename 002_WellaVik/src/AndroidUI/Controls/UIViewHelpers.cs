@@ -37,6 +37,7 @@ namespace WellaVik.AndroidUI.Controls
                 layout.Height = screenHeight;
                 layout.LeftMargin = screenLeft;
                 layout.TopMargin = screenTop;
+                view.LayoutParameters = layout;
                 view.Invalidate();
             }
         }
