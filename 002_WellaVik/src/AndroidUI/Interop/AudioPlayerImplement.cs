@@ -52,7 +52,13 @@ namespace WellaVik.AndroidUI.Interop
 			// player freed before a new one is created.
 			if (_Player != null)
 			{
-				_Player.Stop();
+				try
+				{
+					_Player.Stop();
+				}
+				catch (Java.Lang.IllegalStateException)
+				{
+				}
 				_Player.Release();
 				_Player.Dispose();
 				_Player = null;
@@ -96,7 +102,13 @@ namespace WellaVik.AndroidUI.Interop
 		{
 			if (_Player != null)
 			{
-				_Player.Stop();
+				try
+				{
+					_Player.Stop();
+				}
+				catch (Java.Lang.IllegalStateException)
+				{
+				}
 				_Player.Release();
 				_Player.Dispose();
 				_Player = null;
