@@ -111,7 +111,7 @@ namespace WellaVik.AndroidUI.Interop
 
 		/// <summary>
 		/// targetForm must be "NewInspection" or "InspectionDetails"; any other value leaves
-		/// nextActivity null and SetFlags throws.
+		/// nextActivity null and no notification is posted.
 		/// </summary>
 		public static void ShowNotificationImpl(Context context, string title, string message, string targetForm, IDictionary<string, string> additionalParameters)
 		{
@@ -131,17 +131,21 @@ namespace WellaVik.AndroidUI.Interop
 			{
 				nextActivity = CreateIntentForHistoryInspectionDetails(context, title, message, targetForm, additionalParameters);
 			}
+			if (nextActivity == null)
+			{
+				return;
+			}
 			// SingleTop with ClearTop reuses an existing HostActivity and drops activities above
 			// it instead of stacking a new copy.
 			nextActivity.SetFlags(ActivityFlags.SingleTop | ActivityFlags.ClearTop);
 
-			// Request code 0 with UpdateCurrent means all notifications share one PendingIntent,
-			// so tapping an older notification opens the extras of the newest one.
-			PendingIntent pendingIntent = PendingIntent.GetActivity(context, 0, nextActivity, PendingIntentFlags.UpdateCurrent);
+			var notificationId = GetUniqueNotificationId();
+
+			// The notification id is the request code, so each notification keeps its own
+			// PendingIntent and opens its own extras.
+			PendingIntent pendingIntent = PendingIntent.GetActivity(context, notificationId, nextActivity, PendingIntentFlags.UpdateCurrent);
 
 			Notification notification;
-
-			var notificationId = GetUniqueNotificationId();
 
 			// Below API 11 the support builder is used because Notification.Builder is not
 			// available there.
