@@ -50,7 +50,7 @@ namespace WellaVik.AndroidUI.Interop
                             argXml = stringWriter.ToString();
                         }
                     }
-                    catch (XmlException ex)
+                    catch (Exception ex)
                     {
                         LogHelper.Warn("Serialization failed: {0}", ex);
                     }
