@@ -113,6 +113,8 @@ namespace WellaVik.AndroidUI.Views.Base
                     break;
                 case MotionEventActions.Cancel:
                     SetIsPressedInternal(false, e);
+                    if (e.Action == MotionEventActions.Cancel)
+                        _PreloadHasBeenCancelled = false;
                     break;
             }
 

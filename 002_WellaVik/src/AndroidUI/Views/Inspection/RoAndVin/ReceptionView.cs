@@ -1154,6 +1154,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     // The scanner screen starts loading on finger-down so it is ready by the time
                     // the finger lifts. Every path that does not show it must end in
                     // CancelPreload.
@@ -1221,6 +1222,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(PlateScannerViewModel), null, this.btnScanPlates);
                     break;
 
@@ -1523,6 +1525,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     sm = IocHelper.Get<ScreenManager>();
                     // Once an audio file exists, the button opens the media list. Without one it
                     // opens the recorder, which does not start recording on its own.
@@ -1608,6 +1611,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     // Keyboards are hidden already on finger-down, before the notes screen starts
                     // loading.
                     this.HideAllKeyboards();
@@ -1660,6 +1664,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     this.HideAllKeyboards();
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(WarrantyViewModel), 
                         new WarrantyViewModel.ConstructorArg(this.ViewModel.Vin), this.btnWarranty);
@@ -1707,6 +1712,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     this.HideAllKeyboards();
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(OrderHistoryViewModel), 
                         new OrderHistoryViewModel.ConstructorArg(this.ViewModel.Vin), this.btnOrderHistory);
@@ -1759,6 +1765,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(ConsumerViewModel), new ConsumerViewModel.ConstructorArg
                     {
                         InspectionId = this.ViewModel.InspectionId,
@@ -1813,6 +1820,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(SignatureViewModel),
                         new SignatureViewModelBase<SignatureMediaFile>.ConstructorArg
                         {
@@ -1863,6 +1871,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(TeamMemberSignatureViewModel),
                         new SignatureViewModelBase<TeamMemberSignatureMediaFile>.ConstructorArg
                         {
@@ -1913,6 +1922,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             {
                 // Pressed
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(DeliverySignatureViewModel),
                         new SignatureViewModelBase<DeliverySignatureMediaFile>.ConstructorArg
                         {

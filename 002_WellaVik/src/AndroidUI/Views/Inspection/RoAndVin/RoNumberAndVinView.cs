@@ -509,6 +509,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             switch (e.Event.Action)
             {
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     // preload screen on down
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(VinScannerViewModel), null, btnScanVin, ShowScreenFlags.OpenNew, null);
                     break;
@@ -767,6 +768,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             switch (e.Event.Action)
             {
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     // preload screen on down
                     screenManager = IocHelper.Get<ScreenManager>();
                     // With existing audio, the media list is preloaded; without it, the recorder
@@ -856,6 +858,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             switch (e.Event.Action)
             {
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     // Unlike the other buttons, notes hides keyboards already on touch down,
                     // before the preload.
                     HideAllKeyboards();
@@ -915,6 +918,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             switch (e.Event.Action)
             {
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     // preload screen on down
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(ConsumerViewModel), new ConsumerViewModel.ConstructorArg
                     {
@@ -971,6 +975,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             switch (e.Event.Action)
             {
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     // preload screen on down
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(SignatureViewModel), new SignatureViewModel.ConstructorArg
                     {
@@ -1027,6 +1032,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             switch (e.Event.Action)
             {
                 case MotionEventActions.Down:
+                    _PreloadHasBeenCancelled = false;
                     // preload screen on down
                     IocHelper.Get<ScreenManager>().PreloadScreen(typeof(DeliverySignatureViewModel), new DeliverySignatureViewModel.ConstructorArg
                     {
