@@ -275,7 +275,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
                             // parent view because it is about to be shown again.
                             if (currentScreen != _ScreenManager.PreloadedScreen)
                             {
-                                if (currentScreen.Parent == _ParentView)
+                                if (currentScreen?.Parent == _ParentView)
                                 {
                                     _ParentView.RemoveView(currentScreen);
                                 }
@@ -511,6 +511,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
                     {
                         preloadOptions = ShowScreenFlags.CreateViewModel | ShowScreenFlags.DestroyModelOnHide | ShowScreenFlags.RemoveFromParentView | ShowScreenFlags.InsertViewBeforeOld | ShowScreenFlags.PreloadModelData;
                         _ScreenManager.PreloadScreen(targetViewFrame.ViewModelType, newViewModelArg, null, preloadOptions);
+                        targetViewFrame.Screen = _ScreenManager.PreloadedScreen;
                     }
                     else
                     {
