@@ -77,6 +77,9 @@ namespace WellaVik.AndroidUI.Views.Inspection.ItemDetails.Media.Overlays
         if (_ViewModel != null)
         {
           _ViewModel.Overlays.CollectionChanged -= Overlays_CollectionChanged;
+
+          foreach (var c in OverlayControls.ToList())
+            c.RemoveFromSuperview();
         }
 
         _ViewModel = value;
@@ -110,6 +113,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.ItemDetails.Media.Overlays
 
 
         _BackgroundImageFilename = value;
+        _BitmapPhoto = null;
         
           
         var size = ImageHelper.DecodeBitmapBoundsFromResource(new FileBitmapSource(value));
