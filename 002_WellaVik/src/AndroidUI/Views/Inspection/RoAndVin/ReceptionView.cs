@@ -581,6 +581,30 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 
             if (this.btnOrderHistory != null)
                 this.btnOrderHistory.Touch -= this.BtnOrderHistory_Touch;
+
+            if (this.btnTeamMemberSignature != null)
+                this.btnTeamMemberSignature.Touch -= this.btnTeamMemberSignature_Touch;
+
+            if (this.etTower != null)
+                this.etTower.Click -= this.EtTower_Click;
+
+            if (this.txtMileage != null)
+                this.txtMileage.Click -= this.txtMileage_Click;
+
+            if (this.btnScanPlates != null)
+                this.btnScanPlates.Touch -= this.btnScanPlates_Touch;
+
+            if (this.hsOrder != null)
+                this.hsOrder.Click -= this.HsOrder_Click;
+
+            if (this.hsVehicle != null)
+                this.hsVehicle.Click -= this.HsVehicle_Click;
+
+            if (this.hsCustomer != null)
+                this.hsCustomer.Click -= this.HsCustomer_Click;
+
+            if (this.hsHistory != null)
+                this.hsHistory.Touch -= this.HsHistory_Touch;
         }
 
         /// <summary>
@@ -2027,7 +2051,8 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 
         private void HsHistory_Touch(object sender, View.TouchEventArgs e)
         {
-            this.HandleExpandButtonClick(cpnlHistory, hsHistory);
+            if (e.Event.Action == MotionEventActions.Up)
+                this.HandleExpandButtonClick(cpnlHistory, hsHistory);
         }
 			
         private void EtTower_Click(object sender, EventArgs e)
