@@ -401,7 +401,7 @@ namespace WellaVik.AndroidUI.Views.NewInspection
 
                 // A zero width or height means no size is known, so the bitmap's own pixel size is
                 // used at the given left and top.
-                if (rect.Width == 0 || rect.Height == 0)
+                if (_Picture != null && (rect.Width == 0 || rect.Height == 0))
                 {
                     rect = new RectangleF(rect.Left, rect.Top, _Picture.Width, _Picture.Height);
                 }
