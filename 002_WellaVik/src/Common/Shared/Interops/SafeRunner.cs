@@ -266,7 +266,10 @@ namespace WellaVik.Common.Shared.Interops
             {
                 // Breaks only when a debugger is attached; other failures go on to the popup and
                 // cloud steps.
-                Debugger.Break();
+                if (Debugger.IsAttached)
+                {
+                    Debugger.Break();
+                }
                 if (showPopup)
                 {
                     OnGenericException(ex);

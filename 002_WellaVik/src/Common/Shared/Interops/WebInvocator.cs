@@ -333,7 +333,10 @@ namespace WellaVik.Common.Shared.Interops
             }
             else
             {
-                System.Diagnostics.Debugger.Break();
+                if (System.Diagnostics.Debugger.IsAttached)
+                {
+                    System.Diagnostics.Debugger.Break();
+                }
             }
             return false;
         }
