@@ -109,7 +109,8 @@ namespace WellaVik.Common.Debug
         public static void StartTimeEvent(string theEvent)
         {
             if (_MixpanelApi == null) Init();
-            // No null check here, unlike Track, so an unresolved service throws.
+            // Like Track, an unresolved service skips the call; only started events are recorded.
+            if (_MixpanelApi == null) return;
             _MixpanelApi.StartTimeEvent(theEvent);
             StartedTimeEvents.Add(theEvent);
         }
