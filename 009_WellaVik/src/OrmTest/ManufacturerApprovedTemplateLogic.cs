@@ -24,8 +24,9 @@ public static class ManufacturerApprovedTemplateLogic
         else
         {
             // Without a stored template id a fresh details row is created for the inspection's Kba
-            // and Vin; otherwise the stored row is reused, so it may be null if that id is gone.
-            manufacturerApprovedTemplateDetails = GetById((int)inspection.ManufacturerApprovedTemplateId);
+            // and Vin; otherwise the stored row is reused, or a fresh one is made if that id is gone.
+            manufacturerApprovedTemplateDetails = GetById((int)inspection.ManufacturerApprovedTemplateId)
+                ?? new ManufacturerApprovedTemplateDetails { ForKba = inspection.Kba, ForVin = inspection.Vin };
         }
         // The details row is saved before the server call so that it has an Id to link to the
         // inspection, even when the request then fails or returns null.
