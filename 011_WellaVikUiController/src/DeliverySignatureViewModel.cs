@@ -143,9 +143,10 @@ namespace WellaVik.UiController
             {
                 if (_signatureMediaFile != null)
                 {
-                    // The field still references the deleted file afterwards, so HasSignature
-                    // stays true until OnShow reloads it.
+                    // The field is cleared afterwards, so HasSignature reads false and the next
+                    // image creates a new file.
                     DeliverySignatureMediaFileLogic.Delete(_signatureMediaFile);
+                    _signatureMediaFile = null;
                 }
             }
             else if (_signatureMediaFile == null)
