@@ -104,6 +104,7 @@ namespace WellaVik.UiController
             if (MediaFile == null)
                 return;
             MediaFileLogic.Delete(MediaFile);
+            MediaFile = null;
         }
     }
 }
