@@ -135,11 +135,13 @@ namespace WellaVik.UiController.Models.Inspection
 				if (comments == null)
 				{
 					Comments = new List<InspectionItemCommentModel>();
+					OnPropertyChanged(nameof(Comments));
 					return;
 				}
 				else
 				{
 					Comments = comments.Select(x => new InspectionItemCommentModel(x.Text, x.ServerTemplateId, false, true, IsReadonly)).ToList();
+					OnPropertyChanged(nameof(Comments));
 					return;
 				}
 			}
