@@ -15,13 +15,13 @@ namespace OrmTest
         }
 
         /// <summary>
-        /// Always returns false, so history items stay editable.
+        /// Always returns true, so history items stay read-only.
         /// </summary>
         public override bool IsReadonly
         {
             get
             {
-                return false;
+                return true;
             }
         }
     }
