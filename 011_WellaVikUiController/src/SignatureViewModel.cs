@@ -139,9 +139,10 @@ namespace WellaVik.UiController
             {
                 if (_signatureMediaFile != null)
                 {
-                    // _signatureMediaFile is not reset here, so HasSignature keeps returning true
-                    // for the deleted file.
+                    // _signatureMediaFile is reset here, so HasSignature returns false
+                    // once the file is deleted.
                     SignatureMediaFileLogic.Delete(_signatureMediaFile);
+                    _signatureMediaFile = null;
                 }
             }
             else if (_signatureMediaFile == null)
