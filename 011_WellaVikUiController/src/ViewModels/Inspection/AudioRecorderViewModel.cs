@@ -311,6 +311,11 @@ namespace WellaVik.UiController.ViewModels.Inspection
 			_RecorderTime = TimeSpan.Zero;
 			_FileName = null;
 			State = AudioRecorderState.None;
+
+			if (_AlreadyCanceled)
+			{
+				View.Close(false);
+			}
 		}
 
 		private void ScheduleRefreshTime()
