@@ -100,6 +100,10 @@ namespace WellaVik.UiController.ViewModels.Inspection.Comments
             {
                 return false;
             }
+            if (!IsFillInBlank)
+            {
+                return commentText == _BlankableComment.Text;
+            }
             if (!String.IsNullOrEmpty(_Prefix))
             {
                 if (!commentText.StartsWith(_Prefix))
