@@ -182,7 +182,9 @@ namespace WellaVik.UiController.ViewModels.Inspection
 				// Loading goes through the property setters; notifications are suppressed during
 				// the load and turned back on in finally, even if the load throws.
 				SupressPropertyChangedNotifications = true;
-				LoadDataImplement();
+				// Unsaved edits, such as ones restored from saved state, are kept rather than reloaded.
+				if (!IsDirty)
+					LoadDataImplement();
 			}
 			finally
 			{

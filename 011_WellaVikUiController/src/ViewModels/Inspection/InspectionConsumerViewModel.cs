@@ -179,7 +179,9 @@ namespace WellaVik.UiController.ViewModels.Inspection
             try
             {
                 base.SupressPropertyChangedNotifications = true;
-                LoadDataImplement();
+                // Unsaved edits, such as ones restored from saved state, are kept rather than reloaded.
+                if (!this.IsDirty)
+                    LoadDataImplement();
             }
             finally
             {
