@@ -291,6 +291,8 @@ namespace WellaVik.UiController.ViewModels.Inspection.ItemDetails.Media
         {
             _PhotoOverlayList = new List<PhotoOverlay>();
             OverlayClipRect = RectangleF.Empty;
+            CurrentlyEdited = null;
+            HistoryTransactionManager.ClearCommandStack();
             Overlays.Clear();
         }
 
