@@ -146,11 +146,9 @@ namespace WellaVik.UiController.ViewModels.Inspection.Reception
 
 			IsLoading = true;
 
-			// RunOnBackgroundThread returns at once, so IsLoading is cleared before CreateOrder
-			// has run.
+			// RunOnBackgroundThread returns at once; the order's created or failed event clears
+			// IsLoading on the UI thread.
 			RunOnBackgroundThread(() => { CreateOrder(); }, nameof(Apply));
-
-			IsLoading = false;
 		}
 
 		private void CreateOrder()
