@@ -141,8 +141,8 @@ namespace WellaVik.UiController.ViewModels.Inspection.Types
                 return this.DataContract.InspectionItem.Priority;
             }
 
-            // The new priority itself is not stored here; the setter only refreshes dependent
-            // values. A null value or a missing item is ignored.
+            // The new priority is stored on the inspection item and dependent values are
+            // refreshed. A null value or a missing item is ignored.
             internal set
             {
                 if (this.InspectionItem == null)
@@ -159,6 +159,8 @@ namespace WellaVik.UiController.ViewModels.Inspection.Types
                 {
                     return;
                 }
+
+                this.InspectionItem.Priority = value.Value;
 
                 // Priorities that cannot hold jobs drop the job count to zero so the row stops
                 // showing jobs.
