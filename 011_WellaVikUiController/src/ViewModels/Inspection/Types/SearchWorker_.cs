@@ -30,10 +30,12 @@ namespace WellaVik.UiController.ViewModels.Inspection.Types
             {
                 if (this._IsSearching)
                 {
-                    // The same filter as the running search is dropped; a different one replaces
-                    // any earlier pending filter.
+                    // The same filter as the running search cancels any pending filter; a different
+                    // one replaces any earlier pending filter.
                     if (this._CurrentFilter == filter)
                     {
+                        this._IsSearchScheduled = false;
+                        this._ScheduledFilter = null;
                         return;
                     }
 
@@ -65,7 +67,21 @@ namespace WellaVik.UiController.ViewModels.Inspection.Types
                     currentFilter = this._CurrentFilter;
                 }
 
-                this.SearchImplement(currentFilter);
+                try
+                {
+                    this.SearchImplement(currentFilter);
+                }
+                catch
+                {
+                    lock (this._Locker)
+                    {
+                        this._IsSearchScheduled = false;
+                        this._ScheduledFilter = null;
+                        this._IsSearching = false;
+                    }
+
+                    throw;
+                }
 
                 // Taking the pending filter and clearing the searching flag happen under the same
                 // lock as ScheduleSearch, so a new request either joins this run or starts a fresh
