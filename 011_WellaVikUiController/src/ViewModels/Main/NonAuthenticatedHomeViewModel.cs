@@ -59,12 +59,13 @@ IocHelper.Get<WellaVik.UiController.Models.Main.MainViewModel>(null).IsTabBarVis
 
         private void AuthenticationLogic_StateChanged(object sender, EventArgs e)
         {
-            // Later changes count only Checking as loading, so Authenticating clears the indicator
-            // once any state change arrives.
-            var isLoading = OrmTest.AuthenticationLogic.State == OrmTest.AuthenticationLogic.AuthenticationState.Checking;
+            // Later changes count both Checking and Authenticating as loading, like the initial state.
+            var isLoading = (OrmTest.AuthenticationLogic.State).In(OrmTest.AuthenticationLogic.AuthenticationState.Checking,
+                OrmTest.AuthenticationLogic.AuthenticationState.Authenticating);
 
             if (IsLoading != isLoading)
-                RunOnUiThread(() => { IsLoading = OrmTest.AuthenticationLogic.State == OrmTest.AuthenticationLogic.AuthenticationState.Checking; }, nameof(AuthenticationLogic_StateChanged));
+                RunOnUiThread(() => { IsLoading = (OrmTest.AuthenticationLogic.State).In(OrmTest.AuthenticationLogic.AuthenticationState.Checking,
+                    OrmTest.AuthenticationLogic.AuthenticationState.Authenticating); }, nameof(AuthenticationLogic_StateChanged));
         }
 
 
