@@ -37,7 +37,7 @@ namespace WellaVik.Tests.UiController
 			viewModel.SupressPropertyChangedNotifications = false;
 			viewModel.OnHide();
 
-			Assert.Equal(new[] { "Filter", "IsAddEnabled" }, raised);
+			Assert.Equal(new[] { "Filter", "IsAddEnabled", "FilteredItems", "HasItems" }, raised);
 			Assert.True(model.IsExistsItemWithCaption("audi"));
 			Assert.Equal("Bmw", model.SelectedItem.Caption);
 		}

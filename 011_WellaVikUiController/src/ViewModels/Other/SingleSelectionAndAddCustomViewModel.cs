@@ -95,6 +95,8 @@ namespace WellaVik.UiController.ViewModels.Other
 				// IsAddEnabled depends on the filter text, so it has to be raised with every
 				// filter change.
 				OnPropertyChanged(nameof(IsAddEnabled));
+				OnPropertyChanged(nameof(FilteredItems));
+				OnPropertyChanged(nameof(HasItems));
 			}
 		}
 
