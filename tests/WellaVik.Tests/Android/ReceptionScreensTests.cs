@@ -1,10 +1,12 @@
 using Android.App;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using App3.Controls.NavBars;
 using WellaVik.Android.Common.Controls;
 using WellaVik.Android.Common.Controls.RowButtons;
 using WellaVik.AndroidUI;
+using WellaVik.AndroidUI.Controls;
 using WellaVik.AndroidUI.Controls.Popups;
 using WellaVik.AndroidUI.Views.Appointments;
 using WellaVik.AndroidUI.Views.FastTransitionRefactoring;
@@ -118,8 +120,17 @@ namespace WellaVik.Tests.Android
 			Tap(All<SelectableItemTemplate>(reception)[0]);
 			Assert.Equal("Servicio", Choice(reception, Resource.Id.btnOrderType));
 			Type(reception, Resource.Id.etTower, "77");
+			// The reception stays busy until the order exists: loading ends with the inspection holding its number.
+			var model = (AppointmentReceptionViewModel)reception.DataContext;
+			bool? numberedWhenLoaded = null;
+			model.PropertyChanged += (s, e) =>
+			{
+				if (e.PropertyName == nameof(model.IsLoading) && !model.IsLoading && numberedWhenLoaded == null)
+					numberedWhenLoaded = !string.IsNullOrEmpty(InspectionLogic.GetById(model.InspectionId).RoNumber);
+			};
 			Tap(reception.FindViewById(Resource.Id.btnRightButton));
 			Until(() => host.ScreenStack.CurrentScreen is not ReceptionView);
+			Assert.True(numberedWhenLoaded);
 
 			// The Jobs tab is now the checklist of the inspection that has the server's order number.
 			Until(() => All<InspectionView>(host.ScreenStack.CurrentScreen).Any());
@@ -202,6 +213,28 @@ namespace WellaVik.Tests.Android
 		}
 
 		[Fact]
+		public void WalkInReception_ATapOnTheHistoryHeaderFoldsIt_ADragOffAButtonDoesNotSwallowTheNextTap()
+		{
+			var reception = StartWalkInReception(out var host);
+			EnterVin(reception, "3N1CN7AD5JL812345");
+			Until(() => Choice(reception, Resource.Id.btnModel) == "Versa" && reception.FindViewById(Resource.Id.hsHistory).Visibility == ViewStates.Visible);
+
+			var history = reception.FindViewById<CollapcePanel>(Resource.Id.cpnlHistory);
+			var collapsed = history.IsCollapced;
+			Tap(reception.FindViewById(Resource.Id.hsHistory));
+			Assert.NotEqual(collapsed, history.IsCollapced);
+
+			// A drag that leaves the scan button and ends in Cancel.
+			var scanVin = reception.FindViewById(Resource.Id.btnScanVin);
+			scanVin.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 1, 1, 0));
+			scanVin.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Move, -50, 1, 0));
+			scanVin.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Cancel, -50, 1, 0));
+			Tap(reception.FindViewById(Resource.Id.btnConsumer));
+			Assert.IsType<ConsumerView>(host.ScreenStack.CurrentScreen);
+			Close(host);
+		}
+
+		[Fact]
 		public void PlatesReadFromAPhotoGoToTheReception()
 		{
 			var reception = StartWalkInReception(out var host);
@@ -256,6 +289,29 @@ namespace WellaVik.Tests.Android
 			Assert.IsType<ConsumerView>(host.ScreenStack.CurrentScreen);
 			Assert.Equal("5599998888", Input(Resource.Id.inputPhone).Text);
 			Close(host);
+		}
+
+		[Fact]
+		public void UnsavedMobileInTheCustomerScreen_KeptWhenTheActivityIsRestored()
+		{
+			var reception = StartWalkInReception(out var host);
+			EditText Input(HostActivity activity, int id) => activity.ScreenStack.CurrentScreen.FindViewById(id).FindViewById<EditText>(Resource.Id.txtTextInput);
+			bool SaveEnabled(HostActivity activity) => activity.ScreenStack.CurrentScreen.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton.Enabled;
+
+			Tap(reception.FindViewById(Resource.Id.btnConsumer));
+			Tap(Input(host, Resource.Id.inputPhone));
+			Input(host, Resource.Id.inputPhone).Text = "5599998888";
+			Tap(Input(host, Resource.Id.inputLandline));
+			Until(() => SaveEnabled(host));
+			var state = new Bundle();
+			Instrumentation.Instance.CallActivityOnSaveInstanceState(host, state);
+			Close(host);
+
+			var restored = Start(state);
+			Assert.IsType<ConsumerView>(restored.ScreenStack.CurrentScreen);
+			Assert.Equal("5599998888", Input(restored, Resource.Id.inputPhone).Text);
+			Assert.True(SaveEnabled(restored));
+			Close(restored);
 		}
 
 		[Fact]
