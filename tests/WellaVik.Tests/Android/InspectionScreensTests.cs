@@ -166,7 +166,12 @@ namespace WellaVik.Tests.Android
 				Looper.MainLooper.RunPendingMessages();
 			}
 
+			// A shop's Plates template with no blank, stored as the data refresh stores it.
+			DbContext.Insert(new FillInBlankOtherNoteTemplate { Text = "Placas", IsFillInBlank = false, ServerTemplateId = 4, Type = FillInBlankOtherNoteTemplateType.Plates, OrderIndex = 3 });
+
 			OpenNotes();
+			Type(Resource.Id.etNewComment, "Ruido en la suspensión");
+			TapId(Resource.Id.btnAdd);
 			TapText("El cliente espera en sucursal");
 			TapText("Kilometraje: ___");
 			Type(Resource.Id.etParameter, "45000");
@@ -174,6 +179,8 @@ namespace WellaVik.Tests.Android
 			Assert.Equal(45000, InspectionLogic.GetById(arg.InspectionId).Mileage);
 			OpenNotes();
 			Assert.Contains("El cliente espera en sucursal *", Texts(Resource.Id.lvComments));
+			Assert.Contains("Ruido en la suspensión *", Texts(Resource.Id.lvComments));
+			Assert.Contains("Placas", Texts(Resource.Id.lvComments));
 			Assert.Contains(Texts(Resource.Id.lvComments), x => x.StartsWith("Kilometraje: 45") && x.EndsWith("000 *"));
 		}
 

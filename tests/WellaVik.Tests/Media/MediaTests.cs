@@ -6,6 +6,7 @@ using WellaVik.Common.Drawings;
 using WellaVik.Common.Interfaces;
 using WellaVik.Common.Ioc;
 using WellaVik.Infrastructure.Messaging;
+using WellaVik.UiController.Interfaces;
 using WellaVik.UiController.ViewModels.Inspection;
 using WellaVik.UiController.ViewModels.Inspection.ItemDetails.Media;
 using WellaVik.UiController.ViewModels.Inspection.Signature;
@@ -28,12 +29,26 @@ namespace WellaVik.Tests.Media
 			public void CleanTemporaryDirectory() { }
 		}
 
-		/// <summary>Runs at once; delayed actions are left out.</summary>
+		/// <summary>Runs at once, or (Queued set) keeps background actions for the test to run; delayed actions are left out.</summary>
 		class Runner : IBackgroundThreadRunner
 		{
+			public Queue<Action> Queued;
 			public void RunOnUiThread(Action action, string caller = null) => action();
-			public void RunOnBackgroundThread(Action action, string caller = null) => action();
+			public void RunOnBackgroundThread(Action action, string caller = null) { if (Queued != null) Queued.Enqueue(action); else action(); }
 			public void ExecuteAfterDelay(Action action, long delayMilliseconds, string caller) { }
+		}
+
+		class Recorder : IAudioRecorder
+		{
+			public void Start(string fileName) { }
+			public void Stop() { }
+		}
+
+		class View : IView
+		{
+			public int Closes;
+			public void RefreshScreen() { }
+			public void Close(bool goToMainScreen = false) => Closes++;
 		}
 
 		readonly Directories _Directories = new Directories();
@@ -73,6 +88,24 @@ namespace WellaVik.Tests.Media
 			Assert.Single(DbContext.DB.Table<TechnicianSignatureMediaFile>().Where(x => x.InspectionId == id));
 			Assert.Single(DbContext.DB.Table<TeamMemberSignatureMediaFile>().Where(x => x.InspectionId == id));
 			Assert.Equal(new Rectangle(1, 2, 30, 40), teamMember.ImageRectangle);
+		}
+
+		[Fact]
+		public void AudioRecordingCanceledWhileItStarts_ClosesTheRecorderOnce()
+		{
+			var runner = new Runner { Queued = new Queue<Action>() };
+			IocHelper.RegisterInstance<IBackgroundThreadRunner>(runner);
+			IocHelper.RegisterInstance<IAudioRecorder>(new Recorder());
+			var view = new View();
+			var recorder = (AudioRecorderViewModel)IocHelper.Get(typeof(AudioRecorderViewModel), new AudioRecorderViewModel.ConstructorArg { InspectionId = _Item.InspectionId });
+			recorder.View = view;
+
+			recorder.StartRecord();
+			recorder.CancelRecord();
+			while (runner.Queued.Count > 0)
+				runner.Queued.Dequeue()();
+
+			Assert.Equal(1, view.Closes);
 		}
 
 	}

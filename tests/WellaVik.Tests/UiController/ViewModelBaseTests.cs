@@ -3,6 +3,7 @@ using WellaVik.Common.Ioc;
 using WellaVik.UiController.Models.Base;
 using WellaVik.UiController.ViewModels.Base;
 using WellaVik.UiController.ViewModels.Inspection;
+using WellaVik.UiController.ViewModels.Inspection.Types;
 using WellaVik.UiController.ViewModels.Other;
 using Xunit;
 
@@ -55,6 +56,30 @@ namespace WellaVik.Tests.UiController
 
 			Assert.Equal(2, done);
 			Assert.Equal(new[] { "bg ", "ui Apply", "delay 100 " }, runner.Calls);
+		}
+
+		[Fact]
+		public void TypeSearch_AFailedSearchLeavesTheNextOneToRun_AndTheRunningTextAgainDropsAPendingOne()
+		{
+			var searches = new List<string>();
+			SimpleSearchWorker worker = null;
+			worker = new SimpleSearchWorker(new InlineRunner(), filter =>
+			{
+				searches.Add(filter);
+				if (filter == "Fre")
+					throw new InvalidOperationException("Types not read");
+				if (filter == "A")
+				{
+					// The text changes while "A" runs, then goes back to "A".
+					worker.ScheduleSearch("AB");
+					worker.ScheduleSearch("A");
+				}
+			});
+
+			Assert.Throws<InvalidOperationException>(() => worker.ScheduleSearch("Fre"));
+			worker.ScheduleSearch("A");
+
+			Assert.Equal(new[] { "Fre", "A" }, searches);
 		}
 	}
 }
