@@ -682,13 +682,13 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 
             // These screens are loaded ahead of time so the first open from this page does not
             // pause.
-            var i = ((HostActivity)Context).ScreenManager;
-            i.PreloadScreenLayout(typeof(VinScannerViewModel));
-            i.PreloadScreenLayout(typeof(AudioRecorderViewModel));
-            i.PreloadScreenLayout(typeof(InspectionOtherNotesViewModel));
-            i.PreloadScreenLayout(typeof(ConsumerViewModel));
-            i.PreloadScreenLayout(typeof(SignatureViewModel));
-            i.PreloadScreenLayout(typeof(DeliverySignatureViewModel));
+            var screenManager = ((HostActivity)Context).ScreenManager;
+            screenManager.PreloadScreenLayout(typeof(VinScannerViewModel));
+            screenManager.PreloadScreenLayout(typeof(AudioRecorderViewModel));
+            screenManager.PreloadScreenLayout(typeof(InspectionOtherNotesViewModel));
+            screenManager.PreloadScreenLayout(typeof(ConsumerViewModel));
+            screenManager.PreloadScreenLayout(typeof(SignatureViewModel));
+            screenManager.PreloadScreenLayout(typeof(DeliverySignatureViewModel));
         }
 
         /// <summary>
@@ -934,7 +934,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
         /// <param name="e"></param>
         private void btnReasons_Click(object sender, EventArgs e)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnReasons_Click");
+            LogHelper.LogUserActivity();
             if (this.ViewModel.IsInvalidYearPopupShown)
                 return;
 
@@ -1151,7 +1151,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
         /// <param name="e"></param>
         private void btnDone_Click(object sender, EventArgs e)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnDone_Click");
+            LogHelper.LogUserActivity();
 
             this.ViewModel.Apply();
             this.HideAllKeyboards();
@@ -1159,7 +1159,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 
         private void etRoNumber_Click(object sender, EventArgs e)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "etRoNumber_Click");
+            LogHelper.LogUserActivity();
 
             this.ShowKeyboardForTxtRoNumber();
         }
@@ -1270,7 +1270,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnScanPlates_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1294,7 +1294,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
         /// <param name="e"></param>
         private void etTypedVin_Click(object sender, EventArgs e)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "etTypedVin_Click");
+            LogHelper.LogUserActivity();
 
             this.HideAllKeyboards();
             if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1375,7 +1375,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
         /// <param name="e"></param>
         private void etPlates_Click(object sender, EventArgs e)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "etPlates_Click");
+            LogHelper.LogUserActivity();
 
             this.HideAllKeyboards();
             if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1451,7 +1451,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 			if (this.ViewModel.IsInvalidYearPopupShown)
                 return;
 			
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "etKba_Click");
+            LogHelper.LogUserActivity();
 
             ((HostActivity)Context).HideBigBumericKeyboard();
             this.ViewModel.SwitchInputFocusTo(this.ViewModel.KbaFieldModel);
@@ -1463,7 +1463,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 
         private void btnManufacturer_Click(object sender, EventArgs eventArgs)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnManufacturer_Click");
+            LogHelper.LogUserActivity();
 
             this.HideAllKeyboards();
             if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1485,7 +1485,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 
         private void btnModel_Click(object sender, EventArgs eventArgs)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnModel_Click");
+            LogHelper.LogUserActivity();
 
             this.HideAllKeyboards();
             if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1509,7 +1509,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 
         private void BtnTime_Click(object sender, EventArgs e)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "BtnTime_Click");
+            LogHelper.LogUserActivity();
 
             this.HideAllKeyboards();
             if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1527,7 +1527,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
 
         private void BtnOrderType_Click(object sender, EventArgs e)
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "BtnOrderType_Click");
+            LogHelper.LogUserActivity();
 
             this.HideAllKeyboards();
             if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1592,7 +1592,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnAudio_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1666,7 +1666,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnNotes_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1714,7 +1714,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "BtnWarranty_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1762,7 +1762,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "BtnOrderHistory_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1817,7 +1817,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnConsumer_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1873,7 +1873,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnSignature_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1924,7 +1924,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "btnTeamMemberSignature_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -1975,7 +1975,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                         return;
                     }
 
-                    LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "BtnDeliverySignature_Touch");
+                    LogHelper.LogUserActivity();
 
                     this.HideAllKeyboards();
                     if (this.ViewModel.IsInvalidYearPopupShown)
@@ -2128,7 +2128,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
         /// </summary>
         private void ShowYearSelectionPopup()
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "ShowYearSelectionPopup");
+            LogHelper.LogUserActivity();
 
             this.HideAllKeyboards();
             if (this.ViewModel.IsInvalidYearPopupShown)
@@ -2424,7 +2424,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
         /// </summary>
         private void ShowCreatedInspection()
         {
-            LogHelper.LogUserActivity("C:\\Projects\\drasaren-mobile\\WellaVik.AndroidUI\\Views\\Inspection\\RoAndVin\\ReceptionView.cs", "ShowCreatedInspection");
+            LogHelper.LogUserActivity();
             // The Jobs tab is selected before closing, so the user lands there after the reception
             // is created.
             IocHelper.Get<MainViewModel>().CurrentPage = MainTabPage.Jobs;
