@@ -103,14 +103,10 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
         {
             // Any earlier preload is cancelled first so its model gets OnHide and its button is
             // deselected before the new one takes over.
-            ScreenBase x = this.PreloadedScreen;
-
-            if (x != null)
+            if (this.PreloadedScreen != null)
             {
                 CancelPreload(_TrackedButton, true);
             }
-
-            x = screen;
 
             if (trackedButton != null)
             {
@@ -119,16 +115,16 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             }
             if (viewModelRestorationObject != null)
             {
-                x.OnModelRestoreSavedState(viewModelRestorationObject);
+                screen.OnModelRestoreSavedState(viewModelRestorationObject);
             }
             // With PreloadModelData the model's OnShow runs now; ShowLastPreloaded then skips it,
             // so OnShow runs once per transition either way.
             if ((showScreenFlags & ShowScreenFlags.PreloadModelData) == ShowScreenFlags.PreloadModelData)
             {
-                x.CallModelOnShow();
+                screen.CallModelOnShow();
             }
 
-            this.PreloadedScreen = x;
+            this.PreloadedScreen = screen;
             _ShowScreenFlags = showScreenFlags;
             _TrackedButton = trackedButton;
         }
@@ -199,7 +195,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
                 {
                     ((ViewGroup)screenToHide.Parent)?.RemoveView(screenToHide);
                 }
-                else if ((showScreenFlags & ShowScreenFlags.LeaveVisibilityOnHide) == (ShowScreenFlags)0)
+                else if ((showScreenFlags & ShowScreenFlags.LeaveVisibilityOnHide) == ShowScreenFlags.None)
                 {
                     screenToHide.Visibility = ViewStates.Gone;
                 }
@@ -246,7 +242,7 @@ namespace WellaVik.AndroidUI.Views.FastTransitionRefactoring
             // path below.
             ScreenBase.IsSuspended = true;
 
-            if ((showScreenFlags & ShowScreenFlags.PreloadModelData) == (ShowScreenFlags)0)
+            if ((showScreenFlags & ShowScreenFlags.PreloadModelData) == ShowScreenFlags.None)
             {
                 screenToShow.CallModelOnShow();
             }
