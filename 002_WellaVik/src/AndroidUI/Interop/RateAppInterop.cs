@@ -40,10 +40,10 @@ namespace WellaVik.AndroidUI.Interop
             {
                 if (OrmTest.AppStateLogic.Instance.RateAppState != RateAppState.NotNow &&
                     OrmTest.AppStateLogic.Instance.RateAppState != RateAppState.Rated &&
-                    OrmTest.AppStateLogic.Instance.SuccessfullySentInspectionsCount >= 3)
+                    OrmTest.AppStateLogic.Instance.SuccessfullySentInspectionsCount >= SettingsConstants.RateUsShowAfterSuccessfullySentInspectionsCount)
                 {
                     if (OrmTest.AppStateLogic.Instance.LastRateAppPromptDateTime == null ||
-                        (DateTime.Now - OrmTest.AppStateLogic.Instance.LastRateAppPromptDateTime.Value).TotalDays >= 7)
+                        (DateTime.Now - OrmTest.AppStateLogic.Instance.LastRateAppPromptDateTime.Value).TotalDays >= SettingsConstants.RateUsShowAfterDays)
                     {
                         // The previous time is kept so it can be restored if the dialog cannot be
                         // shown.

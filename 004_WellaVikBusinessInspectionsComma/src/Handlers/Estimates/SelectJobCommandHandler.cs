@@ -27,7 +27,7 @@ namespace WellaVik.Business.Inspections.CommandStack.Handlers.Estimates
                     InspectionItemId = cmd.InspectionItemId,
                     SelectedJobId = cmd.JobId,
                     SelectedAt = DateTime.Now,
-                    UploadStatus = default(InspectionSubnodeStatus),
+                    UploadStatus = InspectionSubnodeStatus.New,
                     JobDescription = cmd.JobDescription
                 });
            

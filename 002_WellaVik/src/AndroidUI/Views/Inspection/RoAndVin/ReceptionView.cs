@@ -2218,7 +2218,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             this.etTypedVin.InputType = global::Android.Text.InputTypes.TextFlagCapCharacters;
             // The VIN field rejects spaces and stops at 17 characters. Setting filters here
             // replaces any filters the control had before.
-            this.etTypedVin.EditText.SetFilters(new global::Android.Text.IInputFilter[] { new NoSpacesFilter(), new global::Android.Text.InputFilterLengthFilter(17) });
+            this.etTypedVin.EditText.SetFilters(new global::Android.Text.IInputFilter[] { new NoSpacesFilter(), new global::Android.Text.InputFilterLengthFilter(SettingsConstants.VinCodeCount) });
 
             this.etPlates.FieldModel = this.ViewModel.PlatesFieldModel;
             this.etPlates.Necessity = FieldNecessity.None;

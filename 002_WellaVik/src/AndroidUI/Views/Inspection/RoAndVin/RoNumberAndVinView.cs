@@ -1250,7 +1250,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
             // earlier filters on the field.
             etTypedVin.EditText.SetFilters(new IInputFilter[] {
                 new WellaVik.Android.Common.Helpers.CustomControlHelper.NoSpacesFilter(),
-                new InputFilterLengthFilter(17)});
+                new InputFilterLengthFilter(SettingsConstants.VinCodeCount)});
 
             // license plates
             etPlates.FieldModel = ViewModel.PlatesFieldModel;

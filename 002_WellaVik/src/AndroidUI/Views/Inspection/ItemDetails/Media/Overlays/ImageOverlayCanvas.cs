@@ -12,6 +12,7 @@ using
 WellaVik.AndroidUI.Listeners;
 using WellaVik.Android.Common.Common.ImageSources;
 using WellaVik.Android.Common.Helpers;
+using WellaVik.Common.Constants;
 using WellaVik.Common.Drawings;
 using WellaVik.Common.Helpers;
 using WellaVik.Common.Ioc;
@@ -329,7 +330,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.ItemDetails.Media.Overlays
         // OpenWrite does not truncate, so a longer existing file would keep trailing bytes. A null
         // bitmap still returns true with nothing written.
         using(var stream = System.IO.File.OpenWrite(filePath))
-          _BitmapPhoto?.Compress(Bitmap.CompressFormat.Jpeg, 100, stream);
+          _BitmapPhoto?.Compress(Bitmap.CompressFormat.Jpeg, Features.JPEG_QUALITY, stream);
         return true;
       }
       catch(System.IO.IOException ex) 
