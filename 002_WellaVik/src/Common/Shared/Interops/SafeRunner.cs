@@ -256,10 +256,10 @@ namespace WellaVik.Common.Shared.Interops
                 }
                 sendExceptionToCloud = false;
             }
-            else if (ex is UnauthorizedAccessException unaeth)
+            else if (ex is UnauthorizedAccessException unauthorizedException)
             {
                 // This handler runs whether or not showPopup is set.
-                OnUnauthorizedAccessException(unaeth);
+                OnUnauthorizedAccessException(unauthorizedException);
                 sendExceptionToCloud = false;
             }
             else

@@ -99,9 +99,7 @@ namespace WellaVik.UiController.ViewModels.Main.LogOut
 
 			// The backing field is set directly, so the saved email and password are not copied
 			// into the fields here; with no match the selection is cleared.
-			var i = SavedTeamMemberList.FirstOrDefault(x => x.DataContract.Email == email);
-			
-			_SelectedTeamMember = i;
+			_SelectedTeamMember = SavedTeamMemberList.FirstOrDefault(x => x.DataContract.Email == email);
 			
 			OnPropertyChanged("SelectedTeamMember");
 		}
