@@ -52,7 +52,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
                 int photosCount = 0;
                 int videosCount = 0;
                 int partsQuantity = 0;
-                float? audioDurationSeconds = new float?();
+                float? audioDurationSeconds = null;
                 if (_SelectedAudioRenameTypeModel != null)
                 {
                     commentsCount = _SelectedAudioRenameTypeModel.DataContract.CommentsCount;
@@ -64,8 +64,8 @@ namespace WellaVik.UiController.ViewModels.Inspection
                     _SelectedAudioRenameTypeModel.DataContract.PhotosCount = 0;
                     _SelectedAudioRenameTypeModel.DataContract.VideosCount = 0;
                     _SelectedAudioRenameTypeModel.DataContract.PartsQuantity = 0;
-                    _SelectedAudioRenameTypeModel.DataContract.AudioDurationSeconds = new float?();
-                    _SelectedAudioRenameTypeModel.InspectionItem = (InspectionItem)null;
+                    _SelectedAudioRenameTypeModel.DataContract.AudioDurationSeconds = null;
+                    _SelectedAudioRenameTypeModel.InspectionItem = null;
                 }
                 _SelectedAudioRenameTypeModel = value;
                 if (_SelectedAudioRenameTypeModel != null)
@@ -94,7 +94,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
 
         public bool IsReady => !string.IsNullOrEmpty(Filter) && IsDirty;
 
-        protected override InspectionItemPriority GetDefaultPriority() => default(InspectionItemPriority);
+        protected override InspectionItemPriority GetDefaultPriority() => InspectionItemPriority.Red;
 
         /// <summary>
         /// Choosing a type renames the item at once and saves it; the priority changes only when it
@@ -105,10 +105,10 @@ namespace WellaVik.UiController.ViewModels.Inspection
           InspectionItemPriority priority)
         {
             Select((AudioRenameTypeModel)typeModel);
-            _InspectionItem.InspectionTypeId = ((SqliteEntityBase)typeModel.DataContract).Id;
+            _InspectionItem.InspectionTypeId = typeModel.DataContract.Id;
             if (_InspectionItem.Priority != priority)
             {
-                typeModel.Priority = new InspectionItemPriority?(priority);
+                typeModel.Priority = priority;
                 InspectionItemLogic.SetPriority(typeModel.DataContract.InspectionItem, priority);
             }
             IsDirty = true;
@@ -124,7 +124,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
             try
             {
                 SupressPropertyChangedNotifications = true;
-                LoadDataImplement(_FilterChanged ? Filter : (string)null, false);
+                LoadDataImplement(_FilterChanged ? Filter : null, false);
             }
             finally
             {
@@ -167,19 +167,18 @@ namespace WellaVik.UiController.ViewModels.Inspection
             InspectionTypeDetailed inspectionTypeDetailed = SelectedAudioRenameTypeModel?.DataContract;
             // When the typed text no longer matches the selected type's name, the item is renamed
             // with the free text and no type id.
-            if (inspectionTypeDetailed != null && ((InspectionType)inspectionTypeDetailed).Name != Filter)
-                inspectionTypeDetailed = (InspectionTypeDetailed)null;
-            InspectionItem inspectionItem = _InspectionItem;
+            if (inspectionTypeDetailed != null && inspectionTypeDetailed.Name != Filter)
+                inspectionTypeDetailed = null;
             int? typeId;
             if (inspectionTypeDetailed == null)
             {
-                typeId = new int?();
+                typeId = null;
             }
             else
             {
-                typeId = new int?(((SqliteEntityBase)inspectionTypeDetailed).Id);
+                typeId = inspectionTypeDetailed.Id;
             }
-            AudioNotesLogic.Rename(inspectionItem, typeId, Filter);
+            AudioNotesLogic.Rename(_InspectionItem, typeId, Filter);
             View.Close(false);
         }
 
@@ -205,11 +204,11 @@ namespace WellaVik.UiController.ViewModels.Inspection
             SelectedAudioRenameTypeModel = audioRenameTypeModel;
             // The name is set without starting a search, so the list is not reloaded while a row
             // is being chosen.
-            SetName(((InspectionType)audioRenameTypeModel.DataContract).Name, false);
-            AudioNotesLogic.Rename(_InspectionItem, new int?(((SqliteEntityBase)audioRenameTypeModel.DataContract).Id), (string)null);
+            SetName(audioRenameTypeModel.DataContract.Name, false);
+            AudioNotesLogic.Rename(_InspectionItem, audioRenameTypeModel.DataContract.Id, null);
             // Editing state is cleared on every row not selected, so only the chosen row stays in
             // edit mode.
-            Types.Where<InspectionTypeModel>(t => !t.IsSelected).ForEach(t => t.EditState = WellaVik.UiController.ViewModels.Inspection.Types.InspectionTypeRowEditState.None);
+            Types.Where(t => !t.IsSelected).ForEach(t => t.EditState = WellaVik.UiController.ViewModels.Inspection.Types.InspectionTypeRowEditState.None);
         }
 
         protected override void SearchImplement(string filter) => LoadTypes(filter, true);
@@ -231,7 +230,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
 
         private void LoadTypes(string filter, bool isAsync)
         {
-            System.Collections.Generic.IList<OrmTest.InspectionTypeDetailed> types = AudioNotesLogic.SearchForAudioNotes(filter, _InspectionItem.InspectionId, ((OrmTest.SqliteEntityBase)_InspectionItem).Id);
+            System.Collections.Generic.IList<OrmTest.InspectionTypeDetailed> types = AudioNotesLogic.SearchForAudioNotes(filter, _InspectionItem.InspectionId, _InspectionItem.Id);
             // Searching runs off the UI thread, so the list update must return to it; the first
             // load is already on the right thread.
             if (isAsync)
@@ -244,13 +243,13 @@ namespace WellaVik.UiController.ViewModels.Inspection
         {
             // The id is saved before the list is rebuilt so edit state can move to the new row
             // object with the same id.
-            int? currentlyEditedId = CurrentlyEdited != null ? new int?(((OrmTest.SqliteEntityBase)CurrentlyEdited.DataContract).Id) : new int?();
-            System.Collections.Generic.List<InspectionTypeModel> list = types.Select((x, index) => CreateInspectionTypeModel(x, index)).ToList<InspectionTypeModel>();
+            int? currentlyEditedId = CurrentlyEdited != null ? CurrentlyEdited.DataContract.Id : null;
+            System.Collections.Generic.List<InspectionTypeModel> list = types.Select((x, index) => CreateInspectionTypeModel(x, index)).ToList();
             AudioRenameTypeModel selectedAudioRenameTypeModel = _SelectedAudioRenameTypeModel;
-            _SelectedAudioRenameTypeModel = list.FirstOrDefault<InspectionTypeModel>(x => x.IsSelected) as AudioRenameTypeModel;
+            _SelectedAudioRenameTypeModel = list.FirstOrDefault(x => x.IsSelected) as AudioRenameTypeModel;
             if (selectedAudioRenameTypeModel != null)
             {
-                AudioRenameTypeModel renameTypeModel = list.FirstOrDefault<InspectionTypeModel>(x => ((OrmTest.SqliteEntityBase)x.DataContract).Id == ((OrmTest.SqliteEntityBase)selectedAudioRenameTypeModel.DataContract).Id) as AudioRenameTypeModel;
+                AudioRenameTypeModel renameTypeModel = list.FirstOrDefault(x => x.DataContract.Id == selectedAudioRenameTypeModel.DataContract.Id) as AudioRenameTypeModel;
                 // If the previous selection is not in the new results, it is kept without the
                 // setter so its moved counts stay in place.
                 if (renameTypeModel == null)
@@ -258,7 +257,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
                 else
                     SelectedAudioRenameTypeModel = renameTypeModel;
             }
-            InspectionTypeModel inspectionTypeModel = currentlyEditedId.HasValue ? list.FirstOrDefault<InspectionTypeModel>(x => ((OrmTest.SqliteEntityBase)x.DataContract).Id == currentlyEditedId.Value) : (InspectionTypeModel)null;
+            InspectionTypeModel inspectionTypeModel = currentlyEditedId.HasValue ? list.FirstOrDefault(x => x.DataContract.Id == currentlyEditedId.Value) : null;
             if (inspectionTypeModel != null)
                 inspectionTypeModel.EditState = CurrentlyEdited != null ? CurrentlyEdited.EditState : InspectionTypeRowEditState.None;
             CurrentlyEdited = inspectionTypeModel;
@@ -270,9 +269,9 @@ namespace WellaVik.UiController.ViewModels.Inspection
           int index)
         {
             AudioRenameTypeModel inspectionTypeModel = new AudioRenameTypeModel(dataContract, index, this);
-            inspectionTypeModel.PropertyChanged += new System.ComponentModel.PropertyChangedEventHandler(InspectionTypeModel_PropertyChanged);
+            inspectionTypeModel.PropertyChanged += InspectionTypeModel_PropertyChanged;
             inspectionTypeModel.DefaultPriority = DefaultPriority;
-            return (InspectionTypeModel)inspectionTypeModel;
+            return inspectionTypeModel;
         }
 
         private void SetName(string value, bool scheduleSearch)
