@@ -34,9 +34,9 @@ namespace WellaVik.UiController.ViewModels.Inspection
         public InspectionItemEstimateViewModel(IView view, ConstructorArg arg, IMessageBus bus, IBackgroundThreadRunner asyncInterop, IPartsAndLaborInfoQueryService partsAndLaborInfoQueryService)
           : base(view, asyncInterop)
         {
-            Contract.Requires.NotNull((object)arg, nameof(arg));
-            Contract.Requires.NotNull((object)bus, nameof(bus));
-            Contract.Requires.NotNull((object)partsAndLaborInfoQueryService, nameof(partsAndLaborInfoQueryService));
+            Contract.Requires.NotNull(arg, nameof(arg));
+            Contract.Requires.NotNull(bus, nameof(bus));
+            Contract.Requires.NotNull(partsAndLaborInfoQueryService, nameof(partsAndLaborInfoQueryService));
             _Arg = arg;
             _Bus = bus;
             _PartsAndLaborInfoQueryService = partsAndLaborInfoQueryService;
@@ -63,11 +63,9 @@ namespace WellaVik.UiController.ViewModels.Inspection
             get => _PartsPrice;
             set
             {
-                decimal? partsPrice1 = _PartsPrice;
-                decimal? nullable2 = value;
                 // Equal only when both are null or both hold the same value, so a null to zero
                 // change still counts as an edit and marks the screen dirty.
-                if ((partsPrice1.GetValueOrDefault() == nullable2.GetValueOrDefault() ? (partsPrice1.HasValue == nullable2.HasValue ? 1 : 0) : 0) != 0)
+                if (_PartsPrice == value)
                     return;
                 _PartsPrice = value;
                 IsDirty = true;
@@ -80,9 +78,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
             get => _LaborPrice;
             set
             {
-                decimal? laborPrice1 = _LaborPrice;
-                decimal? nullable2 = value;
-                if ((laborPrice1.GetValueOrDefault() == nullable2.GetValueOrDefault() ? (laborPrice1.HasValue == nullable2.HasValue ? 1 : 0) : 0) != 0)
+                if (_LaborPrice == value)
                     return;
                 _LaborPrice = value;
                 IsDirty = true;
@@ -95,9 +91,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
             get => _LaborTime;
             set
             {
-                double? laborTime1 = _LaborTime;
-                double? nullable2 = value;
-                if ((laborTime1.GetValueOrDefault() == nullable2.GetValueOrDefault() ? (laborTime1.HasValue == nullable2.HasValue ? 1 : 0) : 0) != 0)
+                if (_LaborTime == value)
                     return;
                 _LaborTime = value;
                 IsDirty = true;
@@ -163,8 +157,8 @@ namespace WellaVik.UiController.ViewModels.Inspection
                 return;
             PartsInfo partsInfo = new PartsInfo(Money.FromAmmount(PartsPrice), _PartsQuantity);
             LaborInfo laborInfo = new LaborInfo(Money.FromAmmount(LaborPrice), LaborTime);
-            _Bus.Run((CommandBase)new SetInspectionItemPartsInfoCommand(_Arg.InspectionItemId, partsInfo));
-            _Bus.Run((CommandBase)new SetInspectionItemLaborInfoCommand(_Arg.InspectionItemId, laborInfo));
+            _Bus.Run(new SetInspectionItemPartsInfoCommand(_Arg.InspectionItemId, partsInfo));
+            _Bus.Run(new SetInspectionItemLaborInfoCommand(_Arg.InspectionItemId, laborInfo));
             Result = new DefaultViewModelResult() { HasChanges = true };
         }
 
