@@ -28,9 +28,9 @@ namespace WellaVik.UiController.ViewModels.Inspection
         public InspectionItemPartsViewModel(IView view, ConstructorArg arg, IMessageBus bus, IBackgroundThreadRunner asyncInterop, IPartsAndLaborInfoQueryService partsAndLaborInfoQueryService)
           : base(view, asyncInterop)
         {
-            Contract.Requires.NotNull((object)arg, nameof(arg));
-            Contract.Requires.NotNull((object)bus, nameof(bus));
-            Contract.Requires.NotNull((object)partsAndLaborInfoQueryService, nameof(partsAndLaborInfoQueryService));
+            Contract.Requires.NotNull(arg, nameof(arg));
+            Contract.Requires.NotNull(bus, nameof(bus));
+            Contract.Requires.NotNull(partsAndLaborInfoQueryService, nameof(partsAndLaborInfoQueryService));
             _Arg = arg;
             _Bus = bus;
             _PartsAndLaborInfoQueryService = partsAndLaborInfoQueryService;
@@ -57,11 +57,9 @@ namespace WellaVik.UiController.ViewModels.Inspection
             get => _PartsQuantity;
             set
             {
-                int? partsQuantity1 = _PartsQuantity;
-                int? nullable2 = value;
                 // A change between null and zero counts as an edit; only the same state with the
                 // same value is ignored.
-                if ((partsQuantity1.GetValueOrDefault() == nullable2.GetValueOrDefault() ? (partsQuantity1.HasValue == nullable2.HasValue ? 1 : 0) : 0) != 0)
+                if (_PartsQuantity == value)
                     return;
                 _PartsQuantity = value;
                 OnPropertyChanged(nameof(PartsQuantity));
@@ -113,7 +111,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
                 return;
             // A null price is sent as a null Money, not as zero.
             PartsInfo partsInfo = new PartsInfo(!_PartsPrice.HasValue ? (Money)null : new Money(_PartsPrice.Value), PartsQuantity);
-            _Bus.Run((CommandBase)new SetInspectionItemPartsInfoCommand(_Arg.InspectionItemId, partsInfo));
+            _Bus.Run(new SetInspectionItemPartsInfoCommand(_Arg.InspectionItemId, partsInfo));
             // Cleared so a second Save without new edits sends no duplicate command.
             IsDirty = false;
             Result = new DefaultViewModelResult() { HasChanges = true };
