@@ -120,13 +120,12 @@ namespace WellaVik.Business.Logic.GoPro
 				if (_CurrentlyRecordingInspectionId != null)
 				{
 					var currentlyRecordingInspectionId = _CurrentlyRecordingInspectionId.Value;
-					int currentlyRecordingInspectionId2 = currentlyRecordingInspectionId;
 					InspectionEditStartInfo inspectionEditStartInfo;
 
 					lock (OrmTest.DbContext.Locker)
 					{
 						inspectionEditStartInfo = DbContext.DB.Table<InspectionEditStartInfo>().Where(
-							x => x.InspectionId == currentlyRecordingInspectionId2).FirstOrDefault();
+							x => x.InspectionId == currentlyRecordingInspectionId).FirstOrDefault();
 					}
 
 					if (inspectionEditStartInfo != null)
