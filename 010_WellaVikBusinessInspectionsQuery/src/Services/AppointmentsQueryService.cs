@@ -67,7 +67,7 @@ namespace WellaVik.Business.Inspections.QueryStack.Services
                 var dateTo = dateFrom + TimeSpan.FromDays(1);
                 
                 // VIN is passed as null so only the plate narrows the search.
-                var response = await _appointmentWebService.SearchAppointmentDetailListByVinOrPlate(dateFrom, dateTo, (string)null, plate);
+                var response = await _appointmentWebService.SearchAppointmentDetailListByVinOrPlate(dateFrom, dateTo, null, plate);
                 List<AppointmentDetailed> appointmentDetailedList = response.Appointments;
                 FixAppointments(appointmentDetailedList);
                 // PromiseDate is in local time here, after the conversion above; ordering then
@@ -90,7 +90,7 @@ namespace WellaVik.Business.Inspections.QueryStack.Services
                 var dateTo = dateFrom + TimeSpan.FromDays(1);
 
                 // Plate is passed as null so only the VIN narrows the search.
-                var response = await _appointmentWebService.SearchAppointmentDetailListByVinOrPlate(dateFrom, dateTo, vin, (string)null);
+                var response = await _appointmentWebService.SearchAppointmentDetailListByVinOrPlate(dateFrom, dateTo, vin, null);
                 List<AppointmentDetailed> appointmentDetailedList = response.Appointments;
                 FixAppointments(appointmentDetailedList);
                 return appointmentDetailedList.OrderBy(x => x.PromiseDate).LastOrDefault();
