@@ -201,7 +201,7 @@ namespace WellaVik.AndroidUI.Interop.GCM
 			try
 			{
 				Initialization.InitialSetup(context, false);
-				var roNumber = (string)null;
+				string roNumber = null;
 				var title = "";
 				var message = "";
 				var extra = "";
