@@ -147,7 +147,7 @@ namespace WellaVik.UiController.Models.Inspection
 			}
 			else
 			{
-				var itemCommentModels = (List<InspectionItemCommentModel>)null;
+				List<InspectionItemCommentModel> itemCommentModels = null;
 
 				var blankableComments = GetBlankableCommentList();
 				if (blankableComments == null)
@@ -204,7 +204,7 @@ namespace WellaVik.UiController.Models.Inspection
 		protected virtual InspectionItemCommentModel CreateModelForBlankableComment(IFillInBlankCommentTemplate comment)
 		{
 			var result = comment.IsFillInBlank
-				? (InspectionItemCommentModel)new InspectionItemBlankableCommentModel(comment, true, false)
+				? new InspectionItemBlankableCommentModel(comment, true, false)
 				: new InspectionItemCommentModel(comment.Text, comment.ServerTemplateId, true, false, IsReadonly);
 			result.PropertyChanged += OnCommentModelPropertyChanged;
 
