@@ -60,11 +60,11 @@ namespace WellaVik.AndroidUI.Views.Base
 
             var inpc = oldValue as INotifyPropertyChanged;
             if (inpc != null)
-                inpc.PropertyChanged -= new PropertyChangedEventHandler(this.Model_PropertyChanged);
+                inpc.PropertyChanged -= this.Model_PropertyChanged;
 
             inpc = newValue as INotifyPropertyChanged;
             if (inpc != null)
-                inpc.PropertyChanged += new PropertyChangedEventHandler(this.Model_PropertyChanged);
+                inpc.PropertyChanged += this.Model_PropertyChanged;
         }
 
         private void Model_PropertyChanged(object sender, PropertyChangedEventArgs e)
