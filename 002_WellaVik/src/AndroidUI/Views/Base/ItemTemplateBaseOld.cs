@@ -74,7 +74,7 @@ namespace WellaVik.AndroidUI.Views.Base
 
         #endregion
 
-        #region visNis methods
+        #region Visibility methods
 
         public virtual void Show()
         {
