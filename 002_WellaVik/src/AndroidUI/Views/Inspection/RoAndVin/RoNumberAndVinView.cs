@@ -1151,7 +1151,7 @@ namespace WellaVik.AndroidUI.Views.Inspection.RoAndVin
                     {
                         // The delay lets the dialog dismiss before the preloaded scanner screen is
                         // shown.
-                        ViewModel.ExecuteAfterDelay(new Action(ScanVin), 100, "ShowRescanVinDialog");
+                        ViewModel.ExecuteAfterDelay(ScanVin, 100, "ShowRescanVinDialog");
                     }
                     else
                     {
