@@ -73,7 +73,7 @@ namespace App3.Controls.Virtualized
                         float offset = Math.Abs(e.OffsetX);
                         // Releasing after at least 22% of the cell width commits the action, for
                         // example 88 pixels on a 400-pixel cell; a shorter drag cancels.
-                        float minOffset = ((View)Owner).Width * 0.22f;
+                        float minOffset = Owner.Width * 0.22f;
                         if (offset >= minOffset)
                         {
                             OnComplete(e);
