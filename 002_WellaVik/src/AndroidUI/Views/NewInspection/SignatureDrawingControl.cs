@@ -353,11 +353,11 @@ namespace WellaVik.AndroidUI.Views.NewInspection
             float scale = 1;
             if (rect.Width > rect.Height)
             {
-                scale = (float)640 / cropArea.Width;
+                scale = 640 / cropArea.Width;
             }
             else
             {
-                scale = (float)640 / cropArea.Height;
+                scale = 640 / cropArea.Height;
             }
 
             cropArea = SignatureCanvasHelpers.ScaleRect(cropArea, scale);
