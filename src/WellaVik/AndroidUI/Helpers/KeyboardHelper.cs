@@ -51,15 +51,15 @@ namespace WellaVik.AndroidUI.Helpers
             if (Build.VERSION.SdkInt < BuildVersionCodes.JellyBeanMr1)
             {
                 //the old system has limit on view-id counter. https://stackoverflow.com/questions/8387951/how-does-view-generateviewid-work 
-                var tmp = 16773121;
+                var viewId = 16773121;
                 // Ids are probed upward from the fixed start until a free one is found, and each
                 // one taken is added so later calls in the same pass skip it.
-                while (usedIdList.Contains(tmp))
+                while (usedIdList.Contains(viewId))
                 {
-                    tmp++;
+                    viewId++;
                 }
-                usedIdList.Add(tmp);
-                return tmp;
+                usedIdList.Add(viewId);
+                return viewId;
             }
 
             return View.GenerateViewId();

@@ -110,7 +110,7 @@ namespace WellaVik.UiController.ViewModels.Inspection
             if (!IsDirty)
                 return;
             // A null price is sent as a null Money, not as zero.
-            PartsInfo partsInfo = new PartsInfo(!_PartsPrice.HasValue ? (Money)null : new Money(_PartsPrice.Value), PartsQuantity);
+            PartsInfo partsInfo = new PartsInfo(!_PartsPrice.HasValue ? null : new Money(_PartsPrice.Value), PartsQuantity);
             _Bus.Run(new SetInspectionItemPartsInfoCommand(_Arg.InspectionItemId, partsInfo));
             // Cleared so a second Save without new edits sends no duplicate command.
             IsDirty = false;

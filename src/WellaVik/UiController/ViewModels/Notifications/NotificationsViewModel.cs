@@ -107,8 +107,7 @@ namespace WellaVik.UiController.ViewModels.Notifications
 
         protected override INotificationItemViewModel CreateItemViewModelImplement(NotificationDto dto, int index)
         {
-            var tmp = _viewModelFactory.Create(dto, index);
-            return tmp;
+            return _viewModelFactory.Create(dto, index);
         }
 
         private void Refresh()
