@@ -50,19 +50,7 @@ namespace WellaVik.AndroidUI.Interop
 		{
 			// Only one player exists at a time, so any earlier playback is stopped and its native
 			// player freed before a new one is created.
-			if (_Player != null)
-			{
-				try
-				{
-					_Player.Stop();
-				}
-				catch (Java.Lang.IllegalStateException)
-				{
-				}
-				_Player.Release();
-				_Player.Dispose();
-				_Player = null;
-			}
+			OnStop();
 
 			try
 			{
