@@ -19,13 +19,15 @@ namespace WellaVik.UiController.ViewModels.Main
         {
 
             // The initial state counts both Checking and Authenticating as loading.
-            _IsLoading = (OrmTest.AuthenticationLogic.State).In(OrmTest.AuthenticationLogic.AuthenticationState.Checking,
-                OrmTest.AuthenticationLogic.AuthenticationState.Authenticating);
+            _IsLoading = IsAuthenticationRunning;
 
             // The handler is removed in OnDestroy, not OnHide, so it stays attached while the
             // screen is hidden.
             OrmTest.AuthenticationLogic.StateChanged += AuthenticationLogic_StateChanged;
         }
+
+        private static bool IsAuthenticationRunning => (OrmTest.AuthenticationLogic.State).In(OrmTest.AuthenticationLogic.AuthenticationState.Checking,
+            OrmTest.AuthenticationLogic.AuthenticationState.Authenticating);
 
         public bool IsLoading
         {
@@ -60,12 +62,10 @@ IocHelper.Get<WellaVik.UiController.Models.Main.MainViewModel>(null).IsTabBarVis
         private void AuthenticationLogic_StateChanged(object sender, EventArgs e)
         {
             // Later changes count both Checking and Authenticating as loading, like the initial state.
-            var isLoading = (OrmTest.AuthenticationLogic.State).In(OrmTest.AuthenticationLogic.AuthenticationState.Checking,
-                OrmTest.AuthenticationLogic.AuthenticationState.Authenticating);
+            var isLoading = IsAuthenticationRunning;
 
             if (IsLoading != isLoading)
-                RunOnUiThread(() => { IsLoading = (OrmTest.AuthenticationLogic.State).In(OrmTest.AuthenticationLogic.AuthenticationState.Checking,
-                    OrmTest.AuthenticationLogic.AuthenticationState.Authenticating); }, nameof(AuthenticationLogic_StateChanged));
+                RunOnUiThread(() => { IsLoading = IsAuthenticationRunning; }, nameof(AuthenticationLogic_StateChanged));
         }
 
 
