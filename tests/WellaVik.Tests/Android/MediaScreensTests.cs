@@ -147,6 +147,10 @@ namespace WellaVik.Tests.Android
 
 			var rename = Show<AudioRenameView>(typeof(AudioRenameViewModel), new AudioRenameViewModel.ConstructorArg { AudioMediaFileId = audio.Id, InspectionItemId = note.Id });
 			Assert.Equal("Audio note 1", rename.FindViewById<EditText>(Resource.Id.etFilter).Text);
+			// Apply with no name does nothing, and the Apply after it still renames.
+			rename.FindViewById<EditText>(Resource.Id.etFilter).Text = "";
+			rename.ViewModel.Apply();
+			Assert.Same(rename, _Host.ScreenStack.CurrentScreen);
 			rename.FindViewById<EditText>(Resource.Id.etFilter).Text = "Rattle at the back";
 			Until(() => rename.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton.Enabled);
 			Tap(rename.FindViewById<CmNavBarTextTitleText>(Resource.Id.navBar).btnRightButton);

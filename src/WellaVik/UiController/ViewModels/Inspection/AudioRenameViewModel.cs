@@ -157,13 +157,13 @@ namespace WellaVik.UiController.ViewModels.Inspection
 
         public void Apply()
         {
-            // Apply runs at most once per instance, even if it returns early because the screen is
-            // not ready.
+            // Apply runs at most once per instance; a call while the screen is not ready does not
+            // count.
             if (_ApplyStarted)
                 return;
-            _ApplyStarted = true;
             if (!IsReady)
                 return;
+            _ApplyStarted = true;
             InspectionTypeDetailed inspectionTypeDetailed = SelectedAudioRenameTypeModel?.DataContract;
             // When the typed text no longer matches the selected type's name, the item is renamed
             // with the free text and no type id.
